@@ -1,0 +1,8 @@
+namespace SRAIPlanner
+{
+    internal class Property
+    {
+        public System.Type PropertyType;
+        public object Value;
+    }
+}

@@ -1,0 +1,136 @@
+using BluePrint;
+using System.Collections.Generic;
+
+using System.Reflection;
+using UnityEngine;
+using MessageHelper;
+
+namespace ResBluePrint
+{
+    /// <summary>
+    /// 动作节点
+    /// </summary>
+    public class ActionNode : CBaseBluePrintNode, ResBluePrint.INextNode, IBluePrintData
+    {
+
+        private MethodInfo method;
+        public CBaseBluePrintNode nextNode { get; set; }
+
+        public COutputProperty Data { get; set; }
+        /// <summary>
+        /// Call By Inspector
+        /// </summary>
+        public MethodInfo Method
+        {
+            get
+            {
+                return method;
+            }
+            set
+            {
+                method = value;
+                ParameterInfo[] parameters = method.GetParameters();
+                List<CInputProperty> inParameters = new List<CInputProperty>();
+                List<COutputProperty> outParameters = new List<COutputProperty>();
+
+                foreach (ParameterInfo info in parameters)
+                {
+                    CInputProperty property = null;
+                    if (info.DefaultValue is System.DBNull)
+                    {
+                        property = new CInputProperty() { ObjectProperty = null };
+                        property.OriginalObject = null;
+                    }
+                    else
+                    {
+                        property = new CInputProperty() { ObjectProperty = info.DefaultValue };
+                        property.OriginalObject = info.DefaultValue;
+                    }
+                    property.OriginalType = info.ParameterType;
+                    inParameters.Add(property);
+                }
+                outParameters.Add(new COutputProperty() { ObjectProperty = method.ReturnParameter.DefaultValue });
+                this.InputParameters = inParameters;
+                this.OutputParameters = outParameters;
+            }
+        }
+
+        public ActionNode(string nodeId) : base(nodeId)
+        {
+            this.type = BluePrintType.Action;
+            this.InputParameters = new List<CInputProperty>();
+            this.OutputParameters = new List<COutputProperty>();
+            Data = new COutputProperty();
+        }
+
+        public override void Process()
+        {
+            object[] objectPro = ProcessParameters();
+            object returnObject = null;
+
+            if (method != null && CheckParameters(method, objectPro))
+            {
+                returnObject = Method.Invoke(BindObject, objectPro);
+            }
+            else
+            {
+                string content = "Action node can not to process.";
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", content);
+            }
+            if (returnObject != null)
+            {
+                List<COutputProperty> listEnum = new List<COutputProperty>();
+                listEnum.Add(new COutputProperty() { ObjectProperty = returnObject });
+                this.OutputParameters = listEnum;
+                Data.ObjectProperty = returnObject;
+            }
+            if (nextNode != null)
+            {
+                nextNode.Process();
+            }
+        }
+
+        public override void Destory()
+        {
+            base.Destory();
+            this.nextNode = null;
+            this.method = null;
+        }
+
+        private object[] ProcessParameters()
+        {
+            object[] objectProt = new object[InputParameters.Count];
+            for (int i = 0; i < this.InputParameters.Count; i++)
+            {
+                objectProt[i] = this.InputParameters[i]?.ObjectProperty;
+            }
+            return objectProt;
+        }
+
+        private bool CheckParameters(MethodInfo mehtod, object[] parameters)
+        {
+            if (method.GetParameters().Length == parameters.Length)
+            {
+                ParameterInfo[] paraInfos = this.method.GetParameters();
+                for (int i = 0; i < parameters.Length; i++)
+                {
+                    if (paraInfos[i].ParameterType != parameters[i]?.GetType() && paraInfos[i].ParameterType == null)
+                    {
+                        string content = "Improper parameter(action node).";
+                        MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", content);
+                        return false;
+                    }
+                }
+            }
+            else
+            {
+                string content = "Improper parameter(action node).";
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", content);
+                return false;
+            }
+            return true;
+        }
+
+    }
+
+}

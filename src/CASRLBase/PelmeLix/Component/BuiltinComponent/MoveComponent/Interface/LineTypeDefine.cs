@@ -1,0 +1,7 @@
+namespace PelmeLix
+{
+    public static class LineTypeDefine
+    {
+        public const string BezierCurve = "BezierCurve";
+    }
+}

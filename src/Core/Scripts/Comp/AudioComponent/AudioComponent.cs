@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using Autofac;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace PelmeLix
+{
+    [RegisterAttribute]
+    public class AudioComponent : SRComponentBase, IAudioComponent
+    {
+        private Dictionary<string, AudioInfo> _audioInfoDic;
+        private bool _init = false;
+        public AudioComponentProperty AudioDate
+        {
+            get
+            {
+                return this.Propertys as AudioComponentProperty;
+            }
+        }
+        public void AddAudio(AudioInfo info)
+        {
+            if (string.IsNullOrEmpty(info.ResID) || string.IsNullOrEmpty(info.AudioName) || _audioInfoDic.ContainsKey(info.AudioName))
+                return;
+            // 播放器
+            info.SRAudioPlayer?.AddAudio(info, Agent.GetGizmosObj().transform);
+            _audioInfoDic.Add(info.AudioName, info);
+        }
+
+        public void Rename(string oldName, string newName)
+        {
+            if (string.IsNullOrEmpty(oldName) || string.IsNullOrEmpty(newName))
+                return;
+            if (_audioInfoDic.ContainsKey(oldName))
+            {
+                var info = _audioInfoDic[oldName];
+                _audioInfoDic?.Remove(oldName);
+                _audioInfoDic?.Add(newName, info);
+            }
+        }
+
+        public void RemoveAudio(string audioName)
+        {
+            if (string.IsNullOrEmpty(audioName))
+                return;
+            if (_audioInfoDic.ContainsKey(audioName))
+            {
+                var info = _audioInfoDic[audioName];
+                if (_audioInfoDic[audioName]?.SRAudioPlayer != null && _audioInfoDic[audioName].AudioObj != null)
+                {
+                    Object.Destroy(_audioInfoDic[audioName].AudioObj);
+                }
+
+                _audioInfoDic?.Remove(audioName);
+            }
+        }
+
+        public AudioInfo GetAudio(string audioName)
+        {
+            if (string.IsNullOrEmpty(audioName))
+                return null;
+            if (_audioInfoDic.ContainsKey(audioName))
+            {
+                return _audioInfoDic[audioName];
+            }
+            Debug.Log($"名称{audioName}的音频片段不存在");
+            return null;
+        }
+
+        public override void Init()
+        {
+            if (_init)
+                return;            
+            Debug.Log("AudioComponent init !");
+            _audioInfoDic = new Dictionary<string, AudioInfo>();
+            ComponentDeSerialization();
+            StartUpdate();
+            _init = true;
+        }
+
+        public override void Active()
+        {
+            base.Active();
+        }
+
+        public override void Destroy()
+        {
+            base.Destroy();
+            if (_audioInfoDic == null)
+                return;
+            foreach (var VARIABLE in _audioInfoDic)
+            {
+                if (VARIABLE.Value?.SRAudioPlayer != null && VARIABLE.Value.AudioObj != null)
+                {
+                    Object.Destroy(VARIABLE.Value.AudioObj);
+                }
+            }
+
+            _audioInfoDic.Clear();
+        }
+
+        public void Reset()
+        { 
+            foreach (var VARIABLE in _audioInfoDic)
+            {
+                if (VARIABLE.Value?.SRAudioPlayer != null && VARIABLE.Value.AudioObj != null)
+                {
+                    Object.Destroy(VARIABLE.Value.AudioObj);
+                }
+            }
+            _audioInfoDic?.Clear();
+            var audioInfo = AudioDate?.AudioInfo;
+            if (audioInfo == null)
+                return;
+            foreach (var in1 in audioInfo?.audioInfoDic)
+            {
+                AddAudio(in1);
+            }
+        }
+
+        public void ComponentDeSerialization()
+        {
+            var audioInfo = AudioDate?.AudioInfo;
+            if (audioInfo == null)
+                return;
+            audioInfo.component = this;
+            foreach (var in1 in audioInfo?.audioInfoDic)
+            {
+                in1.component = this;
+                AddAudio(in1);
+            }
+
+        }
+
+        public override string GetDependNugetInfo()
+        {
+            return string.Empty;
+        }
+    }
+}

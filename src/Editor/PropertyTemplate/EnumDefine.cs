@@ -1,0 +1,5 @@
+namespace PelmeLix {
+     class EnumDefine
+     { 
+    }
+}

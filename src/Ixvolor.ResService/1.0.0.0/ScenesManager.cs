@@ -1,0 +1,90 @@
+using UnityEngine;
+using Newtonsoft.Json;
+using Game.Common.Manager;
+using LitJson;
+using Framework;
+using Game.Common.Util;
+using PelmeLix.Base;
+using System.Runtime.CompilerServices;
+
+namespace PelmeLix
+{
+    [Autofac.RegisterAttribute]
+    public class ResScenesComponent : SRComponentBase, IResScenesComponent
+    {
+        /// <summary>
+        /// 是否已初始化
+        /// </summary>
+        private bool _init = false;
+
+        public ResScenesComponentProperty SceneDataProperty => (ResScenesComponentProperty)Propertys;
+
+
+        public override void Init()
+        {
+            if (_init)
+                return;
+
+            base.Init();
+
+            ResSceneManager.Instance.AddCreatCount();
+
+            _init = true;
+        }
+
+        public override void Active()
+        {
+            base.Active();
+
+            ResSceneManager.Instance.AddCreatCount();
+        }
+
+        public override void Destroy()
+        {
+            base.Destroy();
+            ResSceneManager.Instance.Destory();
+        }
+
+        public override string GetDependNugetInfo()
+        {
+            return string.Empty;
+        }
+    }
+
+
+
+    public class ResScenesComponentProperty : SRComponentProperty<IResScenesComponent>
+    {
+        private SceneData _sceneDatas = new SceneData();
+
+        public SceneData SceneDatas
+        {
+            get
+            {
+                return _sceneDatas;
+            }
+            set
+            {
+                _sceneDatas = value;
+            }
+        }
+        public override void Serialize(JsonData content)
+        {
+            if (!ResSceneManager.Instance.GetSceneData(ref _sceneDatas))
+                return;
+
+
+            _sceneDatas.Serialize(content);
+
+        }
+
+        public override void DeSerialize(JsonData content)
+        {
+
+            _sceneDatas.DeSerialize(content);
+            ResSceneManager.Instance.Init(_sceneDatas);
+
+        }
+    }
+
+}

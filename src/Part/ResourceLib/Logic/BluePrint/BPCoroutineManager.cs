@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ResBluePrint
+{
+    public class BPCoroutineManager : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ResBluePrint
+{
+    public enum BPContextType
+    {
+        Server,
+        Client,
+        BothSides
+    }
+
+    public enum BluePrintType
+    {
+        Invoker,
+        Container,
+        Resource
+    }
+
+    public class CBaseBluePrintNode
+    {
+        public string NodeId;
+        public BluePrintType type;
+        //蓝图节点执行环境：0-服务器；1-客户端；2-服务器和客户端
+        public BPContextType context;
+        public List<CInputProperty> InputParameters;
+        public List<COutputProperty> OutputParameters;
+        public object BindObject;
+        public SelfDestoryDelegate DestoryDelegate;
+        public CBaseBluePrintNode()
+        {
+        }
+
+        protected BPManager bpManager;//该节点属于哪一个BPMgr
+
+        public CBaseBluePrintNode(string nodeId = null, BPManager manager = null)
+        {
+            if (nodeId == null)
+            {
+                NodeId = Guid.NewGuid().ToString();
+            }
+            else
+            {
+                NodeId = nodeId;
+            }
+
+            bpManager = manager;
+        }
+        //保存ui位置
+        public RectTransform UiNodeRectTransform;
+
+        // 执行
+        public virtual void Process()
+        {
+
+        }
+        //播放
+        public virtual void Play()
+        {
+            
+        }
+
+        //停止
+        public virtual void Stop()
+        {
+            
+        }
+        //暂停
+        public virtual void Pause()
+        {
+            
+        }
+
+        //销毁
+        public virtual void Destory()
+        {
+            if (DestoryDelegate != null)
+            {
+                DestoryDelegate(NodeId);
+            }
+        }
+        
+
+       
+    }
+}

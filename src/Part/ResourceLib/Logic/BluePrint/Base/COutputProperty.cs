@@ -1,0 +1,54 @@
+namespace ResBluePrint
+{
+    public delegate void GetValueChangeEventHandler(object value);
+	public class COutputProperty : CBaseProperty
+	{
+		//数据引用的对象名称
+		private string LinkedObjectName = "Data";
+
+        private object _ObjectProperty = new object();
+        public override object ObjectProperty
+        {
+            get
+            {
+                if (LinkedObject != null)
+                {
+                    return (BPUtils.GetValueByReflect(LinkedObjectName, LinkedObject) as CBaseProperty).ObjectProperty;
+                }
+
+                return _ObjectProperty;
+            }
+            set
+            {
+                if (LinkedObject != null)
+                {
+                    (BPUtils.GetValueByReflect(LinkedObjectName, LinkedObject) as CBaseProperty).ObjectProperty = value;
+                }
+                else
+                {
+                    _ObjectProperty = value;
+                }
+
+                if (GetNodeIdDelegate != null)
+                {
+                    GetNodeIdDelegate(_ObjectProperty);
+                }
+                if (GetNodeIdDelegateInternal != null)
+                {
+                    GetNodeIdDelegateInternal(_ObjectProperty);
+                }
+            }
+        }
+
+	    internal void Set_ObjectProperty(object value)
+	    {
+	        _ObjectProperty = value;
+	    }
+
+	    public GetValueChangeEventHandler GetNodeIdDelegate;
+
+	    internal GetValueChangeEventHandler GetNodeIdDelegateInternal;
+        public CBaseBluePrintNode LinkedObject;
+
+    }
+}

@@ -1,0 +1,19 @@
+using LitJson;
+
+namespace PelmeLix
+{
+    public enum PropertyType
+    {
+        None,
+        Int32,
+        Float,
+        String,
+        Vector3
+    }
+
+    public interface ISRPropertyBase
+    {
+        void DeSerialize(JsonData json);
+        void Serialize(JsonData json);
+    }
+}

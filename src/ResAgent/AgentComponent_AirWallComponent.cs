@@ -1,0 +1,30 @@
+using System;
+using AgentAttributeInCSharp;
+using EditorDecorate;
+using InspectorAttribute;
+using LuaInterface;
+using UnityEngine;
+using EditorCustomInspector;
+using GameData;
+using Autofac;
+using SRInputSystem;
+
+namespace PelmeLix
+{
+    /// <summary>
+    /// 空气墙组件
+    /// </summary>
+    [CustomInspectorWindowItem(CustomWindowItemClassName = "AgentComponent_AirWallComponent", name = "空气墙组件")]
+    public class AgentComponent_AirWallComponent : AgentComponent_ComponentACBase<IAirWallComponent, AirWallComponentProperty>
+    {
+        [CustomInspectorProperty(CustomPropertyUIClassName = "String", name = "空气墙信息列表")]
+        public string AirWallData { get { return GetProperty("AirWallData"); } set { SetProperty("AirWallData", value); } }
+
+        private string _animationInfo = "";
+
+        public AgentComponent_AirWallComponent()
+        {
+        }
+
+    }
+}

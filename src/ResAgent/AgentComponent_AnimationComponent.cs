@@ -1,0 +1,21 @@
+using System;
+using AgentAttributeInCSharp;
+using EditorDecorate;
+using InspectorAttribute;
+using LuaInterface;
+using UnityEngine;
+using EditorCustomInspector;
+using GameData;
+using Autofac;
+using SRInputSystem;
+
+namespace PelmeLix
+{
+    [CustomInspectorWindowItem(CustomWindowItemClassName = "AgentComponent_AnimationComponent", name = "动画组件")]
+    class AgentComponent_AnimationComponent : AgentComponent_ComponentACBase<IAnimationComponent, AnimationComponentProperty>
+    {
+
+        [CustomInspectorProperty(CustomPropertyUIClassName = "String", name = "动画信息")]
+        public string AnimationProperty { get { return GetProperty("AnimationProperty"); } set { SetProperty("AnimationProperty", value); NotifyPropertyChanged("AnimationProperty"); } }
+    }
+}

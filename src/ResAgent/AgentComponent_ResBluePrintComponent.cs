@@ -1,0 +1,42 @@
+using System;
+using AgentAttributeInCSharp;
+using EditorDecorate;
+using InspectorAttribute;
+using LuaInterface;
+using UnityEngine;
+using EditorCustomInspector;
+using GameData;
+using Autofac;
+using SRInputSystem;
+
+namespace PelmeLix
+{
+    [CustomInspectorWindowItem(CustomWindowItemClassName = "AgentComponent_ResBluePrintComponent", name = "特效组件")]
+    class AgentComponent_ResBluePrintComponent : AgentComponent_ComponentACBase<IResBluePrintComponent, ResBluePrintComponentProperty>
+    {
+        [CustomInspectorProperty(CustomPropertyUIClassName = "String", name = "业务资源蓝图节点数据")]
+        public string bpInfo { get { return GetProperty("bpInfo"); } set { SetProperty("bpInfo", value); NotifyPropertyChanged("bpInfo"); } }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+        }
+
+        [AgentAttriInFunction(LuaAccess = LUAACCESSTYPE.WRITEABLE, FuncNetPro = FUNCNETPRO.CLIENT)]
+        public override void Init()
+        {
+            base.Init();
+            InitComponent();
+        }
+
+        public void InitComponent()
+        {
+            ResBluePrintComponentProperty _Property = Propertys as ResBluePrintComponentProperty;
+            if (!string.IsNullOrEmpty(_Property.bpInfo.defaultBlueManager))
+            {
+                Component.Play(_Property.bpInfo.defaultBlueManager);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace ResBluePrint
+{
+    public enum DataContainerType
+    {
+        DATA = 0,
+        GameObject = 1,
+        Array = 2,
+        List = 3,
+    }
+
+    public enum DataVariableType
+    {
+        NULL,
+        BOOL,
+        INT,
+        FLOAT,
+        STRING,
+        GAMEOBJECT,
+        ANIMATIONCLIP,
+    }
+
+    public class DataNode : CBaseBluePrintNode,IBluePrintData
+    {
+
+        public string DataName = "NewVariable";
+        public DataContainerType ContainerType;
+        public DataVariableType VarialbeType;
+
+        public event DataNodeValueChanageHandler ValueChangedDelgate;
+        public string goGuid;
+        private COutputProperty data;
+
+        public DataNode(string nodeGuid,BPManager bPMng) : base(nodeGuid)
+        {
+            data = new COutputProperty();
+            type = BluePrintType.DATA;
+            data.GetNodeIdDelegateInternal += OnValueChange;
+            this.bpManager = bPMng;
+        }
+
+        public COutputProperty Data
+        {
+            get
+            {
+                if (data.ObjectProperty == null||data.ObjectProperty.ToString().Equals("null"))
+                {
+                    if (goGuid != null)
+                    {
+                        data.ObjectProperty = BPUtils.FindGoByGuid(goGuid);
+                    }
+
+                }
+                return data;
+            }
+            set
+            {
+                this.data = value;
+            }
+        }
+
+        public override void Destory()
+        {
+            base.Destory();
+            data = null;
+        }
+
+        public void RegisteAttributeSynchronization()
+        {
+        }
+
+        void OnValueChange(object value)
+        {
+            if (ValueChangedDelgate != null)
+                ValueChangedDelgate(this.NodeId, value);
+        }
+    }
+}

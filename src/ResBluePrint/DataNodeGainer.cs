@@ -1,0 +1,16 @@
+namespace ResBluePrint
+{
+    public class DataNodeGainer : CBaseBluePrintNode, IBluePrintData
+    {
+        public DataNode Refence;
+        public COutputProperty Data { get; set; }
+
+        public DataNodeGainer(DataNode dataNode, string nodeGuid,BPManager bpMng) : base(nodeGuid)
+        {
+            type = BluePrintType.Data_Gainer;
+            Refence = dataNode;
+            Data = dataNode?.Data;
+            this.bpManager = bpMng;
+        }
+    }
+}

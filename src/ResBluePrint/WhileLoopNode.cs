@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace ResBluePrint
+{
+    public class WhileLoopNode : CBaseBluePrintNode
+    {
+        public CInputProperty Condition;
+        /// <summary>
+        /// 循环体主体
+        /// </summary>
+        public CBaseBluePrintNode LoopBodyNode;
+        /// <summary>
+        /// 循环体完成后输出的节点
+        /// </summary>
+        public CBaseBluePrintNode CompletedNode;
+        readonly int Max_LoopCount = 50;
+        public WhileLoopNode(string nodeGuid) : base(nodeGuid)
+        {
+            type = BluePrintType.Control_WhileLoop;
+            Condition = new CInputProperty()
+            {
+                ObjectProperty = false
+            };
+        }
+
+        public override void Process()
+        {
+            for (int i = 0; ((bool)Condition.ObjectProperty) && LoopBodyNode != null && i < Max_LoopCount; i++)
+            {
+                LoopBodyNode.Process();
+            }
+            if (CompletedNode != null)
+                CompletedNode.Process();
+        }
+
+        public override void Destory()
+        {
+            base.Destory();
+            Condition = null;
+        } 
+    }
+}

@@ -1,0 +1,150 @@
+using Autofac;
+using UnityEngine;
+
+namespace PelmeLix
+{
+    public interface IAirWallComponent : ISRServiceResComponent
+    {
+        AirWallComponentProperty AirWallData { get; }
+
+        /// <summary>
+        /// 初始化空气墙
+        /// </summary>
+        void InitAllWall();
+        /// <summary>
+        /// 根据传入信息创建空气墙
+        /// </summary>
+        void CreatWall(AirWallInfo info);
+
+        /// <summary>
+        /// 根据传入信息初始化空气墙数据
+        /// </summary>
+        void InitWallData(AirWallInfo info);
+
+        GameObject CreatWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size);
+        /// <summary>
+        /// 删除空气墙
+        /// </summary>
+        void DeleteAirWall(AirWallInfo info);
+
+        /// <summary>
+        /// 刷新空气墙的位置信息
+        /// </summary>
+        void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 sizi);
+    }
+
+    [Register]
+    public class AirWallComponent : SRComponentBase, IAirWallComponent
+    {
+        private bool _init = false;
+        public AirWallComponentProperty AirWallData { get { return Propertys as AirWallComponentProperty; } }
+
+        public override void Init()
+        {
+            if (_init) return;
+            base.Init();
+            InitAllWall();
+            _init = true;
+        }
+
+        public override string GetDependNugetInfo()
+        {
+            return string.Empty;
+        }
+
+        public override void Active()
+        {
+            base.Active();
+        }
+        public override void Destroy()
+        {
+            base.Destroy();
+            if (AirWallData != null && AirWallData.AirWallData != null)
+            {
+                DeleteAirWall(AirWallData.AirWallData);
+            }
+        }
+        public void InitAllWall()
+        {
+            if (AirWallData != null && AirWallData.AirWallData != null)
+            {
+                CreatWall(AirWallData.AirWallData);
+            }
+        }
+        /// <summary>
+        /// 创建一个空气墙
+        /// </summary>
+        /// <param name="info"></param>
+        public void CreatWall(AirWallInfo info)
+        {
+            if (info == null)
+            {
+                DebugUtil.Log(" CreatWall faild AirWallInfo null ", "#72ddddff");
+                return;
+            }
+            InitWallData(info);
+        }
+        public void InitWallData(AirWallInfo info)
+        {
+            info.wall = Agent.AgentRealObj.transform;
+            info.ReshAirWallSize();
+
+        }
+        /// <summary>
+        /// 生成空气墙GameObject
+        /// </summary>
+        /// <param name="LocalPosition"></param>
+        /// <param name="LocalRotation"></param>
+        /// <param name="Size"></param>
+        /// <returns></returns>
+        public GameObject CreatWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size)
+        {
+            GameObject obj = Resources.Load<GameObject>("SRServiceResourceEditorLib/AirWall/AirWall333");
+            var material = Resources.Load<Material>("SRServiceResourceEditorLib/AirWall/AirWallMaterial");
+
+            if (obj == null)
+            {
+                obj = new GameObject("AirWall");
+                var meshRenderer = obj.AddComponent<MeshRenderer>();
+                meshRenderer.material = material;
+                var BoxCollider = obj.AddComponent<BoxCollider>();
+                obj.transform.parent = Agent.AgentRealObj.transform;
+                return obj;
+            }
+            else
+            {
+                var air = GameObject.Instantiate(obj);
+                air.transform.parent = Agent.AgentRealObj.transform;
+                air.transform.localPosition = Vector3.zero;
+                air.transform.localEulerAngles = Vector3.zero;
+                var meshRenderer = air.GetComponent<MeshRenderer>();
+                meshRenderer.enabled = true;
+                return air;
+            }
+
+        }
+        /// <summary>
+        /// 删除空气墙
+        /// </summary>
+        /// <param name="info"></param>
+        public void DeleteAirWall(AirWallInfo info)
+        {
+            if (info != null && info.wall != null)
+            {
+                info.Size = Vector3.zero;
+                info.ReshAirWallSize();
+            }
+        }
+
+        /// <summary>
+        /// 刷新空气墙的位置信息
+        /// </summary>
+        public void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 sizi)
+        {
+            AirWallData.AirWallData.LocalPosition = position;
+            AirWallData.AirWallData.LocalRotation = rotation;
+        }
+
+
+    }
+}

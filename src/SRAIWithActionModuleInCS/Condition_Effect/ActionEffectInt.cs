@@ -1,0 +1,48 @@
+using Autofac;
+using UnityEngine;
+
+namespace SRAIPlanner
+{
+    [RegisterAttribute(As = typeof(IActionEffect), Key = typeof(int))]
+    internal class ActionEffectInt: ActionEffect
+    {
+        public override void Effective()
+        {
+            int pro = 0;
+            
+            switch (CmpType)
+            {
+                case ComputeType.ADD:
+                    {
+                        pro = 0;
+                        if (DataA.TryGetProperty<int>(DataAProperty, out pro))
+                        {
+                            pro += (int)Value;
+                            DataA.SetProperty(DataAProperty, pro);
+                        }
+                    }
+                    break;
+                case ComputeType.MINUS:
+                    {
+                        pro = 0;
+                        if (DataA.TryGetProperty<int>(DataAProperty, out pro))
+                        {
+                            pro -= (int)Value;
+                            DataA.SetProperty(DataAProperty, pro);
+                        }
+                    }
+                    break;
+                case ComputeType.EQUAL:
+                    {
+                        pro = 0;
+                        if (DataA.TryGetProperty<int>(DataAProperty, out pro))
+                        {
+                            pro = (int)Value;
+                            DataA.SetProperty(DataAProperty, pro);
+                        }
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Timers;
+using UnityEngine;
+using Autofac;
+
+namespace PelmeLix.GlobalComponent
+{
+    [RegisterAttribute]
+    public class GlobalComponent : SRComponentBase, IGlobalComponent
+    {
+        /// <summary>
+        /// GlobalComponent数据属性
+        /// </summary>
+        public GlobalComponentProperty GlobalDate => Propertys as GlobalComponentProperty;
+
+        /// <summary>
+        /// 碰撞层级表
+        /// </summary>
+        public List<Layer> Layers { get; set; }
+        /// <summary>
+        /// 碰撞层级矩阵
+        /// </summary>
+        public bool[,] CollisionMatrix { get; set; }
+
+        private bool _init = false;
+
+        /// <summary>
+        /// 初始化
+        /// </summary>
+        public override void Init()
+        {
+            //加载层级名
+            //加载碰撞矩阵
+
+            base.Init();
+            if (_init)
+                return;
+            DebugUtil.Log("GlobalComponent init !", "#72ddddff");
+            Layers = GlobalDate.LayerProperty.Layers;
+            CollisionMatrix = GlobalDate.CollisionMatrixProperty.CollisionMatrix;
+
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace ResBluePrint
+{
+    public delegate void ModifyBPNodeDatasDelegate(string bpMngName, List<BPNodeData> dataList);
+
+    public delegate void DataNodeValueChanageHandler(string nodeID, object value);
+    public delegate void SelfDestoryDelegate(string nodeId);
+    public delegate void GetValueChangeEventHandler(object value);
+
+    public delegate void CustomFinished(List<Object> list);
+}

@@ -1,0 +1,10 @@
+using System.Reflection;
+
+namespace ResBluePrint
+{
+    public interface IBPActionAssembly
+    {
+        Assembly GatAssembly();
+
+    }
+}

@@ -1,0 +1,58 @@
+using Autofac;
+using UnityEngine;
+
+namespace PelmeLix;
+
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 2)]
+public class CapsuleColliderInfo : ColliderInfoBase
+{
+    //CapsuleCollider
+    public double CenterX { get; set; }
+    public double CenterY { get; set; }
+    public double CenterZ { get; set; }
+    public double Radius { get; set; }
+    public double Hight { get; set; }
+    public int Direction { get; set; }
+
+    public override void Serialize(LitJson.JsonData json)
+    {
+        base.Serialize(json);
+        WriteValue(json, "CenterX", CenterX);
+        WriteValue(json, "CenterY", CenterY);
+        WriteValue(json, "CenterZ", CenterZ);
+
+        WriteValue(json, "Radius", Radius);
+        WriteValue(json, "Hight", Hight);
+        WriteValue(json, "Direction", Direction);
+    }
+
+    public override void DeSerialize(LitJson.JsonData json)
+    {
+        base.DeSerialize(json);
+        CenterX = ReadFloat(json, "CenterX");
+        CenterY = ReadFloat(json, "CenterY");
+        CenterZ = ReadFloat(json, "CenterZ");
+
+        Radius = ReadFloat(json, "Radius");
+        Hight = ReadFloat(json, "Hight");
+        Direction = ReadInteger(json, "Direction");
+    }
+
+    public override void Init(GameObject obj)
+    {
+        if (obj == null)
+        {
+            DebugUtil.Log("空的对象无法初始化ColliderInfo", "#72ddddff");
+            return;
+        }
+
+        base.Init(obj);
+        CapsuleCollider capsuleCollider = obj.AddComponent<CapsuleCollider>();
+        capsuleCollider.center = new Vector3((float)CenterX, (float)CenterY, (float)CenterZ);
+        capsuleCollider.radius = (float)Radius;
+        capsuleCollider.height = (float)Hight;
+        capsuleCollider.direction = Direction;
+        capsuleCollider.isTrigger = IsTrigger;
+        Collider = capsuleCollider;
+    }
+}

@@ -1,0 +1,23 @@
+using Autofac;
+using UnityEngine;
+
+namespace PelmeLix;
+
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 3)]
+public class MeshColliderInfo : ColliderInfoBase
+{
+    //MeshCollider
+
+    public override void Init(GameObject obj)
+    {
+        if (obj == null)
+        {
+            DebugUtil.Log("空的对象无法初始化ColliderInfo", "#72ddddff");
+            return;
+        }
+
+        base.Init(obj);
+        MeshCollider meshCollider = obj.AddComponent<MeshCollider>();
+        Collider = meshCollider;
+    }
+}

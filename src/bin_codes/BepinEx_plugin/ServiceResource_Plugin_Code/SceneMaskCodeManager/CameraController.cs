@@ -1,0 +1,71 @@
+using UnityEngine;
+
+namespace PelmeLix
+{
+    public class CameraController
+    {
+        Camera mapCamera;
+
+        GameObject mapControllerCamera;
+
+        public GameObject MapControllerCamera
+        {
+            get
+            {
+                if (mapControllerCamera == null)
+                {
+                    mapControllerCamera = new GameObject("MapControllerCamera");
+                    mapCamera = mapControllerCamera.AddComponent<Camera>();
+                    mapCamera.orthographic = true;
+                    mapCamera.orthographicSize = 100;
+                    mapControllerCamera.transform.position = new Vector3(0, 75, 0);
+                    mapControllerCamera.transform.localEulerAngles = new Vector3(90, 0, 0);
+                }
+                return mapControllerCamera;
+            }
+        }
+
+        private bool isEditor;
+        public bool IsEditor
+        {
+            get
+            {
+                return isEditor;
+            }
+            set
+            {
+                isEditor = value;
+                if (value)
+                {
+                    Camera.main.gameObject.SetActive(false);
+                    MapControllerCamera.SetActive(true);
+                }
+                else
+                {
+                    Camera.main.gameObject.SetActive(true);
+                    MapControllerCamera.SetActive(false);
+                }
+            }
+        }
+
+
+        public Vector3 TerrinPoint(Vector3 mousePos)
+        {
+            RaycastHit raycasthit;
+            Ray ray = mapCamera.ScreenPointToRay(mousePos);
+            bool flag = Physics.Raycast(ray, out raycasthit);
+
+            if (flag)
+            {
+                Debug.Log(raycasthit.point);
+
+            }
+            else
+            {
+                raycasthit.point = new Vector3(-1, -1, -1);
+            }
+
+            return raycasthit.point;
+        }
+    }
+}

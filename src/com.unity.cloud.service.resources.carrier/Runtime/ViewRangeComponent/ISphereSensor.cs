@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PelmeLix.ViewRangeComponent
+{
+    public interface ISphereSensor : ISensorBase
+    {
+        float radius { get;}
+
+        void SetRadius(float radius);
+    }
+}

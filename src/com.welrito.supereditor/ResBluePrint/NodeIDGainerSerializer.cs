@@ -1,0 +1,33 @@
+using Game;
+using DataNode = Game.DataNode;
+
+namespace ResBluePrint
+{
+    class NodeIDGainerSerializer : BaseBPNodeSerializer
+    {
+        public NodeIDGainerSerializer(BPManager manager) : base(manager)
+        {
+        }
+        public override BPNodeData GetData(CBaseBluePrintNode node)
+        {
+            BPNodeData data = new BPNodeData();
+            data.nodeID = node.NodeId;
+            data.type = node.type;
+
+            DataNodeIDGainer dataGain = node as DataNodeIDGainer;
+            data.inputParams = new object[] { dataGain.Refence.NodeId };
+            data.outputParams = COutPutProperties2Array(new COutputProperty[] { dataGain.Data });
+            return data;
+        }
+
+        public override CBaseBluePrintNode GetNode(BPNodeData data)
+        {
+            DataNodeIDGainer bpNode = BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNodeIDGainer;
+            //获取输入参数了
+            string refID = data.inputParams[0] as string;
+            bpNode.Refence = BPAttributeCache.Instance.GetNodeByNodeID(refID) as Game.DataNode;
+            bpNode.Data = Array2COutputProperties(data.outputParams)[0];
+            return bpNode;
+        }
+    }
+}
