@@ -4,7 +4,6 @@ using InspectorAttribute;
 using UnityEngine;
 using AgentAttributeInCSharp;
 using LuaInterface;
-using AssetPipeline;
 
 namespace PelmeLix
 {

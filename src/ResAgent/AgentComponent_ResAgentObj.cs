@@ -1,6 +1,4 @@
 using System;
-using AssetPipeline;
-using SRInputSystem;
 using UnityEngine;
 using InspectorAttribute;
 using AgentAttributeInCSharp;

@@ -1,13 +1,9 @@
 using System;
 using AgentAttributeInCSharp;
-using EditorDecorate;
 using InspectorAttribute;
 using LuaInterface;
 using UnityEngine;
-using EditorCustomInspector;
-using GameData;
 using Autofac;
-using SRInputSystem;
 
 namespace PelmeLix
 {

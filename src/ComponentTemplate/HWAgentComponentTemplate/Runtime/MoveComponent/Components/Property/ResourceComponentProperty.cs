@@ -68,9 +68,4 @@ namespace PelmeLix
             this.SceneNodeType = ReadInteger(json, nameof(SceneNodeType), 0);
         }
     }
-
-    public class MoveBluePrint : IBluePrintCom, INextNode
-    {
-        public CBaseBluePrintNode nextNode { get; set; }
-    }
 }

@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine (UnityEngine, not rebuilt here): Application paths and platform, Time.
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public static partial class Application
+    {
+        /// <summary>$PELMELIX_STREAMING_ASSETS, else ./StreamingAssets.</summary>
+        public static string streamingAssetsPath => Environment.GetEnvironmentVariable("PELMELIX_STREAMING_ASSETS") is string s && s.Length > 0
+            ? s : Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
+        /// <summary>$PELMELIX_PERSISTENT_DATA, else ./PersistentData.</summary>
+        public static string persistentDataPath => Environment.GetEnvironmentVariable("PELMELIX_PERSISTENT_DATA") is string s && s.Length > 0
+            ? s : Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying { get; set; } = true;
+    }
+
+    public static partial class Time
+    {
+        static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static int frameCount { get; internal set; }
+        public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
+    }
+}

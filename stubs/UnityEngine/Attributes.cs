@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine (UnityEngine, not rebuilt here): inspector attributes (markers only).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed partial class SerializeField : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed partial class HideInInspector : Attribute { }
+}
