@@ -128,7 +128,7 @@ namespace ResBluePrint
                     {
                         bindMessage = InputParameters[1].ObjectProperty as String;
                     }
-                    MessageHelper.AddListener(bindMessage, Process);
+                    MessageHelper.MessageHelper.AddListener(bindMessage, Process);
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace ResBluePrint
             }
             else
             {
-                MessageHelper.RemoveListener(bindMessage,Process);
+                MessageHelper.MessageHelper.RemoveListener(bindMessage,Process);
             }
         }
 
@@ -167,7 +167,7 @@ namespace ResBluePrint
                 method.Invoke(BindObject, new object[] { false });
             }
 
-            MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
         }
 
         private void ChangeComponent()

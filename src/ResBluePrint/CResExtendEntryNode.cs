@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Object = UnityEngine.Object;
 using SRInputEventSystemLib;
-using ResUtil;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -168,7 +167,7 @@ namespace ResBluePrint
                     if (method.Name.Contains("OnMessageReceiverPro"))
                     {
                         bindMessage = InputParameters[1].ObjectProperty as String;
-                        MessageHelper.AddListener<string>(bindMessage, Process);
+                        MessageHelper.MessageHelper.AddListener<string>(bindMessage, Process);
                         return;
                     }
                     if (method.Name.Contains("OnChangeVariable"))
@@ -176,7 +175,7 @@ namespace ResBluePrint
                         (this.BindObject as IResBluePrintCom).BPMgr = this.bpManager;
                         method.Invoke(BindObject,new []{InputParameters[1].ObjectProperty});
                         bindMessage = "Change_"+InputParameters[1].ObjectProperty;
-                        MessageHelper.AddListener<string>(bindMessage, Process);
+                        MessageHelper.MessageHelper.AddListener<string>(bindMessage, Process);
                         return;
                     }
                     if(method.Name.Equals("GetKey")||method.Name.Equals("GetKeyUp")||method.Name.Equals("GetKeyDown")||
@@ -198,7 +197,7 @@ namespace ResBluePrint
                         var gui = BPUtils.FindGuiByGo(ownerobj.gameObject);
                         bindMessage = method.Name + keyStr+gui;
                         
-                        MessageHelper.AddListener<float>(bindMessage, Process);
+                        MessageHelper.MessageHelper.AddListener<float>(bindMessage, Process);
                         return;
                     }
                     //目标点击函数执行方法取消,转到DataNode的赋值操作，实现扩展更加丰富的数据节点链路管理
@@ -235,7 +234,7 @@ namespace ResBluePrint
                     }
 
 
-                    MessageHelper.AddListener(bindMessage, Process);
+                    MessageHelper.MessageHelper.AddListener(bindMessage, Process);
 
                 }
             }
@@ -263,7 +262,7 @@ namespace ResBluePrint
             }
             else
             {
-                MessageHelper.RemoveListener(bindMessage, Process);
+                MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
             }
         }
 
@@ -279,7 +278,7 @@ namespace ResBluePrint
                 method.Invoke(BindObject, new object[] { false });
             }
 
-            MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
         }
 
         private void ChangeComponent()

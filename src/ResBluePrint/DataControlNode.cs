@@ -79,7 +79,7 @@ namespace ResBluePrint
             else
             {
                 var outputMsg = "DataControl node can not to process.";
-                MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
             }
             if (retValue != null)
             {
@@ -117,7 +117,7 @@ namespace ResBluePrint
                     if (infos[i].ParameterType != item?.GetType() && infos[i].ParameterType == null)
                     {
                         outputMsg = "Improper parameter(action node).";
-                        MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
+                        MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
                         return false;
                     }
 
@@ -126,7 +126,7 @@ namespace ResBluePrint
             else
             {
                 outputMsg = "Improper parameter(action node).";
-                MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);
                 return false;
             }
 

@@ -4,25 +4,6 @@ using Object = UnityEngine.Object;
 
 namespace ResBluePrint
 {
-    public enum DataContainerType
-    {
-        DATA = 0,
-        GameObject = 1,
-        Array = 2,
-        List = 3,
-    }
-
-    public enum DataVariableType
-    {
-        NULL,
-        BOOL,
-        INT,
-        FLOAT,
-        STRING,
-        GAMEOBJECT,
-        ANIMATIONCLIP,
-    }
-
     public class DataNode : CBaseBluePrintNode,IBluePrintData
     {
 

@@ -93,13 +93,13 @@ namespace ResBluePrint
                     bindMessage = Method.Name + BPUtils.FindGuiByGo(ownerobj.gameObject);
                     Method.Invoke(BindObject, new object[] { true });
     
-                    MessageHelper.AddListener(bindMessage, Process);
+                    MessageHelper.MessageHelper.AddListener(bindMessage, Process);
                 }
             }
-            MessageHelper.AddListener<string>(startPath.ObjectProperty.ToString(), StartProcess);
-            MessageHelper.AddListener(startPath.ObjectProperty.ToString() + "_End", ChangeIsOpenToTrue);
+            MessageHelper.MessageHelper.AddListener<string>(startPath.ObjectProperty.ToString(), StartProcess);
+            MessageHelper.MessageHelper.AddListener(startPath.ObjectProperty.ToString() + "_End", ChangeIsOpenToTrue);
     
-            MessageHelper.AddListener<string>(endPath.ObjectProperty.ToString(), EndProcess);
+            MessageHelper.MessageHelper.AddListener<string>(endPath.ObjectProperty.ToString(), EndProcess);
         }
     
         public override void Destory()
@@ -149,14 +149,14 @@ namespace ResBluePrint
         {
             base.Stop();
             Method.Invoke(BindObject, new object[] { false });
-            MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
         }
     
         public override void Pause()
         {
             base.Pause();
             Method.Invoke(BindObject, new object[] { false });
-            MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
         }
     
     

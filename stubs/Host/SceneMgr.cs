@@ -15,7 +15,7 @@ namespace SceneMgr
         public Scene Scene;
     }
 
-    public class SceneDescriptor
+    public partial class SceneDescriptor
     {
         public List<SceneNode> SceneNodes = new List<SceneNode>();
 
@@ -25,7 +25,7 @@ namespace SceneMgr
         }
     }
 
-    public class Scene
+    public partial class Scene
     {
         public SceneDescriptor Root = new SceneDescriptor();
         private readonly Dictionary<string, string> _infos = new Dictionary<string, string>();
@@ -53,7 +53,7 @@ namespace SceneMgr
         }
     }
 
-    public class SceneManager
+    public partial class SceneManager
     {
         public static SceneManager Instance { get; } = new SceneManager();
 

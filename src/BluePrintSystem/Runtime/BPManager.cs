@@ -1,4 +1,3 @@
-using BluePrint;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using BluePrint;
 using ResBluePrint;
 
 using UnityEngine;

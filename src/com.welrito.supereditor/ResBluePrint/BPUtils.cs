@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SceneMgr;
-using Game;
 using System.Text.RegularExpressions;
 using System.Linq;
 

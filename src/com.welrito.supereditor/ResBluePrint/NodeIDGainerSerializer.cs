@@ -1,5 +1,3 @@
-using Game;
-using DataNode = Game.DataNode;
 
 namespace ResBluePrint
 {
@@ -25,7 +23,7 @@ namespace ResBluePrint
             DataNodeIDGainer bpNode = BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNodeIDGainer;
             //获取输入参数了
             string refID = data.inputParams[0] as string;
-            bpNode.Refence = BPAttributeCache.Instance.GetNodeByNodeID(refID) as Game.DataNode;
+            bpNode.Refence = BPAttributeCache.Instance.GetNodeByNodeID(refID) as DataNode;
             bpNode.Data = Array2COutputProperties(data.outputParams)[0];
             return bpNode;
         }

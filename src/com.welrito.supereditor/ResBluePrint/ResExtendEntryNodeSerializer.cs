@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game;
 
 namespace ResBluePrint
 {
@@ -50,7 +49,7 @@ namespace ResBluePrint
                     CInputProperty property = listInputParams[i];
                     if (i == 0)
                     {
-                        CBaseBluePrintNode node = NodeSerializer.Serializer.BPnodes.Find(x => x.NodeId == resEx.NodeId);
+                        CBaseBluePrintNode node = bpManager.Serializer.BPnodes.Find(x => x.NodeId == resEx.NodeId);
                         if (node != null)
                         {
                             resEx.InputParameters[0] = node.InputParameters[0];

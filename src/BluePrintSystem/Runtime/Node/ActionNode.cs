@@ -1,4 +1,3 @@
-using BluePrint;
 using System.Collections.Generic;
 
 using System.Reflection;

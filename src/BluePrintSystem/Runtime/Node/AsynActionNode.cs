@@ -1,4 +1,3 @@
-using BluePrint;
 using System;
 using System.Collections.Generic;
 using System.Reflection;

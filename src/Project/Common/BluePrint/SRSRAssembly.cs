@@ -1,11 +1,8 @@
 using System.Reflection;
-using AssemblyMgr;
-
-using BluePrintAttribute = Autofac.RegisterAttribute;
 
 namespace ResBluePrint
 {
-    [BluePrintAttribute(As = typeof(IBPActionAssembly), Key = "PelmeLix", Singleton = true)]
+    [Autofac.Register(As = typeof(IBPActionAssembly), Key = "PelmeLix", Singleton = true)]
     public class SRSRAssembly : IBPActionAssembly
     {
         public Assembly GatAssembly()

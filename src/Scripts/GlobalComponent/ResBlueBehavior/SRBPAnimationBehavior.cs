@@ -25,7 +25,7 @@ namespace PelmeLix.BluePrintBehavior
             component.Play(animationName,(s,i)=> {
                 if(!string.IsNullOrEmpty(EndMessageType))
                {
-                   MessageHelper.BroadcastMsg(EndMessageType);
+                   MessageHelper.MessageHelper.BroadcastMsg(EndMessageType);
                }
             });
         }

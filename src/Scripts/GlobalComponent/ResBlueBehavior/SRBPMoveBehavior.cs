@@ -85,7 +85,7 @@ namespace PelmeLix.BluePrintBehavior
             {
                 if(!string.IsNullOrEmpty(endMsgName))
                 {
-                    MessageHelper.BroadcastMsg(endMsgName, targetObj.ToString());
+                    MessageHelper.MessageHelper.BroadcastMsg(endMsgName, targetObj.ToString());
                 }
             }, distance: distance);
 
@@ -144,7 +144,7 @@ namespace PelmeLix.BluePrintBehavior
             {
                 if (!string.IsNullOrEmpty(moveEndMsgName))
                 {
-                    MessageHelper.BroadcastMsg(moveEndMsgName);
+                    MessageHelper.MessageHelper.BroadcastMsg(moveEndMsgName);
                 }
             });
             if (moveComponent?.GetMoveTypeState() == MoveTypeState.TargetVector || !isInstantlyGotoPath)

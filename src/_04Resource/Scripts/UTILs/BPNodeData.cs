@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;
-using Tomato.ReflectionFakes;
 
 namespace ResBluePrint
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Xml.Serialization;
-using ComponentAccess;
 using LitJson;
 using UnityEngine;
 

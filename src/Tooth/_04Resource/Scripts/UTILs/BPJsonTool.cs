@@ -40,7 +40,7 @@ namespace ResBluePrint
         }
         public override bool CanConvert(Type objectType)
         {
-            return objectType == typeof(Int32) || objectType == typeof(Int64) || objectType == typeof(int) || objectType == typeof(Object);
+            return objectType == typeof(Int32) || objectType == typeof(Int64) || objectType == typeof(int) || objectType == typeof(object);
         }
     }
 
@@ -310,16 +310,6 @@ namespace ResBluePrint
             settings.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
             settings.NullValueHandling = NullValueHandling.Ignore;
 
-            // 关闭Unity的Vector转换
-            foreach (var converter in settings.Converters)
-            {
-                if (converter is Newtonsoft.Json.Converters.VectorConverter vectorConverter)
-                {
-                    vectorConverter.EnableVector2 = false;
-                    vectorConverter.EnableVector3 = false;
-                    vectorConverter.EnableVector4 = false;
-                }
-            }
             settings.Converters.Add(new Vector2Converter());
             settings.Converters.Add(new Vector3Converter());
             settings.Converters.Add(new ColorConverter());

@@ -1,5 +1,4 @@
 using ResBluePrint;
-using ResReferenceManager;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,20 +4,6 @@ using UnityEngine;
 
 namespace ResBluePrint
 {
-    public enum BPContextType
-    {
-        Server,
-        Client,
-        BothSides
-    }
-
-    public enum BluePrintType
-    {
-        Invoker,
-        Container,
-        Resource
-    }
-
     public class CBaseBluePrintNode
     {
         public string NodeId;

@@ -1,6 +1,5 @@
 namespace ResBluePrint
 {
-    public delegate void GetValueChangeEventHandler(object value);
 	public class COutputProperty : CBaseProperty
 	{
 		//数据引用的对象名称

@@ -7,7 +7,7 @@ namespace ResBluePrint
     /// </summary>
     internal class BPGameObjectControl_Unity : IResBluePrintCom
     {
-        public ResBluePrintConnect.BPManager BPMgr { get; set; }
+        public BPManager BPMgr { get; set; }
 
         public string Info { get; set; } = "BPGameObjectControl_Unity";
 

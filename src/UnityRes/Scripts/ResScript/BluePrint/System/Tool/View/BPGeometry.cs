@@ -57,7 +57,7 @@ namespace ResBluePrint
             if (vector1 == Vector3.zero || vector2 == Vector3.zero)
             {
                 var warnmsg = "向量角度计算错误：参数中存在零向量，请重新输入参数。";
-                MessageHelper.BroadcastMsg("Debug_Print2Console", warnmsg);
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_Print2Console", warnmsg);
                 Debug.LogWarning(warnmsg);
                 return 0;
             }
