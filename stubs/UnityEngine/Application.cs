@@ -15,7 +15,7 @@ namespace UnityEngine
         /// <summary>$PELMELIX_PERSISTENT_DATA, else ./PersistentData.</summary>
         public static string persistentDataPath => Environment.GetEnvironmentVariable("PELMELIX_PERSISTENT_DATA") is string s && s.Length > 0
             ? s : Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer; // the host is a desktop (Windows) player
         public static bool isPlaying { get; set; } = true;
     }
 

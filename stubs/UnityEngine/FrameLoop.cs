@@ -46,13 +46,14 @@ namespace UnityEngine
         /// <summary>The scene roots in order.</summary>
         public static GameObject[] SceneRoots => GameObject.GetRootObjects();
 
-        /// <summary>Destroys every GameObject and resets Time (between tests).</summary>
+        /// <summary>Destroys every GameObject and resets Time and Input (between tests).</summary>
         public static void Reset()
         {
             s_PendingDestroy.Clear();
             foreach (var go in GameObject.GetRootObjects()) Object.DestroyImmediate(go);
             GameObject.s_All.Clear();
             Time.deltaTime = 0; Time.time = 0; Time.frameCount = 0;
+            Input.Reset();
         }
     }
 }

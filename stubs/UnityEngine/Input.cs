@@ -33,5 +33,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held && s.frame == Time.frameCount;
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static int touchCount { get; private set; }
+        internal static void Reset() { s_Keys.Clear(); touchCount = 0; }
     }
 }

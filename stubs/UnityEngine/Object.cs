@@ -48,9 +48,9 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static Object Instantiate(Object original, Transform parent = null)
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
+        static Object Clone(Object original, Transform parent)
         {
             if (!IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject go) { var c = GameObject.CloneTree(go, parent); return c; }

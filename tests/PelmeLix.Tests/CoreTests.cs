@@ -1,0 +1,37 @@
+using Example;
+using PelmeLix;
+using ResBluePrint;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests
+{
+    private const string Scene = @"{""objects"":[
+        {""name"":""House"",""guid"":""house-node"",""components"":[{""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""house-1"",""IsSetLayer"":true,""Layer"":3,""ChangeChildrenLayer"":true}}}]},
+        {""name"":""Door"",""parent"":""House"",""guid"":""door-node"",""components"":[{""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""door-1""}}}]}]}";
+
+    [Fact]
+    public void ModuleStartsServiceAndBlueprintRegistry()
+    {
+        SceneHost.StartModule();
+        Assert.True(SRSingleton<SRServiceResService>.Instance.InitFinish);
+        Assert.NotNull(BluePrintManagerPool.Instance.TemplateDic);
+    }
+
+    [Fact]
+    public void AgentsLinkParentAndChildAndGoAwayOnDestroy()
+    {
+        SceneHost.StartModule();
+        var host = new SceneHost();
+        host.Load(Scene);
+        GameObject house = host.Objects["House"], door = host.Objects["Door"];
+        ISRServiceResAgent houseAgent = SRServiceResAgentMgr.Ins.GetAgent(house);
+        Assert.Equal("house-1", houseAgent.AgentGuid);
+        Assert.Same(houseAgent, SRServiceResAgentMgr.Ins.GetAgent(door).ParentAgent);
+        Assert.Equal("door-1", houseAgent.GetChildAgent("door-1").AgentGuid);
+        Assert.Equal(3, door.layer);
+        host.DestroyAll();
+        Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(house));
+        Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(door));
+    }
+}
