@@ -30,6 +30,7 @@ public class CoreTests
         Assert.Same(houseAgent, SRServiceResAgentMgr.Ins.GetAgent(door).ParentAgent);
         Assert.Equal("door-1", houseAgent.GetChildAgent("door-1").AgentGuid);
         Assert.Equal(3, door.layer);
+        Assert.Equal((int)SceneMgr.SceneNodeType.Model, houseAgent.SceneNodeType);
         host.DestroyAll();
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(house));
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(door));

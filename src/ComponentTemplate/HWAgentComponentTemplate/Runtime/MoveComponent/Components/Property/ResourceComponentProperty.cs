@@ -65,7 +65,7 @@ namespace PelmeLix
                 this.Layer = ReadInteger(json, nameof(Layer), 0);
             }
             this.Guid = ReadString(json, nameof(Guid), "");
-            this.SceneNodeType = ReadInteger(json, nameof(SceneNodeType), 0);
+            this.SceneNodeType = ReadInteger(json, nameof(SceneNodeType), -1);
         }
     }
 }
