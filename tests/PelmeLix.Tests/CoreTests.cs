@@ -15,7 +15,7 @@ public class CoreTests
     {
         SceneHost.StartModule();
         Assert.True(SRSingleton<SRServiceResService>.Instance.InitFinish);
-        Assert.NotNull(BluePrintManagerPool.Instance.TemplateDic);
+        Assert.NotEmpty(BluePrintManagerPool.Instance.TemplateDic);
     }
 
     [Fact]
