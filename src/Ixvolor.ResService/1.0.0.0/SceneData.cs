@@ -1,6 +1,5 @@
 using LitJson;
 using System;
-using PelmeLix.Base;
 using UnityEngine;
 
 namespace PelmeLix

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Newtonsoft.Json;
-using Game.Common.Manager;
 using LitJson;
-using Framework;
-using Game.Common.Util;
-using PelmeLix.Base;
 using System.Runtime.CompilerServices;
 
 namespace PelmeLix

@@ -40,5 +40,28 @@ namespace PelmeLix.GlobalComponent
             CollisionMatrix = GlobalDate.CollisionMatrixProperty.CollisionMatrix;
 
         }
+
+        /// <summary>
+        /// 层级序号转层级名，未定义返回空串
+        /// </summary>
+        public string LayerToName(int layer)
+        {
+            Layer item = Layers?.Find(x => x.Index == layer);
+            return item == null ? string.Empty : item.Name;
+        }
+
+        /// <summary>
+        /// 层级名转层级序号，未定义返回-1
+        /// </summary>
+        public int NameToLayer(string layerName)
+        {
+            Layer item = Layers?.Find(x => x.Name == layerName);
+            return item == null ? -1 : item.Index;
+        }
+
+        public override string GetDependNugetInfo()
+        {
+            return string.Empty;
+        }
     }
 }
