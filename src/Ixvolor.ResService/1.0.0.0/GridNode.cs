@@ -51,7 +51,7 @@ namespace PelmeLix
                 leaf = false;
             }
 
-            bound = new Bounds(new Vector3(x, 0, y), new Vector3(width, 40, height));
+            bound = new Bounds(new Vector3(x + width / 2, 0, y + height / 2), new Vector3(width, 40, height));
         }
 
         public GridNode GetNode(Vector3 pos)

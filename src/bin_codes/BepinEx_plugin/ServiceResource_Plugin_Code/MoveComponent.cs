@@ -24,7 +24,7 @@ namespace PelmeLix
             set => _moveControllerType = value;
         }
 
-        private int _moveConsult = 0;
+        private int _moveConsult = 1;
 
         public int MoveConsult
         {

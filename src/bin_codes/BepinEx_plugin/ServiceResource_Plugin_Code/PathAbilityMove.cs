@@ -290,7 +290,7 @@ namespace PelmeLix
                 return false;
             }
 
-            if (Vector3.Distance(this._target.transform.position, position) < ReachDistance)
+            if (Vector3.Distance(this._target.transform.position, position) <= ReachDistance)
             {
                 this._calculateTime = 0f;
                 return true;
@@ -421,7 +421,7 @@ namespace PelmeLix
                 {
                     this._calculateTime += Time.deltaTime;
 
-                    if (this._calculateTime > t)
+                    if (this._calculateTime >= t)
                     {
                         this._calculateTime = t;
                         _index++;
@@ -464,6 +464,7 @@ namespace PelmeLix
                     {
                         this._targetPathEndAction?.Invoke();
                     }
+                    this._calculateTime = 0;
                     this._index = 0;
                 }
                 else if (this._count == 0)

@@ -71,14 +71,13 @@ namespace PelmeLix
             foreach (var item in gridTreesPool)
             {
                 Vector3 fpos = pos;
+                GridData gridData = GetGridContain(item.Key);
+                if (gridData != null)
+                {
+                    fpos -= gridData.Origin;
+                }
                 if (item.Value.root.bound.Contains(fpos))
                 {
-                    GridData gridData = GetGridContain(item.Key);
-                    if (gridData != null)
-                    {
-                        fpos -= gridData.Origin;
-                    }
-
                     return item.Value.GetNode(fpos);
                 }
             }
