@@ -182,8 +182,8 @@ namespace PelmeLix.SlotComponent {
             GameObject newSlotGameObj = new GameObject();
             newSlotGameObj.name = name;
             newSlotGameObj.transform.SetParent(parent);
-            newSlotGameObj.transform.localPosition = Vector3.zero;
-            newSlotGameObj.transform.localRotation = Quaternion.identity;
+            newSlotGameObj.transform.localPosition = localPosition;
+            newSlotGameObj.transform.localRotation = localRotation;
             
             UpdateParentSlotData(newSlotGameObj.transform);
 
@@ -271,6 +271,7 @@ namespace PelmeLix.SlotComponent {
             SlotObject delSlotObj = _slotObjectDic[slotID];
 
             //原生插槽数据不允许删除
+            if (delSlotObj.IsOwnSlot) return false;
             if (!delSlotObj.IsOwnSlot)
             {
                 GameObject.DestroyImmediate(delSlotObj.SlotTransform.gameObject);
@@ -395,6 +396,7 @@ namespace PelmeLix.SlotComponent {
             SlotInfo slotInfo = _slotInfoDic[slotID];
             SlotObject slotObject = _slotObjectDic[slotID];
             slotInfo.UpdateLocalPosition(localPosition);
+            slotObject.UpdateLocalPosition(localPosition);
         }
 
         public void UpdateSlotLocalRot(string slotID, Quaternion localRotation)
@@ -407,6 +409,7 @@ namespace PelmeLix.SlotComponent {
             SlotInfo slotInfo = _slotInfoDic[slotID];
             SlotObject slotObject = _slotObjectDic[slotID];
             slotInfo.UpdateLocalRotation(localRotation);
+            slotObject.UpdateLocalRotation(localRotation);
         }
         
         /// <summary>

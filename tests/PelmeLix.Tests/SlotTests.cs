@@ -1,0 +1,59 @@
+using System.Linq;
+using Example;
+using PelmeLix;
+using PelmeLix.SlotComponent;
+using UnityEngine;
+using Xunit;
+
+public class SlotTests
+{
+    // Robot: an agent whose model is a chain of three bones; Sword: an agent with a bind point "Grip".
+    private static string Scene(string robotSlots = "{}", string gripRot = "\"LocalRotationW\":1") => @"{""objects"":[
+        {""name"":""Robot"",""position"":[2,0,0],""guid"":""robot-node"",""components"":[
+            {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""g-robot""}}},
+            {""type"":""AgentComponent_SlotComponent"",""properties"":{""SlotInfo"":" + robotSlots + @"}}]},
+        {""name"":""Bone1"",""parent"":""Robot"",""position"":[0,1,0]},
+        {""name"":""Bone2"",""parent"":""Bone1"",""position"":[0,1,0]},
+        {""name"":""Bone3"",""parent"":""Bone2"",""position"":[0,1,0]},
+        {""name"":""Sword"",""position"":[5,0,0],""guid"":""sword-node"",""components"":[
+            {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""g-sword""}}},
+            {""type"":""AgentComponent_SlotComponent"",""properties"":{""SlotInfo"":{""BindPointInfos"":[
+                {""BindID"":""bp-grip"",""Guid"":""g-sword"",""Name"":""Grip"",""LocalPositionX"":0,""LocalPositionY"":0.5,""LocalPositionZ"":0," + gripRot + @"}]}}}]}]}";
+
+    private static ISlotComponent Slots(SceneHost h, string name) =>
+        SRServiceResAgentMgr.Ins.GetAgent(h.Objects[name]).GetComponent<ISlotComponent>();
+
+    private static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-4f, $"{expected} != {actual}");
+
+    [Fact]
+    public void SlotTreeIsBuiltFromBonesAndSlotsAreAddedMovedRenamedDeleted()
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene());
+        ISlotComponent slots = Slots(h, "Robot");
+        SlotInfo root = slots.GetSlotByName("[Root]"), b1 = slots.GetSlotByName("Bone1"), b2 = slots.GetSlotByName("Bone2");
+        Assert.Equal("root", root.ParentSlotID);
+        Assert.Equal(root.SlotID, b1.ParentSlotID);
+        Assert.Equal(b2.SlotID, slots.GetSlotByName("Bone3").ParentSlotID);
+        Assert.Same(h.Objects["Bone2"].transform, slots.GetSlotObject(b2.SlotID).SlotTransform);
+        Assert.Equal(4, slots.GetAllSlotID().Count);
+
+        string id = slots.AddSlot("Hand", h.Objects["Bone2"].transform, new Vector3(0, 0, 1), Quaternion.identity);
+        Near(new Vector3(2, 2, 1), h.Objects["Bone2"].transform.Find("Hand").position);
+        slots.UpdateSlotLocalPos(id, new Vector3(1, 0, 0));
+        slots.UpdateSlotLocalRot(id, Quaternion.Euler(0, 90, 0));
+        slots.UpdateSlotName(id, "Grip");
+        Transform hand = slots.GetSlotObjectByName("Grip").SlotTransform;
+        Assert.Equal(b2.SlotID, slots.GetSlot(id).ParentSlotID);
+        Assert.Equal("Grip", hand.name);
+        Near(new Vector3(3, 2, 0), hand.position);
+        Near(Vector3.right, hand.forward);
+
+        Assert.False(slots.DeleteSlot(b1.SlotID));
+        Assert.True(slots.DeleteSlot(id));
+        Assert.Null(slots.GetSlot(id));
+        Assert.Equal(1, h.Objects["Bone2"].transform.childCount);
+        h.DestroyAll();
+    }
+}
