@@ -8,7 +8,7 @@ using Xunit;
 public class SlotTests
 {
     // Robot: an agent whose model is a chain of three bones; Sword: an agent with a bind point "Grip".
-    private static string Scene(string robotSlots = "{}", string gripRot = "\"LocalRotationW\":1") => @"{""objects"":[
+    private static string Scene(string robotSlots = "{}", string grip = "\"LocalPositionY\":0.5,\"LocalRotationW\":1") => @"{""objects"":[
         {""name"":""Robot"",""position"":[2,0,0],""guid"":""robot-node"",""components"":[
             {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""g-robot""}}},
             {""type"":""AgentComponent_SlotComponent"",""properties"":{""SlotInfo"":" + robotSlots + @"}}]},
@@ -18,7 +18,7 @@ public class SlotTests
         {""name"":""Sword"",""position"":[5,0,0],""guid"":""sword-node"",""components"":[
             {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""g-sword""}}},
             {""type"":""AgentComponent_SlotComponent"",""properties"":{""SlotInfo"":{""BindPointInfos"":[
-                {""BindID"":""bp-grip"",""Guid"":""g-sword"",""Name"":""Grip"",""LocalPositionX"":0,""LocalPositionY"":0.5,""LocalPositionZ"":0," + gripRot + @"}]}}}]}]}";
+                {""BindID"":""bp-grip"",""Guid"":""g-sword"",""Name"":""Grip""," + grip + @"}]}}}]}]}";
 
     private static ISlotComponent Slots(SceneHost h, string name) =>
         SRServiceResAgentMgr.Ins.GetAgent(h.Objects[name]).GetComponent<ISlotComponent>();
@@ -54,6 +54,44 @@ public class SlotTests
         Assert.True(slots.DeleteSlot(id));
         Assert.Null(slots.GetSlot(id));
         Assert.Equal(1, h.Objects["Bone2"].transform.childCount);
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void AgentBoundToSlotByNameFollowsItAndStaysWhereItIsWhenUnbound()
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene());
+        ISlotComponent slots = Slots(h, "Robot");
+        GameObject sword = h.Objects["Sword"];
+        slots.AddSlot("Hand", h.Objects["Bone2"].transform, new Vector3(0, 0, 1), Quaternion.identity);
+        Transform hand = slots.GetSlotObjectByName("Hand").SlotTransform;
+
+        Assert.False(slots.BindActionByName("NoSuchSlot", sword, "g-sword", "Grip"));
+        Assert.True(slots.BindActionByName("Hand", sword, "g-sword", "Grip"));
+        Assert.Same(hand, sword.transform.parent);
+        Near(hand.position - new Vector3(0, 0.5f, 0), sword.transform.position);   // the grip sits on the slot
+        h.Objects["Robot"].transform.position = new Vector3(10, 0, 0);
+        Near(hand.position - new Vector3(0, 0.5f, 0), sword.transform.position);
+
+        Assert.True(slots.RemoveBindByName("Hand", sword, "g-sword", "Grip"));
+        Assert.Null(sword.transform.parent);
+        Near(new Vector3(10, 1.5f, 1), sword.transform.position);
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void RotatedBindPointLandsOnTheSlot()
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene(grip: "\"LocalPositionX\":0.5,\"LocalRotationY\":0.70710677,\"LocalRotationW\":0.70710677"));
+        ISlotComponent slots = Slots(h, "Robot");
+        Transform sword = h.Objects["Sword"].transform, bone3 = h.Objects["Bone3"].transform;
+        Assert.True(slots.BindActionByName("Bone3", sword.gameObject, "g-sword", "Grip"));
+        Near(bone3.position, sword.TransformPoint(new Vector3(0.5f, 0, 0)));
+        Near(bone3.forward, sword.rotation * (Quaternion.Euler(0, 90, 0) * Vector3.forward));
         h.DestroyAll();
     }
 }

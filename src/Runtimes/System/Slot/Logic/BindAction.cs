@@ -82,8 +82,8 @@ namespace PelmeLix.SlotComponent
             }
 
             t.SetParent(slotTrans);
-            t.localPosition = -localPositon;
-            t.localRotation = localRotation;
+            t.localPosition = -(Quaternion.Inverse(localRotation) * localPositon);
+            t.localRotation = Quaternion.Inverse(localRotation);
             if (!_childrenTrans.Contains(t))
             {
                 _childrenTrans.Add(t);
