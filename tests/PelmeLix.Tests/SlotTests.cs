@@ -94,4 +94,31 @@ public class SlotTests
         Near(bone3.forward, sword.rotation * (Quaternion.Euler(0, 90, 0) * Vector3.forward));
         h.DestroyAll();
     }
+
+    [Fact]
+    public void SlotTreeSavedAndLoadedComesBackTheSame()
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene());
+        ISlotComponent slots = Slots(h, "Robot");
+        string id = slots.AddSlot("Hand", h.Objects["Bone2"].transform, Vector3.zero, Quaternion.identity);
+        slots.UpdateSlot(id, new Vector3(1, 0, 0), Quaternion.Euler(0, 90, 0));
+        slots.UpdateSlotName(id, "Grip");
+        var saved = slots.GetAllSlotArray().ToDictionary(s => s.SlotID, s => (s.ParentSlotID, s.Name, s.SiblingIndex, s.IsOwnSlot));
+        string json = h.GetProperty("Robot", "AgentComponent_SlotComponent", "SlotInfo");
+        h.DestroyAll();
+
+        h = new SceneHost();
+        h.Load(Scene(json));
+        slots = Slots(h, "Robot");
+        Assert.Equal(saved, slots.GetAllSlotArray().ToDictionary(s => s.SlotID, s => (s.ParentSlotID, s.Name, s.SiblingIndex, s.IsOwnSlot)));
+        Transform grip = slots.GetSlotObject(id).SlotTransform;
+        Assert.Same(h.Objects["Bone2"].transform, grip.parent);
+        Assert.Equal("Grip", grip.name);
+        Near(new Vector3(3, 2, 0), grip.position);
+        Near(Vector3.right, grip.forward);
+        Assert.Equal(1, h.Objects["Bone2"].transform.Cast<Transform>().Count(t => t.name == "Grip"));
+        h.DestroyAll();
+    }
 }
