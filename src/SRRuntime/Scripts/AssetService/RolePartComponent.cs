@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using SREngine;
-using SRService.Framework.Json;
 using LitJson;
-using MelraTix.Common;
 
 namespace PelmeLix
 {

@@ -1,11 +1,8 @@
 using Autofac;
-using SREngine;
 using System;
 using PelmeLix.SlotComponent;
 using System.Collections.Generic;
 using UnityEngine;
-using Scene;
-using MelraTix.Common;
 
 namespace PelmeLix
 {
