@@ -18,7 +18,7 @@ namespace PelmeLix
                 foreach (var in1 in AudioInfo.audioInfoDic)
                 {
                     if (in1.resID == null || in1.audioName == null)
-                        return;
+                        continue;
                     JsonData jd = new JsonData();
                     jd["PlayOnAwake"] = in1.playOnAwake;
                     jd["PositionX"] = in1.position.x;

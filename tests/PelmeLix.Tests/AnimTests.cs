@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.IO;
+using Example;
+using LitJson;
+using PelmeLix;
+using UnityEngine;
+using Xunit;
+
+public class AnimTests
+{
+    private static SceneHost LoadScene(string file)
+    {
+        SceneHost.StartModule();
+        string dir = System.AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
+        var host = new SceneHost();
+        host.Load(File.ReadAllText(Path.Combine(dir, "example", "scenes", file)));
+        return host;
+    }
+
+    private static T Component<T>(SceneHost host, string obj) where T : ISRServiceResComponent
+    {
+        return SRServiceResAgentMgr.Ins.GetAgent(host.Objects[obj]).GetComponent<T>();
+    }
+
+    [Fact]
+    public void AnimationAutoPlaysDefaultAndPlaysClipWithCallbacks()
+    {
+        var host = LoadScene("anim.json");
+        var anim = Component<IAnimationComponent>(host, "Hero");
+        Assert.True(anim.IsAnimationClipPlay("idle"));
+
+        var log = new List<string>();
+        anim.Play("wave", (n, c) => log.Add($"end {n} {c}"), n => log.Add("begin " + n));
+        Assert.Equal(new[] { "begin wave" }, log);
+        host.Tick(2);
+        anim.Pause();
+        host.Tick(10);
+        anim.Resume();
+        anim.SetAnimatorSpeed("wave", 2f);
+        host.Tick(1);
+        Assert.Single(log);
+        host.Tick(1);
+        Assert.Equal(new[] { "begin wave", "end wave 1" }, log);
+        Assert.False(anim.IsAnimationClipPlay("wave"));
+        Assert.Null(anim.Play("run"));
+
+        string saved = host.GetProperty("Hero", "AgentComponent_AnimationComponent", "AnimationProperty");
+        var reloaded = new AnimationComponentProperty();
+        reloaded.DeSerialize(JsonMapper.ToObject(saved));
+        Assert.Equal(2, reloaded.AnimationProperty.AnimationInfos.AnimationInfoList.Count);
+        Assert.Equal("idle", reloaded.AnimationProperty.AnimationDefaultName);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void LoopingClipCallsFinishAtEachLoopEndAndStops()
+    {
+        var host = LoadScene("anim.json");
+        var anim = Component<IAnimationComponent>(host, "Hero");
+        var counts = new List<int>();
+        anim.Stop();
+        anim.Play("idle", (n, c) => counts.Add(c));
+        host.Tick(25);
+        Assert.Equal(new[] { 1, 2 }, counts);
+        anim.Stop();
+        host.Tick(10);
+        Assert.Equal(2, counts.Count);
+        Assert.False(anim.IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void LayerPlaysOverBaseAndIsControlledAlone()
+    {
+        var host = LoadScene("anim.json");
+        var anim = Component<IAnimationComponent>(host, "Hero");
+        var ends = new List<string>();
+        anim.Stop();
+        anim.Play("idle", (n, c) => ends.Add(n));
+        var layer = anim.PlayWithLayer("wave", (n, c) => ends.Add(n));
+        anim.PauseWithLayer(layer);
+        host.Tick(11);
+        Assert.Equal(new[] { "idle" }, ends);
+        anim.ResumeWithLayer(layer);
+        anim.SetAnimatorLayerSpeed(layer, 6f);
+        host.Tick(1);
+        Assert.Equal(new[] { "idle", "wave" }, ends);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void AudioListSavesAndLoadsAndPlaysThroughPlayer()
+    {
+        var host = LoadScene("audio.json");
+        var audio = Component<IAudioComponent>(host, "Radio");
+        string saved = host.GetProperty("Radio", "AgentComponent_AudioComponent", "AudioInfo");
+        var reloaded = new AudioComponentProperty();
+        reloaded.DeSerialize(JsonMapper.ToObject(saved));
+        var json = new JsonData();
+        reloaded.Serialize(json);
+        Assert.Equal(saved, json.ToJson());
+        Assert.Equal(2, reloaded.AudioInfo.audioInfoDic.Count);
+
+        AudioInfo music = audio.GetAudio("music");
+        var source = music.AudioObj.GetComponent<AudioSource>();
+        Assert.Equal((0.8f, true, 1f, 50f), (source.volume, source.loop, source.spatialBlend, source.maxDistance));
+        Assert.False(source.isPlaying);
+        music.SRAudioPlayer.Play();
+        Assert.True(source.isPlaying);
+        music.SRAudioPlayer.Stop();
+        Assert.False(source.isPlaying);
+        Assert.NotSame(music.SRAudioPlayer, audio.GetAudio("beep").SRAudioPlayer);
+
+        audio.Rename("music", "song");
+        Assert.Same(music, audio.GetAudio("song"));
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void IncompleteSoundEntryDoesNotEndTheSave()
+    {
+        var host = LoadScene("audio.json");
+        var property = (AudioComponentProperty)Component<IAudioComponent>(host, "Radio").Propertys;
+        property.AudioInfo.audioInfoDic.Insert(0, new AudioInfo());
+        var json = new JsonData();
+        property.Serialize(json);
+        Assert.Equal(2, json["audioInfoDic"].Count);
+        host.DestroyAll();
+    }
+}
