@@ -78,7 +78,7 @@ namespace PelmeLix
         public override void DeSerialize(JsonData json)
         {
             RolePartGroupName = ReadString(json, "RolePartGroupName");
-            RolePartItem = ReadBaseStringArray(json, "RolePartItem");
+            RolePartItem = ReadBaseStringArray(json, "RolePartItem") ?? new List<string>();
         }
     }
 

@@ -426,7 +426,7 @@ namespace PelmeLix
                     var rolepart = _rolePartsData.RolePartsProperty.RolePartsName.Find(x => x.RolePartName == item);
                     if (rolepart != null)
                     {
-                        RefreshResAgentData(rolepart.SceneGuid, rolepart.RolePartName);
+                        RefreshResAgentData(rolepart.SceneGuid, rolePartName);
                     }
                 }
                 return;
