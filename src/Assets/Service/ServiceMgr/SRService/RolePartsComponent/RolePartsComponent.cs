@@ -1,11 +1,8 @@
 using Autofac;
-using SREngine;
 using System;
 using PelmeLix.SlotComponent;
 using System.Collections.Generic;
 using UnityEngine;
-using Scene;
-using MelraTix.Common;
 
 namespace PelmeLix
 {
@@ -429,7 +426,7 @@ namespace PelmeLix
                     var rolepart = _rolePartsData.RolePartsProperty.RolePartsName.Find(x => x.RolePartName == item);
                     if (rolepart != null)
                     {
-                        RefreshResAgentData(rolepart.SceneGuid, rolepart.RolePartName);
+                        RefreshResAgentData(rolepart.SceneGuid, rolePartName);
                     }
                 }
                 return;
