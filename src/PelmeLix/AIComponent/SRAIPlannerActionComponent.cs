@@ -11,7 +11,7 @@ namespace PelmeLix {
 	    private SRAIPlannerActionComponentProperty _property => Propertys as SRAIPlannerActionComponentProperty;
 	    public ISROperationalAction GetCurOperationalAction()
 	    {
-		    return new SROperationalAction();
+		    return Agent.GetComponent<ISRAIPlannerDomainComponent>()?.GetCurOperationalAction();
 	    }
 
 	    public SRAIPlannerActionComponentProperty GetActionData() {

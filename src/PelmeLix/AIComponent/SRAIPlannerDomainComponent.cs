@@ -158,6 +158,7 @@ namespace PelmeLix {
 						    SREffect sEffect=new SREffect();
 						    sEffect.TraitAlias = effect.TraitAliasName;
 						    sEffect.TraitName = effect.TraitName;
+						    sEffect.PropertyName = effect.PropertyName;
 						    sEffect.CMPType = (ComputeType)effect.CPTType;
 						    sEffect.Value = effect.Value;
 						    actionDefinition.ListActionEffect.Add(sEffect);

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Autofac;
-using QTGame.NPC;
-using QTRuntime.Game;
-using SceneMgr;
 using SRAIPlanner;
 using PelmeLix.ViewRangeComponent;
 using UnityEngine;
@@ -190,7 +187,7 @@ namespace PelmeLix {
 				_viewRangeAgent.RemoveAllViewRangeAgent();
 			    foreach (var queryRes in resList)
 			    {
-				    var aiAgent= SRSingleton<SRAIPlannerObjMgr>.Instance.GetAIAgentObject(queryRes.AgentRealObj);
+				    var aiAgent= SRAIPlannerObjMgr.Instance.GetAIAgentObject(queryRes.AgentRealObj);
 				    if (aiAgent != null)
 				    {
 					    _viewRangeAgent.AddViewRangeAgent(aiAgent);

@@ -8,7 +8,8 @@ namespace PelmeLix
         Int32,
         Float,
         String,
-        Vector3
+        Vector3,
+        PropertyList
     }
 
     public interface ISRPropertyBase
