@@ -101,7 +101,7 @@ namespace SRAIPlanner
                             ITraitData traitDataA = domainDataA[item.ValueA.TraitName];
                             var pType = traitDataA == null ? null : traitDataA.GetPropertyType(item.ValueA.PropertyName);
                             //两个参数为不同域且该域存在
-                            if (domainDataB != null && domainDataB != domainDataA)
+                            if (domainDataB != null)
                             {
                                 if (domainDataA.HasTrait(item.ValueA.TraitName) && domainDataB.HasTrait(item.ValueB.TraitName))
                                 {
