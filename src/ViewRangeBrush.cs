@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SRPublicMethodAPI;
 using UnityEngine;
 using System;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
-using InspectorEditableAttribute;
 using ResBluePrint;
-using SRMath;
-using SRPublicMethodAPI;
 using UnityEngine;
 
 namespace PelmeLix.ViewRangeComponent
@@ -447,7 +444,7 @@ namespace PelmeLix.ViewRangeComponent
             info.SetSensorData(_data);
             //  自定义数据赋值
             info.SolidData.SetOffset(_offset);
-            (info.SolidData as SphereData).SetRadius(_nearClipPlane);
+            (info.SolidData as SphereData).SetRadius(_farClipPlane);
             ViewRangeData.SetComponentData(info);
         }
 
@@ -466,13 +463,13 @@ namespace PelmeLix.ViewRangeComponent
             SetDetectType(detect);
             var layer = info.GetLayerMask();
             SetLayerMask(layer);
-            SetFov((float)info.FOV);
-            SetNearClipPlane((float)info.NearClipPlane);
-            SetFarClipPlane((float)info.FarClipPlane);
-            var solidData = info.SolidData;
-            SetData(solidData);
             var type = info.GetSensorType();
             SetSensorType(type);
+            var solidData = info.SolidData;
+            SetData(solidData);
+            SetFov((float)info.FOV);
+            SetFarClipPlane((float)info.FarClipPlane);
+            SetNearClipPlane((float)info.NearClipPlane);
         }
 
         #endregion

@@ -71,8 +71,8 @@ namespace PelmeLix.ViewRangeComponent
         {
             WriteValue(json, "TransPath", TransPath);
             WriteValue(json, "OffsetX",OffsetR);
-            WriteValue(json, "OffsetY", OffsetF);
-            WriteValue(json, "OffsetZ", OffsetU);
+            WriteValue(json, "OffsetY", OffsetU);
+            WriteValue(json, "OffsetZ", OffsetF);
             WriteValue(json, "LocalEulerAngleX", EulerAngleX);
             WriteValue(json, "LocalEulerAngleY", EulerAngleY);
             WriteValue(json, "LocalEulerAngleZ", EulerAngleZ);
@@ -82,8 +82,8 @@ namespace PelmeLix.ViewRangeComponent
         {
             TransPath = ReadString(json, "TransPath");
             OffsetR = ReadFloat(json, "OffsetX");
-            OffsetF = ReadFloat(json, "OffsetY");
-            OffsetU = ReadFloat(json, "OffsetZ");
+            OffsetU = ReadFloat(json, "OffsetY");
+            OffsetF = ReadFloat(json, "OffsetZ");
             EulerAngleX = ReadFloat(json, "LocalEulerAngleX");
             EulerAngleY = ReadFloat(json, "LocalEulerAngleY");
             EulerAngleZ = ReadFloat(json, "LocalEulerAngleZ");

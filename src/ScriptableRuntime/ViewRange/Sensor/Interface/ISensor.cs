@@ -1,4 +1,3 @@
-using PelmeLix.GlobalComponent;
 using UnityEngine;
 
 namespace PelmeLix.ViewRangeComponent
