@@ -87,6 +87,8 @@ namespace PelmeLix
         public void InitWallData(AirWallInfo info)
         {
             info.wall = Agent.AgentRealObj.transform;
+            info.wall.localPosition = info.LocalPosition;
+            info.wall.localEulerAngles = info.LocalRotation;
             info.ReshAirWallSize();
 
         }
@@ -131,8 +133,7 @@ namespace PelmeLix
         {
             if (info != null && info.wall != null)
             {
-                info.Size = Vector3.zero;
-                info.ReshAirWallSize();
+                GameObject.Destroy(info.wall.GetComponent<BoxCollider>());
             }
         }
 
