@@ -31,13 +31,13 @@ public class BoxColliderInfo : ColliderInfoBase
     {
         base.DeSerialize(json);
 
-        CenterX = ReadFloat(json, "CenterX");
-        CenterY = ReadFloat(json, "CenterY");
-        CenterZ = ReadFloat(json, "CenterZ");
+        CenterX = ReadDouble(json, "CenterX");
+        CenterY = ReadDouble(json, "CenterY");
+        CenterZ = ReadDouble(json, "CenterZ");
 
-        SizeX = ReadFloat(json, "SizeX");
-        SizeY = ReadFloat(json, "SizeY");
-        SizeZ = ReadFloat(json, "SizeZ");
+        SizeX = ReadDouble(json, "SizeX");
+        SizeY = ReadDouble(json, "SizeY");
+        SizeZ = ReadDouble(json, "SizeZ");
     }
 
     public override void Init(GameObject obj)

@@ -29,12 +29,12 @@ public class CapsuleColliderInfo : ColliderInfoBase
     public override void DeSerialize(LitJson.JsonData json)
     {
         base.DeSerialize(json);
-        CenterX = ReadFloat(json, "CenterX");
-        CenterY = ReadFloat(json, "CenterY");
-        CenterZ = ReadFloat(json, "CenterZ");
+        CenterX = ReadDouble(json, "CenterX");
+        CenterY = ReadDouble(json, "CenterY");
+        CenterZ = ReadDouble(json, "CenterZ");
 
-        Radius = ReadFloat(json, "Radius");
-        Hight = ReadFloat(json, "Hight");
+        Radius = ReadDouble(json, "Radius");
+        Hight = ReadDouble(json, "Hight");
         Direction = ReadInteger(json, "Direction");
     }
 

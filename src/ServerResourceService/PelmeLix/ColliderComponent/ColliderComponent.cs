@@ -176,7 +176,7 @@ namespace PelmeLix
                         default:
                         {
                             Debug.LogError("没有这种类型的碰撞体");
-                            break;
+                            return null;
                         }
                     }
 

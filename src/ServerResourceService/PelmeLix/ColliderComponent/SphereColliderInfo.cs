@@ -25,10 +25,10 @@ public class SphereColliderInfo : ColliderInfoBase
     public override void DeSerialize(LitJson.JsonData json)
     {
         base.DeSerialize(json);
-        CenterX = ReadFloat(json, "CenterX");
-        CenterY = ReadFloat(json, "CenterY");
-        CenterZ = ReadFloat(json, "CenterZ");
-        Radius = ReadFloat(json, "Radius");
+        CenterX = ReadDouble(json, "CenterX");
+        CenterY = ReadDouble(json, "CenterY");
+        CenterZ = ReadDouble(json, "CenterZ");
+        Radius = ReadDouble(json, "Radius");
     }
 
     public override void Init(GameObject obj)

@@ -1,5 +1,4 @@
 using Autofac;
-using Game.ResLoader;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
