@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using SREngine;
-using SRService.Framework.Json;
 using LitJson;
-using MelraTix.Common;
 
 namespace PelmeLix
 {
@@ -81,7 +78,7 @@ namespace PelmeLix
         public override void DeSerialize(JsonData json)
         {
             RolePartGroupName = ReadString(json, "RolePartGroupName");
-            RolePartItem = ReadBaseStringArray(json, "RolePartItem");
+            RolePartItem = ReadBaseStringArray(json, "RolePartItem") ?? new List<string>();
         }
     }
 
