@@ -128,4 +128,48 @@ public class AnimTests
         Assert.Equal(2, json["audioInfoDic"].Count);
         host.DestroyAll();
     }
+
+    [Fact]
+    public void RolePartsPlayOnGroupThenOnOnePart()
+    {
+        var host = LoadScene("roleparts.json");
+        var parts = Component<IRolePartsComponent>(host, "Robot");
+        IAnimationComponent arm = Component<IAnimationComponent>(host, "Arm"), leg = Component<IAnimationComponent>(host, "Leg");
+        var begun = new List<string>();
+        parts.Play("body", "wave", null, n => begun.Add(n));
+        Assert.Equal(new[] { "wave", "wave" }, begun);
+        Assert.True(arm.IsAnimationClipPlay("wave") && leg.IsAnimationClipPlay("wave"));
+        parts.Play("arm", "idle");
+        Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("wave"));
+        parts.Stop("arm", "idle");
+        Assert.False(arm.IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void RolePartGroupEditedInInspectorPlaysAllItsParts()
+    {
+        var host = LoadScene("roleparts.json");
+        var wrapper = host.Wrappers.Find(w => w.GetType().Name == "AgentComponent_RolePartsComponent");
+        var property = wrapper.GetType().GetProperty("RolePartsProperty");
+        string saved = (string)property.GetValue(wrapper);
+        property.SetValue(wrapper, saved.Replace("\"body\",\"RolePartItem\"", "\"upper\",\"RolePartItem\""));
+        Component<IRolePartsComponent>(host, "Robot").Play("upper", "wave");
+        Assert.True(Component<IAnimationComponent>(host, "Leg").IsAnimationClipPlay("wave"));
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void EmptyRolePartGroupSavesAndLoadsAsEmpty()
+    {
+        var host = LoadScene("roleparts.json");
+        var parts = Component<IRolePartsComponent>(host, "Robot");
+        parts.AddRolePartGroup("empty");
+        var wrapper = host.Wrappers.Find(w => w.GetType().Name == "AgentComponent_RolePartsComponent");
+        var property = wrapper.GetType().GetProperty("RolePartsProperty");
+        property.SetValue(wrapper, (string)property.GetValue(wrapper));
+        parts.Play("empty", "wave");
+        Assert.Empty(parts.GetRolePartAgentsByRolePartsGroup("empty"));
+        host.DestroyAll();
+    }
 }
