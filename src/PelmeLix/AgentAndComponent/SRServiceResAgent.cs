@@ -15,6 +15,7 @@ namespace PelmeLix
         private readonly List<ISRServiceResComponent> _components = new List<ISRServiceResComponent>();
         private readonly List<ISRServiceResComponent> _updateComponents = new List<ISRServiceResComponent>();
         private readonly List<ISRServiceResAgent> _childAgents = new List<ISRServiceResAgent>();
+        private bool _isActive;
 
         public string AgentName { get; set; }
         public GameObject AgentRealObj { get; set; }
@@ -81,14 +82,28 @@ namespace PelmeLix
             ReshLayer();
         }
 
+        /// <summary>
+        /// 激活：先加载本代理及子代理的数据，全部加载完成后再通知完成并激活组件（子代理随之激活）
+        /// </summary>
         public void Active()
         {
-            LoadingData();
-            OnAllLoadFinish();
+            if (_isActive)
+            {
+                return;
+            }
+            LoadingData(true);
+            OnAllLoadFinish(true);
+            ActiveComponents();
+        }
+
+        private void ActiveComponents()
+        {
+            _isActive = true;
             foreach (var component in _components.ToList())
             {
                 component.Active();
             }
+            _childAgents.OfType<SRServiceResAgent>().ToList().ForEach(c => c.ActiveComponents());
         }
 
         public void Update(float deltaTime)
