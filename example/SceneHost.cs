@@ -21,12 +21,18 @@ namespace Example
         /// <summary>As the host's module loader: every [Module] class of the module is initialised.</summary>
         public static void StartModule()
         {
+            // bp: the host console shows the blueprint warnings (Print lines already reach stdout through Debug.Log).
+            MessageHelper.MessageHelper.RemoveListener<string>("Debug_PrintWarning2Console", PrintWarning);
+            MessageHelper.MessageHelper.AddListener<string>("Debug_PrintWarning2Console", PrintWarning);
             foreach (Type type in typeof(SRServiceResourceModule).Assembly.GetTypes()
                          .Where(t => t.GetCustomAttribute<Tomato.Modularity.ModuleAttribute>() != null))
             {
                 ((Tomato.Modularity.IModule)Activator.CreateInstance(type)).Initialize(null);
             }
         }
+
+        // bp: host console listener for blueprint warnings.
+        private static void PrintWarning(string msg) => Console.WriteLine("Warning: " + msg);
 
         public void Load(string sceneJson)
         {

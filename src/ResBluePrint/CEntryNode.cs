@@ -64,7 +64,7 @@ namespace ResBluePrint
             };
             OutputParameters = new List<COutputProperty>();
 
-            oldBindGameObj = InputParameters[0];
+            oldBindGameObj = InputParameters[0].ObjectProperty;
 
         }
 

@@ -135,7 +135,7 @@ namespace ResBluePrint
             object com;
 
             //判断是否为单例状态
-            if (type.GetInterface("BluePrint.IPermanentCom") != null && type.IsClass)
+            if (type.GetInterface("ResBluePrint.IPermanentCom") != null && type.IsClass)
             {
                 if (manager.SingleInstanceList.ContainsKey(type))
                 {
@@ -202,7 +202,7 @@ namespace ResBluePrint
             type.GetInterfaces();
             object com;//存储类的对象
                        //判断用户创建的Type类型是否继承了IPermanentCom接口的类，继承了那么该类就是一个单例类，单例类在整个生命周期中只有一个
-            if (type.GetInterface("BluePrint.IPermanentCom") != null && type.IsClass)
+            if (type.GetInterface("ResBluePrint.IPermanentCom") != null && type.IsClass)
             {
                 if (manager.SingleInstanceList.ContainsKey(type))
                 {

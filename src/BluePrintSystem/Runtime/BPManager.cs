@@ -163,6 +163,7 @@ namespace ResBluePrint
                 node.Destory();
             }
             this.BPNodes.Clear();
+            SingleInstanceList.Clear();
 
             foreach (GameObject gameobject in GarbageCollection)
             {

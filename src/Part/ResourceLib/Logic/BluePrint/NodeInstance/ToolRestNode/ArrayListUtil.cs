@@ -12,13 +12,13 @@ namespace ResBluePrint
             "工具类/ArrayList操作/Add", "在list尾部增加节点")]
         public void ArrayListAdd(ArrayList target, object value)
         {
-            if (target == null || target.Count == 0 || value == null)
+            if (target == null || value == null)
             {
                 string warning = "List or param is null.";
                 MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", warning);
                 return;
             }
-            System.Type type = target[0].GetType();
+            System.Type type = target.Count > 0 ? target[0].GetType() : value.GetType();
             if (value.GetType() == type)
             {
                 target.Add(value);
