@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Example;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PelmeLix;
+using ResBluePrint;
+using Xunit;
+
+public class BlueprintTests
+{
+    private static readonly string[] Bp1Lines =
+    {
+        "message received: 10", "variable changed, score = 10", "sequence: score set to 10",
+        "1", "odd", "2", "even", "3", "odd", "for loop done", "math: score + 32 =", "42",
+        "list: item 1, count", "pear", "2", "warn:nothing to print", "bp2: started",
+    };
+
+    private static string ExampleScene => File.ReadAllText(Path.Combine(FindRoot(), "example", "scenes", "blueprint.json"));
+
+    private static string FindRoot()
+    {
+        string dir = Directory.GetCurrentDirectory();
+        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    /// <summary>The host console: print and warning messages of the blueprints, in order.</summary>
+    private sealed class Console : System.IDisposable
+    {
+        public readonly List<string> Lines = new List<string>();
+        public Console()
+        {
+            MessageHelper.MessageHelper.AddListener<string>("Debug_Print2Console", Print);
+            MessageHelper.MessageHelper.AddListener<string>("Debug_PrintWarning2Console", Warn);
+        }
+        private void Print(string s) => Lines.Add(s);
+        private void Warn(string s) => Lines.Add("warn:" + s);
+        public void Dispose()
+        {
+            MessageHelper.MessageHelper.RemoveListener<string>("Debug_Print2Console", Print);
+            MessageHelper.MessageHelper.RemoveListener<string>("Debug_PrintWarning2Console", Warn);
+        }
+    }
+
+    private static IResBluePrintComponent Component(SceneHost h)
+    {
+        return ((AgentComponent_ComponentACBase<IResBluePrintComponent, ResBluePrintComponentProperty>)h.Wrappers[1]).Component;
+    }
+
+    private static List<string> Run(string scene, int frames, out SceneHost host)
+    {
+        SceneHost.StartModule();
+        using var console = new Console();
+        host = new SceneHost();
+        host.Load(scene);
+        host.Tick(frames);
+        return console.Lines;
+    }
+
+    [Fact]
+    public void DefaultBlueprintRunsTheGraphOnInit()
+    {
+        var lines = Run(ExampleScene, 6, out var h);
+        h.DestroyAll();
+        Assert.Equal(Bp1Lines.Concat(new[] { "bp2: tick", "bp2: tick", "bp2: stopped" }), lines);
+    }
+
+    [Fact]
+    public void SecondBlueprintPlaysAndStopsById()
+    {
+        Run(ExampleScene, 4, out var h);
+        using var console = new Console();
+        Component(h).Play("bp2");
+        h.Tick(1);
+        Component(h).Stop("bp2");
+        h.Tick(2);
+        MessageHelper.MessageHelper.BroadcastMsg("bp.ping");
+        h.DestroyAll();
+        Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver" }, console.Lines);
+    }
+
+    private sealed class Editor : INodeManager
+    {
+        public BPManager BpManager { get; set; }
+    }
+
+    [Fact]
+    public void SavedBlueprintLoadsAndPrintsTheSame()
+    {
+        JObject scene = JObject.Parse(ExampleScene);
+        JObject info = (JObject)scene.SelectToken("objects[0].components[1].properties.bpInfo");
+        info["defaultBlueManager"] = "";
+        Run(scene.ToString(), 0, out var h);
+        BPManager bp1 = Component(h).CreateBpManager("bp1");
+        bp1.NodeMng = new Editor { BpManager = bp1 };
+        string saved = h.GetProperty("Robot", "AgentComponent_ResBluePrintComponent", "bpInfo");
+        h.DestroyAll();
+
+        JObject savedInfo = JObject.Parse(saved);
+        Assert.NotEqual(info.SelectToken("bpManagerRefenceId[0].Content").ToString(), savedInfo.SelectToken("bpManagerRefenceId[0].Content").ToString());
+        savedInfo["defaultBlueManager"] = "bp1";
+        scene.SelectToken("objects[0].components[1].properties")["bpInfo"] = savedInfo;
+        var lines = Run(scene.ToString(), 0, out h);
+        h.DestroyAll();
+        Assert.Equal(Bp1Lines, lines);
+    }
+
+    private static object Node(string id, int type, string method = null, object[] ins = null, object[] outs = null, string next = null, object value = null)
+    {
+        return new { nodeID = id, type, mehtodID = method, inputParams = ins, outputParams = outs, nextNodeID = next, value, context = 0 };
+    }
+
+    private static object Print(string id, string text) => Node(id, 2, "print", new object[] { text, true, true }, new object[] { null });
+
+    private static string Id(int n) => "c0000000-0000-0000-0000-" + n.ToString("D12");
+
+    [Fact]
+    public void ControlNodesTakeTheirBranches()
+    {
+        var nodes = new List<object>
+        {
+            Node(Id(1), 1, "onstart", new object[] { null }, next: Id(2)),
+            Node(Id(2), 17, outs: new object[] { Id(10), Id(20), Id(30), Id(40), Id(50), Id(60) }),
+            Node(Id(10), 8, ins: new object[] { 2, 1, 2 }, outs: new object[] { Id(11), Id(12), Id(13) }),
+            Node(Id(20), 8, ins: new object[] { 5, 1, 2 }, outs: new object[] { Id(11), Id(12), Id(13) }),
+            Print(Id(11), "switch default"), Print(Id(12), "switch 1"), Print(Id(13), "switch 2"),
+            Node(Id(30), 4, ins: new object[] { false }, outs: new object[] { Id(31), Id(32) }),
+            Print(Id(31), "if true"), Print(Id(32), "if false"),
+            Node(Id(40), 6, ins: new object[] { 0 }, outs: new object[] { Id(41), Id(42) }),
+            Print(Id(41), "for body"), Print(Id(42), "for with 0 done"),
+            Node(Id(50), 5, ins: new object[] { false }, outs: new object[] { Id(51), Id(52) }),
+            Print(Id(51), "while body"), Print(Id(52), "while false done"),
+            Node(Id(60), 5, ins: new object[] { true }, outs: new object[] { Id(61), Id(63) }),
+            Node(Id(61), 9, ins: new object[] { Id(62), Id(70) }, outs: new object[] { null }),
+            Node(Id(62), 18, "intaddint", new object[] { Id(70), 1 }, new object[] { null }),
+            Node(Id(63), 2, "printanything", new object[] { Id(70), true, true }, new object[] { null }),
+            Node(Id(70), 7, value: 0),
+        };
+        JObject scene = JObject.Parse(ExampleScene);
+        scene.SelectToken("objects[0].components[1].properties")["bpInfo"] = JObject.FromObject(new
+        {
+            defaultBlueManager = "ctl",
+            bpManagerRefenceId = new[] { new { id = "ctl", Content = JsonConvert.SerializeObject(nodes) } },
+        });
+        var lines = Run(scene.ToString(), 0, out var h);
+        h.DestroyAll();
+        // switch picks its case, or output 0 when none matches; if false; for 0 and while false run only "done";
+        // while true stops after 50 turns.
+        Assert.Equal(new[] { "switch 2", "switch default", "if false", "for with 0 done", "while false done", "50" }, lines);
+    }
+}
