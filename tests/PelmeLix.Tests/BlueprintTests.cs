@@ -81,6 +81,15 @@ public class BlueprintTests
         Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver" }, console.Lines);
     }
 
+    [Fact]
+    public void LibraryNodesGiveTheirValues()
+    {
+        var lines = Run(File.ReadAllText(Path.Combine(FindRoot(), "example", "scenes", "blueprint_nodes.json")), 0, out var h);
+        h.DestroyAll();
+        // strcat, strlen, distance, vector add, object by guid -> name, self -> agent guid, hash table add -> count
+        Assert.Equal(new[] { "Robot", "9", "5", "(2.00, 3.00, 4.00)", "Robot", "robot-1", "2" }, lines);
+    }
+
     private sealed class Editor : INodeManager
     {
         public BPManager BpManager { get; set; }
