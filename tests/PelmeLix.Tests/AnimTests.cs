@@ -135,6 +135,7 @@ public class AnimTests
         var host = LoadScene("roleparts.json");
         var parts = Component<IRolePartsComponent>(host, "Robot");
         IAnimationComponent arm = Component<IAnimationComponent>(host, "Arm"), leg = Component<IAnimationComponent>(host, "Leg");
+        Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("idle"));
         var begun = new List<string>();
         parts.Play("body", "wave", null, n => begun.Add(n));
         Assert.Equal(new[] { "wave", "wave" }, begun);
