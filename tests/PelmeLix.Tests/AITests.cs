@@ -58,11 +58,19 @@ public class AITests
     [Fact]
     public void PlanRunsHighestPriorityReadyActionAndEndsOnTermination()
     {
+        // The example scene: each action plays the blueprint of its name, which prints the name and calls ActionFinish.
         SceneHost.StartModule();
+        var printed = new List<string>();
+        System.Action<string> print = printed.Add;
+        MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
         var h = new SceneHost();
-        h.Load(Scene(WorkRest, Stop));
-        var agent = SRServiceResAgentMgr.Ins.GetAgent(h.Objects["W"]);
-        Assert.Equal(new[] { "Work2", "Work1", "Work0", "Rest3", "Work2", "Work1", "Stop1" }, Run(h, 30));
+        h.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "ai_plan.json")));
+        h.Tick(30);
+        MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        var agent = SRServiceResAgentMgr.Ins.GetAgent(h.Objects["Worker"]);
+        Assert.Equal(new[] { "Work", "Work", "Work", "Rest", "Work", "Work", "Stop" }, printed.GetRange(0, 7));
+        Assert.All(printed.GetRange(7, printed.Count - 7), p => Assert.Equal("Stop", p));
+        Assert.Equal(1, agent.GetComponent<ISRAIPlannerDomainComponent>().GetTraitProperty("Self", "Energy", "Energy"));
         Assert.Same(agent.GetComponent<ISRAIPlannerDomainComponent>().GetCurOperationalAction(),
             agent.GetComponent<ISRAIPlannerActionComponent>().GetCurOperationalAction());
         h.DestroyAll();

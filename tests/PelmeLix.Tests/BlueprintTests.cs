@@ -19,7 +19,7 @@ public class BlueprintTests
 
     private static string ExampleScene => File.ReadAllText(Path.Combine(FindRoot(), "example", "scenes", "blueprint.json"));
 
-    private static string FindRoot()
+    internal static string FindRoot()
     {
         string dir = Directory.GetCurrentDirectory();
         while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
