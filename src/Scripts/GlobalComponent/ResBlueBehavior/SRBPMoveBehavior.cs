@@ -81,7 +81,7 @@ namespace PelmeLix.BluePrintBehavior
             moveComponent?.SetMoveConsult(EMoveConsult.Speed);
             moveComponent?.ManualActiveComponent();
             moveComponent?.SetTarget(targetObj);
-            moveComponent?.MoveToPosition(posVector3, endAction: () =>
+            moveComponent?.MoveToPosition(posVector3, EndAction: () =>
             {
                 if(!string.IsNullOrEmpty(endMsgName))
                 {
