@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Example;
 using PelmeLix;
+using PelmeLix.BluePrintBehavior;
 using PelmeLix.GlobalComponent;
 using UnityEngine;
 using Xunit;
@@ -26,26 +27,20 @@ public class ScenesTests
         return host;
     }
 
-    /// <summary>Walks the walker along a path as the move blueprint does; returns the positions of each frame.</summary>
-    private static List<Vector3> Walk(SceneHost host, string pathId, int count, EMoveConsult consult, float value, int frames, System.Action end)
+    /// <summary>Walks the walker along a path through the move blueprint node; returns the positions of each frame.</summary>
+    private static List<Vector3> Walk(SceneHost host, string pathId, int count, bool byTime, float value, int frames, System.Action end)
     {
         GameObject walker = host.Objects["Walker"];
-        IMoveComponent move = SRServiceResAgentMgr.Ins.GetAgent(walker).AddComponent<IMoveComponent>();
-        move.SetTarget(walker);
-        move.SetMoveCount(count);
-        move.SetMoveConsult(consult);
-        move.SetPathID(pathId);
-        move.ManualActiveComponent();
-        move.StartMove();
-        move.SetMovePathEndCallback(end);
-        move.SetMoveSpeed(value);
-        move.SetMoveTime(value);
+        MessageHelper.MessageHelper.AddListener("walk.end", end);
+        if (byTime) new SRBPMoveBehaior().MoveAlongThePathByTime(walker, pathId, "walk.end", false, value, count);
+        else new SRBPMoveBehaior().MoveAlongThePathBySpeed(walker, pathId, "walk.end", false, value, count);
         var positions = new List<Vector3>();
         for (int i = 0; i < frames; i++)
         {
             host.Tick(1);
             positions.Add(walker.transform.position);
         }
+        MessageHelper.MessageHelper.RemoveListener("walk.end", end);
         return positions;
     }
 
@@ -102,7 +97,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         int ends = 0;
-        List<Vector3> p = Walk(host, "open", 2, EMoveConsult.Speed, 2, 70, () => ends++);
+        List<Vector3> p = Walk(host, "open", 2, false, 2, 70, () => ends++);
         Near(new Vector3(1, 0, 0), p[4]);
         Near(new Vector3(2, 0, 1), p[14]);
         Near(new Vector3(0, 0, 2), p[29]);
@@ -133,7 +128,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         int ends = 0;
-        List<Vector3> p = Walk(host, "closed", 1, EMoveConsult.Speed, 2, 25, () => ends++);
+        List<Vector3> p = Walk(host, "closed", 1, false, 2, 25, () => ends++);
         Near(new Vector3(1, 0, 0.2f), p[5]);
         Near(new Vector3(0, 0, 0), p[19]);
         Assert.Equal(1, ends);
@@ -145,7 +140,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         int ends = 0;
-        List<Vector3> p = Walk(host, "open", 1, EMoveConsult.Time, 1.5f, 20, () => ends++);
+        List<Vector3> p = Walk(host, "open", 1, true, 1.5f, 20, () => ends++);
         Near(new Vector3(2, 0, 0), p[4]);
         Near(new Vector3(0, 0, 2), p[14]);
         Assert.Equal(1, ends);
@@ -157,7 +152,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         int ends = 0;
-        List<Vector3> p = Walk(host, "closed", -1, EMoveConsult.Speed, 2, 50, () => ends++);
+        List<Vector3> p = Walk(host, "closed", -1, false, 2, 50, () => ends++);
         Near(new Vector3(1, 0, 0.2f), p[26]); // a lap is 20 frames and a frame to turn round
         Near(new Vector3(1, 0, 0.2f), p[47]);
         Assert.Equal(0, ends);

@@ -109,6 +109,7 @@ namespace PelmeLix.BluePrintBehavior
             MoveAlongThePath(target, moveComponent, pathGuid, moveEndMsgName, isInstantlyGotoPath, isRotateTargetObj, count, controllerType);
 
             moveComponent?.SetMoveTime(time);
+            moveComponent?.SetMoveConsult(EMoveConsult.Time);
         }
 
         /// <summary>
