@@ -81,7 +81,7 @@ namespace PelmeLix.BluePrintBehavior
             moveComponent?.SetMoveConsult(EMoveConsult.Speed);
             moveComponent?.ManualActiveComponent();
             moveComponent?.SetTarget(targetObj);
-            moveComponent?.MoveToPosition(posVector3, endAction: () =>
+            moveComponent?.MoveToPosition(posVector3, EndAction: () =>
             {
                 if(!string.IsNullOrEmpty(endMsgName))
                 {
@@ -109,6 +109,7 @@ namespace PelmeLix.BluePrintBehavior
             MoveAlongThePath(target, moveComponent, pathGuid, moveEndMsgName, isInstantlyGotoPath, isRotateTargetObj, count, controllerType);
 
             moveComponent?.SetMoveTime(time);
+            moveComponent?.SetMoveConsult(EMoveConsult.Time);
         }
 
         /// <summary>
