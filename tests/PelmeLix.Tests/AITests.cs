@@ -55,18 +55,25 @@ public class AITests
         return seq;
     }
 
-    [Fact]
-    public void PlanRunsHighestPriorityReadyActionAndEndsOnTermination()
+    /// <summary>Runs an example scene; its action blueprints print their names, which are returned in order.</summary>
+    private static List<string> Printed(string scene, int frames, out SceneHost h)
     {
-        // The example scene: each action plays the blueprint of its name, which prints the name and calls ActionFinish.
         SceneHost.StartModule();
         var printed = new List<string>();
         System.Action<string> print = printed.Add;
         MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
-        var h = new SceneHost();
-        h.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "ai_plan.json")));
-        h.Tick(30);
+        h = new SceneHost();
+        h.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", scene)));
+        h.Tick(frames);
         MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        return printed;
+    }
+
+    [Fact]
+    public void PlanRunsHighestPriorityReadyActionAndEndsOnTermination()
+    {
+        // Each action plays the blueprint of its name, which prints the name and calls ActionFinish.
+        var printed = Printed("ai_plan.json", 30, out var h);
         var agent = SRServiceResAgentMgr.Ins.GetAgent(h.Objects["Worker"]);
         Assert.Equal(new[] { "Work", "Work", "Work", "Rest", "Work", "Work", "Stop" }, printed.GetRange(0, 7));
         Assert.All(printed.GetRange(7, printed.Count - 7), p => Assert.Equal("Stop", p));
@@ -74,6 +81,15 @@ public class AITests
         Assert.Same(agent.GetComponent<ISRAIPlannerDomainComponent>().GetCurOperationalAction(),
             agent.GetComponent<ISRAIPlannerActionComponent>().GetCurOperationalAction());
         h.DestroyAll();
+    }
+
+    [Fact]
+    public void ConditionOnOtherAgentsHoldsWhileOneIsInView()
+    {
+        // Greet (priority 2) needs an agent in view with Visitor.Friendly == 1; Visitor steps into view on frame 6, out on 14.
+        var printed = Printed("ai_scan.json", 20, out var h);
+        h.DestroyAll();
+        Assert.Equal(new[] { "Idle", "Idle", "Idle", "Greet", "Greet", "Greet", "Greet", "Idle", "Idle", "Idle" }, printed);
     }
 
     [Fact]
