@@ -1,3 +1,4 @@
+using System.IO;
 using Example;
 using PelmeLix;
 using ResBluePrint;
@@ -34,5 +35,22 @@ public class CoreTests
         host.DestroyAll();
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(house));
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(door));
+    }
+
+    [Fact]
+    public void WrapperAttachesItsComponentAndUpdatesReachIt()
+    {
+        SceneHost.StartModule();
+        string dir = System.AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
+        var host = new SceneHost();
+        host.Load(File.ReadAllText(Path.Combine(dir, "example", "scenes", "agents.json")));
+        ISRServiceResAgent door = SRServiceResAgentMgr.Ins.GetAgent(host.Objects["Door"]);
+        Assert.Same(door, door.GetComponent<IResBluePrintComponent>().Agent);
+        Assert.Contains("\"id\":\"open\"", host.GetProperty("Door", "AgentComponent_ResBluePrintComponent", "bpInfo"));
+        host.Tick(3);
+        Assert.Equal(0.6f, door.AgentRealObj.transform.position.z, 3);
+        host.DestroyAll();
+        Assert.True(door.GetComponent<IMoveComponent>() == null);
     }
 }
