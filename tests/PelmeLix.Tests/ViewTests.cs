@@ -19,9 +19,6 @@ public class ViewTests
         var d = new DirectoryInfo(System.AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(d.FullName, "PelmeLix.sln"))) d = d.Parent;
         h.Load(File.ReadAllText(Path.Combine(d.FullName, "example", "scenes", "viewrange.json")));
-        // the queries answer with the planner's interactive objects
-        new SRAIPlanner.SRAIPlannerObject(h.Objects["Walker"]);
-        new SRAIPlanner.SRAIPlannerObject(h.Objects["Behind"]);
         view = h.Wrappers.OfType<AgentComponent_ViewRangeComponent>().Single().Component;
         return h;
     }
