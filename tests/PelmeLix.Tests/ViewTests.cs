@@ -78,4 +78,16 @@ public class ViewTests
         Assert.Equal(seen ? new[] { "g-walker" } : new string[0], view.GetAllResAgentInRange().Select(a => a.AgentGuid));
         h.DestroyAll();
     }
+
+    [Fact]
+    public void NearestIsTheCloserOfTheAgentsInView()
+    {
+        var h = Load(out var view);
+        h.Objects["Walker"].transform.position = new Vector3(0, 0, 4.5f);
+        h.Objects["Behind"].transform.position = new Vector3(-1, 0, 2);
+        h.Tick(1);
+        Assert.Equal(new[] { "g-behind", "g-walker" }, view.GetAllResAgentInRange().Select(a => a.AgentGuid).OrderBy(g => g));
+        Assert.Equal(new[] { "g-behind" }, view.GetNearestResAgent().Select(a => a.AgentGuid));
+        h.DestroyAll();
+    }
 }
