@@ -19,9 +19,6 @@ public class ViewTests
         var d = new DirectoryInfo(System.AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(d.FullName, "PelmeLix.sln"))) d = d.Parent;
         h.Load(File.ReadAllText(Path.Combine(d.FullName, "example", "scenes", "viewrange.json")));
-        // the queries answer with the planner's interactive objects
-        new SRAIPlanner.SRAIPlannerObject(h.Objects["Walker"]);
-        new SRAIPlanner.SRAIPlannerObject(h.Objects["Behind"]);
         view = h.Wrappers.OfType<AgentComponent_ViewRangeComponent>().Single().Component;
         return h;
     }
@@ -79,6 +76,18 @@ public class ViewTests
         h.Objects["Behind"].transform.position = new Vector3(0, 0, 50);
         h.Tick(1);
         Assert.Equal(seen ? new[] { "g-walker" } : new string[0], view.GetAllResAgentInRange().Select(a => a.AgentGuid));
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void NearestIsTheCloserOfTheAgentsInView()
+    {
+        var h = Load(out var view);
+        h.Objects["Walker"].transform.position = new Vector3(0, 0, 4.5f);
+        h.Objects["Behind"].transform.position = new Vector3(-1, 0, 2);
+        h.Tick(1);
+        Assert.Equal(new[] { "g-behind", "g-walker" }, view.GetAllResAgentInRange().Select(a => a.AgentGuid).OrderBy(g => g));
+        Assert.Equal(new[] { "g-behind" }, view.GetNearestResAgent().Select(a => a.AgentGuid));
         h.DestroyAll();
     }
 }
