@@ -54,6 +54,24 @@ public class AnimTests
     }
 
     [Fact]
+    public void BlueprintPlaysWaveThenLoopsIdleAndStopsIt()
+    {
+        var lines = new List<string>();
+        System.Action<string> print = lines.Add;
+        MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
+        var host = LoadScene("anim_bp.json");
+        host.Tick(40);
+        var anim = Component<IAnimationComponent>(host, "Hero");
+        anim.Resume();
+        host.Tick(20);
+        MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        Assert.Equal(new[] { "bp: play wave", "bp: play run (not in the catalogue)", "bp: wave finished",
+            "bp: idle loop end", "bp: idle loop end", "bp: stop at frame 30" }, lines);
+        Assert.False(anim.IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
     public void LoopingClipCallsFinishAtEachLoopEndAndStops()
     {
         var host = LoadScene("anim.json");

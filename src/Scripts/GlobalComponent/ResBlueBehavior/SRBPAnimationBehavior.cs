@@ -41,7 +41,7 @@ namespace PelmeLix.BluePrintBehavior
             if (agent == null) return;
             var component = agent.GetComponent<AnimationComponent>();
             if (component == null) { return; }
-          component.Pause();
+          component.Stop();
         }
     }
 }
