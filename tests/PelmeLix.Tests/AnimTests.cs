@@ -166,6 +166,24 @@ public class AnimTests
     }
 
     [Fact]
+    public void RolePartsBlueprintPlaysGroupThenPartAndNamesParts()
+    {
+        var lines = new List<string>();
+        System.Action<string> print = lines.Add;
+        MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
+        var host = LoadScene("roleparts_bp.json");
+        IAnimationComponent arm = Component<IAnimationComponent>(host, "Arm"), leg = Component<IAnimationComponent>(host, "Leg");
+        Assert.True(arm.IsAnimationClipPlay("wave") && leg.IsAnimationClipPlay("wave"));
+        host.Tick(3);
+        Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("wave"));
+        host.Tick(3);
+        MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        Assert.False(arm.IsPlaying);
+        Assert.Equal(new[] { "Arm", "leg" }, new[] { lines[1], lines[3] });
+        host.DestroyAll();
+    }
+
+    [Fact]
     public void RolePartGroupEditedInInspectorPlaysAllItsParts()
     {
         var host = LoadScene("roleparts.json");

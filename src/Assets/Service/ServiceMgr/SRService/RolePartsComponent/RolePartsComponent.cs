@@ -406,7 +406,7 @@ namespace PelmeLix
                 var rolePartObj = SRServiceResAgentMgr.Ins.GetAgent(gameObject);
                 if (rolePartObj != null)
                 {
-                    var rolePartName = _rolePartsData.RolePartsProperty.RolePartsName.Find(x => x.SceneGuid == rolePartObj.AgentGuid)?.RolePartName;
+                    var rolePartName = _rolePartsData.RolePartsProperty.RolePartsName.Find(x => x.SceneGuid == rolePartObj.SceneGuid)?.RolePartName;
                     if(!string.IsNullOrEmpty(rolePartName))
                     {
                         return rolePartName;
