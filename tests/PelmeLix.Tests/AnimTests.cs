@@ -54,6 +54,24 @@ public class AnimTests
     }
 
     [Fact]
+    public void BlueprintPlaysWaveThenLoopsIdleAndStopsIt()
+    {
+        var lines = new List<string>();
+        System.Action<string> print = lines.Add;
+        MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
+        var host = LoadScene("anim_bp.json");
+        host.Tick(40);
+        var anim = Component<IAnimationComponent>(host, "Hero");
+        anim.Resume();
+        host.Tick(20);
+        MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        Assert.Equal(new[] { "bp: play wave", "bp: play run (not in the catalogue)", "bp: wave finished",
+            "bp: idle loop end", "bp: idle loop end", "bp: stop at frame 30" }, lines);
+        Assert.False(anim.IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
     public void LoopingClipCallsFinishAtEachLoopEndAndStops()
     {
         var host = LoadScene("anim.json");
@@ -144,6 +162,24 @@ public class AnimTests
         Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("wave"));
         parts.Stop("arm", "idle");
         Assert.False(arm.IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void RolePartsBlueprintPlaysGroupThenPartAndNamesParts()
+    {
+        var lines = new List<string>();
+        System.Action<string> print = lines.Add;
+        MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
+        var host = LoadScene("roleparts_bp.json");
+        IAnimationComponent arm = Component<IAnimationComponent>(host, "Arm"), leg = Component<IAnimationComponent>(host, "Leg");
+        Assert.True(arm.IsAnimationClipPlay("wave") && leg.IsAnimationClipPlay("wave"));
+        host.Tick(3);
+        Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("wave"));
+        host.Tick(3);
+        MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
+        Assert.False(arm.IsPlaying);
+        Assert.Equal(new[] { "Arm", "leg" }, new[] { lines[1], lines[3] });
         host.DestroyAll();
     }
 
