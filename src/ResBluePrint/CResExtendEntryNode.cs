@@ -5,7 +5,6 @@ using System.Reflection;
 using Object = UnityEngine.Object;
 using SRInputEventSystemLib;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace ResBluePrint
 {

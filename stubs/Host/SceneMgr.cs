@@ -1,4 +1,5 @@
-// Stand-in for the host's scene manager (SceneMgr): the scene nodes the host creates for its scene objects.
+// Stand-in for the host's scene manager (SceneMgr): the scene nodes the host creates for its scene objects, the scene's
+// infos, and the scene creation and load-finished events the blueprint manager listens to.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +16,7 @@ namespace SceneMgr
         public Scene Scene;
     }
 
-    public partial class SceneDescriptor
+    public class SceneDescriptor
     {
         public List<SceneNode> SceneNodes = new List<SceneNode>();
 
@@ -23,12 +24,22 @@ namespace SceneMgr
         {
             return SceneNodes.Find(n => n.Guid == guid);
         }
+
+        /// <summary>The info of the scene this descriptor is the root of (Scene.SetInfo writes them).</summary>
+        public string GetInfo(string key)
+        {
+            Scene scene = SceneManager.Instance.DefaultScene;
+            return scene != null && scene.Root == this ? scene.GetInfo(key) : null;
+        }
     }
 
-    public partial class Scene
+    public class Scene
     {
+        public string Guid = System.Guid.NewGuid().ToString();
         public SceneDescriptor Root = new SceneDescriptor();
         private readonly Dictionary<string, string> _infos = new Dictionary<string, string>();
+
+        public event Action<Scene, bool> LoadSceneFinishedEvent;
 
         public SceneNode AddSceneNode(GameObject obj, string guid, SceneNodeType type)
         {
@@ -53,15 +64,22 @@ namespace SceneMgr
         }
     }
 
-    public partial class SceneManager
+    public class SceneManager
     {
         public static SceneManager Instance { get; } = new SceneManager();
 
         public Scene DefaultScene { get; set; } = new Scene();
 
+        public event Action<string> SceneCreatedEvent;
+
         public SceneNode FindSceneNode(GameObject obj)
         {
             return DefaultScene?.Root.SceneNodes.Find(n => n.RealObject == obj);
+        }
+
+        public Scene GetScene(string guid)
+        {
+            return DefaultScene != null && DefaultScene.Guid == guid ? DefaultScene : null;
         }
     }
 }

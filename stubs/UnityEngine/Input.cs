@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine, not rebuilt here): Input returns the state a host sets through Input.SetKey/SetTouchCount.
+// Stand-in for the Unity engine (UnityEngine, not rebuilt here): Input returns the state a host (its input device) sets
+// through Input.SetKey/SetAxis/SetTouchCount.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,6 +20,7 @@ namespace UnityEngine
     {
         // key -> (held, frame of the last change)
         static readonly Dictionary<KeyCode, (bool held, int frame)> s_Keys = new Dictionary<KeyCode, (bool, int)>();
+        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
         /// <summary>Presses or releases a key; the Down/Up edge is seen during the current frame when called inside a frame, else during the next one.</summary>
         public static void SetKey(KeyCode key, bool held)
@@ -28,11 +30,14 @@ namespace UnityEngine
         }
         public static void SetMouseButton(int button, bool held) => SetKey(KeyCode.Mouse0 + button, held);
         public static void SetTouchCount(int count) => touchCount = count;
+        public static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
+
+        public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out var v) ? v : 0f;
 
         public static bool GetKey(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held;
         public static bool GetKeyDown(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held && s.frame == Time.frameCount;
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static int touchCount { get; private set; }
-        internal static void Reset() { s_Keys.Clear(); touchCount = 0; }
+        internal static void Reset() { s_Keys.Clear(); s_Axes.Clear(); touchCount = 0; }
     }
 }

@@ -1,6 +1,5 @@
 using LitJson;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace PelmeLix {
      public class SREffectProperty:SRPropertyBase

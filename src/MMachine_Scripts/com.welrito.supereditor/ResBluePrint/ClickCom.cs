@@ -1,7 +1,6 @@
 using SRDevice.VLEventSystems;
 using SRInputEventSystemLib;
 using System;
-using UnityEngine.EventSystems;
 
 namespace ResBluePrint
 {
