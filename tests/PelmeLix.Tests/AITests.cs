@@ -76,7 +76,7 @@ public class AITests
         var printed = Printed("ai_plan.json", 30, out var h);
         var agent = SRServiceResAgentMgr.Ins.GetAgent(h.Objects["Worker"]);
         Assert.Equal(new[] { "Work", "Work", "Work", "Rest", "Work", "Work", "Stop" }, printed.GetRange(0, 7));
-        Assert.All(printed.GetRange(7, printed.Count - 7), p => Assert.Equal("Stop", p));
+        Assert.Equal(7, printed.Count);
         Assert.Equal(1, agent.GetComponent<ISRAIPlannerDomainComponent>().GetTraitProperty("Self", "Energy", "Energy"));
         Assert.Same(agent.GetComponent<ISRAIPlannerDomainComponent>().GetCurOperationalAction(),
             agent.GetComponent<ISRAIPlannerActionComponent>().GetCurOperationalAction());
