@@ -9,7 +9,7 @@ namespace ResBluePrint
         [BluePrint("Print", "print", CodeComments = "调试功能，打印字符串")]
         public void Print(string str = "", bool 输出到屏幕 = true, bool 输出到控制台 = true)
         {
-            if (str==null)
+            if (string.IsNullOrEmpty(str))
             {
                 string NotContent = "nothing to print" ;
                 MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", NotContent);
