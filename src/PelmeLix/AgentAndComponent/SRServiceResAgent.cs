@@ -41,6 +41,7 @@ namespace PelmeLix
             }
             _childAgents.Add(child);
             child.ParentAgent = this;
+            DebugUtil.Log($"代理 {AgentName}({AgentGuid}) 添加子代理 {child.AgentName}({child.AgentGuid})", "#72ddddff");
             ChildChange(child);
             child.ParentChange();
         }

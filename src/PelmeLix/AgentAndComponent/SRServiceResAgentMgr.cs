@@ -51,7 +51,7 @@ namespace PelmeLix
             }
 
             agent.Init();
-            DebugUtil.Log($"添加代理 {agent.AgentName} Guid:{agent.AgentGuid} 父代理:{agent.ParentAgent?.AgentGuid} 子代理:{string.Join(",", agent.GetChildAgents().Select(c => c.AgentGuid))}", "#72ddddff");
+            DebugUtil.Log($"添加代理 {agent.AgentName} Guid:{agent.AgentGuid}", "#72ddddff");
             return agent;
         }
 
