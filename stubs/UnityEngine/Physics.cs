@@ -207,11 +207,31 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        /// <summary>No ray casting here: nothing is ever hit.</summary>
+        /// <summary>The nearest enabled collider on an active GameObject whose world bounds the ray enters.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            return false;
+            float nearest = float.PositiveInfinity;
+            foreach (var go in GameObject.s_All.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var c in go.m_Components.OfType<Collider>())
+                {
+                    if (!c.enabled) continue;
+                    Vector3 min = c.bounds.min, max = c.bounds.max;
+                    float enter = 0, exit = float.PositiveInfinity;
+                    for (int i = 0; i < 3 && enter <= exit; i++)
+                    {
+                        float o = ray.origin[i], d = ray.direction[i];
+                        if (MathF.Abs(d) < 1e-9f) { if (o < min[i] || o > max[i]) exit = -1; continue; }
+                        float t1 = (min[i] - o) / d, t2 = (max[i] - o) / d;
+                        enter = MathF.Max(enter, MathF.Min(t1, t2));
+                        exit = MathF.Min(exit, MathF.Max(t1, t2));
+                    }
+                    if (enter <= exit && enter < nearest) { nearest = enter; hitInfo.point = ray.GetPoint(enter); }
+                }
+            }
+            return nearest < float.PositiveInfinity;
         }
     }
 }
