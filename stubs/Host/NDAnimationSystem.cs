@@ -1,6 +1,6 @@
 // Stand-in for the host's animation player NDAnimationSystem (clips addressed by guid, played on layers of an
 // object's AnimationAgent). Plain: no pose is computed. A clip "plays" for its length (the StartTime..EndTime window
-// of the param, else AnimationPlayer.DefaultClipLength for the blank placeholder clip) in the frame loop's time at the
+// of the param, else LayerAgent.DefaultClipLength for the blank placeholder clip) in the frame loop's time at the
 // param's speed; the load callback fires on Play (begin), PlayOnceCallback at each loop's end. The hidden
 // AnimationDatas MonoBehaviour on the object drives its agent from the frame loop's Update.
 using System;
@@ -11,9 +11,6 @@ namespace NDAnimationSystem
 {
     public static class AnimationPlayer
     {
-        /// <summary>Length in seconds of a clip whose window the param does not give (the blank placeholder clip).</summary>
-        public static float DefaultClipLength = 1f;
-
         /// <summary>The object's animation agent, kept on its AnimationDatas (added when missing).</summary>
         public static AnimationAgent GetAgent(GameObject obj)
         {
@@ -117,6 +114,9 @@ namespace NDAnimationSystem
 
     public class LayerAgent
     {
+        /// <summary>Length in seconds of a clip whose window the param does not give (the blank placeholder clip).</summary>
+        private const float DefaultClipLength = 1f;
+
         private readonly AnimationParam m_Param;
         private float m_Time;
         private bool m_Finished;
@@ -135,8 +135,8 @@ namespace NDAnimationSystem
             get
             {
                 float start = m_Param.StartTime >= 0 ? m_Param.StartTime : 0f;
-                float end = m_Param.EndTime >= 0 ? m_Param.EndTime : AnimationPlayer.DefaultClipLength;
-                return end > start ? end - start : AnimationPlayer.DefaultClipLength;
+                float end = m_Param.EndTime >= 0 ? m_Param.EndTime : DefaultClipLength;
+                return end > start ? end - start : DefaultClipLength;
             }
         }
 

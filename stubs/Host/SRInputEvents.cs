@@ -1,5 +1,5 @@
 // Stand-in for the host's SR input-event system (SRInputEventSystemLib, SRDevice.VLEventSystems): event objects bound
-// to GameObjects that hold event components; a pointer or touch click is handed to the components that handle it.
+// to GameObjects that hold event components.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,6 @@ namespace SRDevice.VLEventSystems
 {
     public class SRVLCustomEventData
     {
-        public GameObject target;
     }
 
     public interface ISRVLPointerClickHandler
@@ -42,13 +41,6 @@ namespace SRInputEventSystemLib
         public void AddEventComponent(SREventComponent component)
         {
             Components.Add(component);
-        }
-
-        /// <summary>A pointer click on the object, as the host's input device reports it.</summary>
-        public void PointerClick()
-        {
-            var data = new SRVLCustomEventData { target = Target };
-            foreach (var c in Components.ToArray()) (c as ISRVLPointerClickHandler)?.OnPointerClick(data);
         }
     }
 

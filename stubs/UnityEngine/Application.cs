@@ -12,11 +12,7 @@ namespace UnityEngine
         /// <summary>$PELMELIX_STREAMING_ASSETS, else ./StreamingAssets.</summary>
         public static string streamingAssetsPath => Environment.GetEnvironmentVariable("PELMELIX_STREAMING_ASSETS") is string s && s.Length > 0
             ? s : Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
-        /// <summary>$PELMELIX_PERSISTENT_DATA, else ./PersistentData.</summary>
-        public static string persistentDataPath => Environment.GetEnvironmentVariable("PELMELIX_PERSISTENT_DATA") is string s && s.Length > 0
-            ? s : Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer; // the host is a desktop (Windows) player
-        public static bool isPlaying { get; set; } = true;
     }
 
     public static partial class Time

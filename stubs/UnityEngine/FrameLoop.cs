@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine, not rebuilt here): the player loop. A host (example, tests) calls
-// FrameLoop.Tick(deltaTime) once per frame; FrameLoop.Reset() empties the scene.
+// FrameLoop.Tick(deltaTime) once per frame.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -41,19 +41,6 @@ namespace UnityEngine
             var due = s_PendingDestroy.Where(p => p.at <= now).ToArray();
             s_PendingDestroy.RemoveAll(p => p.at <= now);
             foreach (var p in due) Object.DestroyImmediate(p.obj);
-        }
-
-        /// <summary>The scene roots in order.</summary>
-        public static GameObject[] SceneRoots => GameObject.GetRootObjects();
-
-        /// <summary>Destroys every GameObject and resets Time and Input (between tests).</summary>
-        public static void Reset()
-        {
-            s_PendingDestroy.Clear();
-            foreach (var go in GameObject.GetRootObjects()) Object.DestroyImmediate(go);
-            GameObject.s_All.Clear();
-            Time.deltaTime = 0; Time.time = 0; Time.frameCount = 0;
-            Input.Reset();
         }
     }
 }

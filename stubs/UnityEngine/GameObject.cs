@@ -22,17 +22,11 @@ namespace UnityEngine
             Attach(m_Transform);
             s_All.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string t) => tag == t;
-        public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (m_Transform.parent is null || m_Transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -63,9 +57,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
@@ -80,12 +72,6 @@ namespace UnityEngine
             Collect(typeof(T), includeInactive, list, false);
             return list.Cast<T>().ToArray();
         }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            Collect(type, includeInactive, list, false);
-            return list.ToArray();
-        }
         void Collect(Type type, bool includeInactive, List<Component> into, bool firstOnly)
         {
             if (includeInactive || activeInHierarchy)
@@ -97,30 +83,6 @@ namespace UnityEngine
                 if (firstOnly && into.Count > 0) return;
             }
         }
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = m_Transform; t is object; t = t.parent)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(type) is Component c) return c;
-            return null;
-        }
-
-        /// <summary>Finds an active GameObject by name, or by path ("a/b/c", a leading '/' anchors at the scene roots).</summary>
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.TrimStart('/').Split('/');
-            foreach (var go in s_All.ToArray())
-            {
-                if (!go.activeInHierarchy || go.name != parts[0] || (rooted && go.m_Transform.parent is object)) continue;
-                var t = parts.Length == 1 ? go.m_Transform : go.m_Transform.Find(string.Join("/", parts.Skip(1)));
-                if (t is object && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
-        /// <summary>The scene roots (GameObjects without parent), in sibling order.</summary>
-        public static GameObject[] GetRootObjects() => s_All.Where(g => g.m_Transform.parent is null).ToArray();
 
         internal override void OnDestroyInternal()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine, not rebuilt here): Input returns the state a host (its input device) sets
-// through Input.SetKey/SetAxis/SetTouchCount.
+// through Input.SetKey/SetAxis.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,8 +28,6 @@ namespace UnityEngine
             if (s_Keys.TryGetValue(key, out var s) && s.held == held) return;
             s_Keys[key] = (held, Time.frameCount + (FrameLoop.InFrame ? 0 : 1));
         }
-        public static void SetMouseButton(int button, bool held) => SetKey(KeyCode.Mouse0 + button, held);
-        public static void SetTouchCount(int count) => touchCount = count;
         public static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
 
         public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out var v) ? v : 0f;
@@ -38,6 +36,5 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held && s.frame == Time.frameCount;
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static int touchCount { get; private set; }
-        internal static void Reset() { s_Keys.Clear(); s_Axes.Clear(); touchCount = 0; }
     }
 }

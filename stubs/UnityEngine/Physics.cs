@@ -156,21 +156,9 @@ namespace UnityEngine
     [Serializable]
     public partial struct LayerMask
     {
-        /// <summary>Layer names, settable by a host (index = layer).</summary>
-        public static readonly string[] LayerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-            "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
-        public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(LayerNames, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? LayerNames[layer] : "";
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public partial struct Ray
@@ -189,7 +177,6 @@ namespace UnityEngine
 
     public static partial class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = -1;
         public static bool queriesHitTriggers { get; set; } = true;
 

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color value) => m_Colors[name] = value;
-        public Color GetColor(string name) => m_Colors.TryGetValue(name, out var c) ? c : Color.clear;
     }
 
     public partial class Renderer : Component
