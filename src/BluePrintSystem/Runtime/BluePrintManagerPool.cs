@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Autofac;
 using UnityEngine;
@@ -40,12 +39,8 @@ namespace ResBluePrint
                 return;
             }
             TemplateDic = new Dictionary<BluePrintAttribute, Type>();
-            List<Assembly> assemblies = new List<Assembly> { Assembly.GetExecutingAssembly() };
-            if (DependencyInjection.Container.IsRegisteredWithKey<IBPActionAssembly>("PelmeLix"))
-            {
-                assemblies.Add(DependencyInjection.Container.ResolveKeyed<IBPActionAssembly>("PelmeLix").GatAssembly());
-            }
-            foreach (Type type in assemblies.Distinct().SelectMany(a => a.GetTypes()))
+            Assembly assembly = DependencyInjection.Container.ResolveKeyed<IBPActionAssembly>("PelmeLix").GatAssembly();
+            foreach (Type type in assembly.GetTypes())
             {
                 if (type.IsAbstract || !typeof(IBluePrintCom).IsAssignableFrom(type))
                 {
