@@ -11,10 +11,8 @@ public class AnimTests
     private static SceneHost LoadScene(string file)
     {
         SceneHost.StartModule();
-        string dir = System.AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
         var host = new SceneHost();
-        host.Load(File.ReadAllText(Path.Combine(dir, "example", "scenes", file)));
+        host.Load(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", file)));
         return host;
     }
 

@@ -41,10 +41,8 @@ public class CoreTests
     public void WrapperAttachesItsComponentAndUpdatesReachIt()
     {
         SceneHost.StartModule();
-        string dir = System.AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
         var host = new SceneHost();
-        host.Load(File.ReadAllText(Path.Combine(dir, "example", "scenes", "agents.json")));
+        host.Load(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "agents.json")));
         ISRServiceResAgent door = SRServiceResAgentMgr.Ins.GetAgent(host.Objects["Door"]);
         Assert.Same(door, door.GetComponent<IResBluePrintComponent>().Agent);
         Assert.Contains("\"id\":\"open\"", host.GetProperty("Door", "AgentComponent_ResBluePrintComponent", "bpInfo"));

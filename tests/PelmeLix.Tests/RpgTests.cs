@@ -13,9 +13,7 @@ public class RpgTests
     private static SceneHost LoadScene(bool withPlayer, Action<JObject> edit = null)
     {
         SceneHost.StartModule();
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "PelmeLix.sln"))) dir = Path.GetDirectoryName(dir);
-        JObject scene = JObject.Parse(File.ReadAllText(Path.Combine(dir, "example", "scenes", "rpg.json")));
+        JObject scene = JObject.Parse(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "rpg.json")));
         if (!withPlayer)
         {
             scene["objects"][1].Remove();

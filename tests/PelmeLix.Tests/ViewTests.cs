@@ -16,9 +16,7 @@ public class ViewTests
     {
         SceneHost.StartModule();
         var h = new SceneHost();
-        var d = new DirectoryInfo(System.AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "PelmeLix.sln"))) d = d.Parent;
-        h.Load(File.ReadAllText(Path.Combine(d.FullName, "example", "scenes", "viewrange.json")));
+        h.Load(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "viewrange.json")));
         view = h.Wrappers.OfType<AgentComponent_ViewRangeComponent>().Single().Component;
         return h;
     }
