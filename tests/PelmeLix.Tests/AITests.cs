@@ -126,6 +126,20 @@ public class AITests
     }
 
     [Theory]
+    [InlineData("Stop", "100")]  // a second termination action of one name: the first is kept
+    [InlineData("Rest", "")]     // a termination action named as a normal action
+    public void TerminationActionEndsTheBehaviourWhenItsPreconditionHolds(string name, string second)
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene(WorkRest, Action(name, 0, Pre("Hours", 2, 1, "4")) + (second == "" ? "" : "," + Action(name, 0, Pre("Hours", 2, 1, second)))));
+        Run(h, 30);
+        var domain = SRServiceResAgentMgr.Ins.GetAgent(h.Objects["W"]).GetComponent<ISRAIPlannerDomainComponent>();
+        Assert.Equal(5, domain.GetTraitProperty("Self", "Energy", "Hours"));
+        h.DestroyAll();
+    }
+
+    [Theory]
     [InlineData("Energy", 1, 1, "3", true)]    // EQUAL
     [InlineData("Energy", 1, 1, "2", false)]
     [InlineData("Energy", 0, 1, "2", true)]    // NOEQUAL

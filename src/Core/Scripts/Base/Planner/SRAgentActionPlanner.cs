@@ -48,7 +48,7 @@ namespace SRAIPlanner.Scripts.Base.Planner
             if (def == null)
                 return;
             //已有动作做保留处理，不做后来赋值
-            if (_dicLogicAction.ContainsKey(def.Name))
+            if (_dicTerminationAction.ContainsKey(def.Name))
                 return;
             ILogicAction action = new LogicAction();
             action.Init(_agent, def);
