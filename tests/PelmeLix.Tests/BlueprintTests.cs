@@ -147,16 +147,73 @@ public class BlueprintTests
             Node(Id(63), 2, "printanything", new object[] { Id(70), true, true }, new object[] { null }),
             Node(Id(70), 7, value: 0),
         };
+        var lines = Run(WithBlueprint(nodes).ToString(), 0, out var h);
+        h.DestroyAll();
+        // switch picks its case, or output 0 when none matches; if false; for 0 and while false run only "done";
+        // while true stops after 50 turns.
+        Assert.Equal(new[] { "switch 2", "switch default", "if false", "for with 0 done", "while false done", "50" }, lines);
+    }
+
+    /// <summary>The example scene with the robot's default blueprint replaced by these nodes.</summary>
+    private static JObject WithBlueprint(List<object> nodes)
+    {
         JObject scene = JObject.Parse(ExampleScene);
         scene.SelectToken("objects[0].components[1].properties")["bpInfo"] = JObject.FromObject(new
         {
             defaultBlueManager = "ctl",
             bpManagerRefenceId = new[] { new { id = "ctl", Content = JsonConvert.SerializeObject(nodes) } },
         });
-        var lines = Run(scene.ToString(), 0, out var h);
+        return scene;
+    }
+
+    [Fact]
+    public void KeyAndMouseEntriesFireOncePerPress()
+    {
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onkeydown", new object[] { null, "Space" }, next: Id(2)), Print(Id(2), "space"),
+            Node(Id(3), 1, "onkeydown", new object[] { null, "K" }, next: Id(4)), Print(Id(4), "k"),
+            Node(Id(5), 1, "onmousedown", new object[] { null }, next: Id(6)), Print(Id(6), "mouse"),
+        });
+        scene["events"] = JArray.Parse(@"[{""frame"":1,""input"":{""keys"":{""Space"":true}}},{""frame"":2,""input"":{""keys"":{""K"":true}}},
+            {""frame"":3,""input"":{""keys"":{""Mouse0"":true}}},{""frame"":4,""input"":{""keys"":{""Space"":false,""K"":false,""Mouse0"":false}}}]");
+        var lines = Run(scene.ToString(), 5, out var h);
         h.DestroyAll();
-        // switch picks its case, or output 0 when none matches; if false; for 0 and while false run only "done";
-        // while true stops after 50 turns.
-        Assert.Equal(new[] { "switch 2", "switch default", "if false", "for with 0 done", "while false done", "50" }, lines);
+        Assert.Equal(new[] { "space", "k", "mouse" }, lines);
+    }
+
+    [Fact]
+    public void HashTableAndChildLookupNodesOnGoodInput()
+    {
+        const string add = "c1a0704e-cb6c-444c-af3a-859f07c2e5d9", get = "cb7807b9-cbab-4618-bc69-af348944c27e", child = "2942A66E-DB36-4DDC-BBA4-9BE97CAD4147";
+        object PrintOf(int id, int data, int next) => Node(Id(id), 2, "printanything", new object[] { Id(data), true, true }, new object[] { null }, Id(next));
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onstart", new object[] { null }, next: Id(2)),
+            Node(Id(2), 2, "ad75e566-273d-4c85-82a9-908bdf2d9369", new object[] { Id(99) }, new object[] { null }, Id(3)),
+            Node(Id(3), 2, add, new object[] { Id(99), "tin", 4 }, new object[] { null }, Id(4)),
+            Node(Id(4), 2, add, new object[] { Id(99), "cup", 7 }, new object[] { null }, Id(5)),
+            PrintOf(5, 50, 6), Node(Id(50), 14, get, new object[] { Id(99), "tin" }, new object[] { null }),
+            PrintOf(6, 60, 7), Node(Id(60), 14, get, new object[] { Id(99), "cup" }, new object[] { null }),
+            PrintOf(7, 70, 8), Node(Id(70), 14, "745e2728-643f-4b7b-acc5-67f7295ca49b", new object[] { Id(99) }, new object[] { null }),
+            PrintOf(8, 80, 9), Node(Id(80), 14, child, new object[] { Id(81), "nope" }, new object[] { null }),
+            Node(Id(9), 2, "printanything", new object[] { Id(90), true, true }, new object[] { null }),
+            Node(Id(90), 14, "getgameobjectname", new object[] { Id(91) }, new object[] { null }),
+            Node(Id(91), 14, child, new object[] { Id(81), "lamp-1" }, new object[] { null }),
+            Node(Id(81), 14, "getSelfGameObject", new object[0], new object[] { null }),
+            Node(Id(99), 7, value: new { a = 1 }),
+        });
+        ((JArray)scene["objects"]).Add(JObject.Parse(@"{""name"":""Lamp"",""parent"":""Robot"",""guid"":""lamp-node"",""components"":[
+            {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""lamp-1""}}}]}"));
+        var logs = new List<string>();
+        UnityEngine.Debug.OnLog = (t, m) => logs.Add(m);
+        try
+        {
+            var lines = Run(scene.ToString(), 0, out var h);
+            h.DestroyAll();
+            Assert.Equal(new[] { "4", "7", "2", null, "Lamp" }, lines);
+        }
+        finally { UnityEngine.Debug.OnLog = null; }
+        Assert.Contains(logs, m => m.Contains("找不到子对象"));
     }
 }

@@ -9,7 +9,7 @@ namespace PelmeLix
             , "蓝图相关/GetChildGameObject", "获得指定的子物体")]
         public GameObject GetChildGameObject(GameObject TargetObj, string ChildGUID)
         {
-            var child = SRServiceResAgentMgr.Ins?.GetAgent(TargetObj)?.GetChildAgent(ChildGUID).AgentRealObj;
+            var child = SRServiceResAgentMgr.Ins?.GetAgent(TargetObj)?.GetChildAgent(ChildGUID)?.AgentRealObj;
             if (child == null)
             {
                 DebugUtil.LogError("找不到子对象", "#72ddddff");

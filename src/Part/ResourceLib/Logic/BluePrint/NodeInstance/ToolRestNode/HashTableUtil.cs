@@ -10,7 +10,7 @@ namespace ResBluePrint
             "工具类/HashTable操作/Add", "增加节点")]
         public void HashTableAdd(HashList target, object key, object value)
         {
-            if (target == null || target.Count == 0 || key == null || value == null)
+            if (target == null || key == null || value == null)
             {
                 string warning = "The param is null.";
 MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", warning);

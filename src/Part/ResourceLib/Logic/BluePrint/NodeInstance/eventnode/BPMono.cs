@@ -28,7 +28,7 @@ namespace ResBluePrint
                         {
                             MessageHelper.MessageHelper.BroadcastMsg(val);
                         }
-                        else if (key.Contains("KEYNAME")&&Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), key.Replace("KEYNAME","").ToUpper())))
+                        else if (key.Contains("KEYNAME")&&Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), key.Replace("KEYNAME",""), true)))
                         {
                             MessageHelper.MessageHelper.BroadcastMsg(val);
                         }
