@@ -116,10 +116,17 @@ public class ScenesTests
         move.ManualActiveComponent();
         move.SetTarget(walker);
         string log = "";
-        move.MoveToPosition(new Vector3(5, 0, 7), () => log += "begin ", null, () => log += "end", 0);
-        host.Tick(25);
-        Near(new Vector3(5, 0, 7), walker.transform.position);
-        Assert.Equal("begin end", log);
+        Vector3 first = Vector3.zero;
+        move.MoveToPosition(new Vector3(5, 0, 7), () => log += "begin ", null, () =>
+        {
+            log += "end ";
+            first = walker.transform.position; // a move started from the end callback keeps its callbacks
+            move.MoveToPosition(new Vector3(5, 0, 8), () => log += "begin2 ", null, () => log += "end2", 0);
+        }, 0);
+        host.Tick(40);
+        Near(new Vector3(5, 0, 7), first);
+        Near(new Vector3(5, 0, 8), walker.transform.position);
+        Assert.Equal("begin end begin2 end2", log);
         host.DestroyAll();
     }
 

@@ -219,10 +219,11 @@ namespace PelmeLix
                     if (overDistance)
                     {
                         this.Stop();
-                        TargetVectorEnd?.Invoke();
+                        Action end = TargetVectorEnd;
                         TargetVectorEnd = null;
                         TargetVectorBegin = null;
                         TargetVectorProcess = null;
+                        end?.Invoke();
                         DebugUtil.Log($" MoveByState.TargetVector 运动结束", "#72ddddff");
                     }
 
