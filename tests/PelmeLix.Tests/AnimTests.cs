@@ -95,6 +95,7 @@ public class AnimTests
         anim.Stop();
         anim.Play("idle", (n, c) => ends.Add(n));
         var layer = anim.PlayWithLayer("wave", (n, c) => ends.Add(n));
+        Assert.True(anim.IsAnimationClipPlay("idle"));
         anim.PauseWithLayer(layer);
         host.Tick(11);
         Assert.Equal(new[] { "idle" }, ends);
@@ -102,6 +103,9 @@ public class AnimTests
         anim.SetAnimatorLayerSpeed(layer, 6f);
         host.Tick(1);
         Assert.Equal(new[] { "idle", "wave" }, ends);
+        anim.Stop();
+        host.Tick(10);
+        Assert.Equal(2, ends.Count);
         host.DestroyAll();
     }
 
@@ -156,9 +160,15 @@ public class AnimTests
         parts.Play("body", "wave", null, n => begun.Add(n));
         Assert.Equal(new[] { "wave", "wave" }, begun);
         Assert.True(arm.IsAnimationClipPlay("wave") && leg.IsAnimationClipPlay("wave"));
+        parts.Pause("body", "wave");
+        parts.Resume("body", "wave");
+        Assert.True(arm.IsAnimationClipPlay("wave") && leg.IsAnimationClipPlay("wave"));
         parts.Play("arm", "idle");
         Assert.True(arm.IsAnimationClipPlay("idle") && leg.IsAnimationClipPlay("wave"));
+        parts.Pause("arm", "idle");
         parts.Stop("arm", "idle");
+        Assert.False(arm.IsPlaying);
+        arm.Resume();
         Assert.False(arm.IsPlaying);
         host.DestroyAll();
     }

@@ -170,7 +170,7 @@ namespace PelmeLix
                 {
                     var child_com_anim = child.GetComponent<IAnimationComponent>();
                     if (child_com_anim != null
-                            && child_com_anim.IsAnimationClipPlay(animationName))
+                            && child_com_anim.GetPlayingAnimationParam(animationName) != null)
                     {
                         child_com_anim.Resume();
                     }
@@ -194,7 +194,7 @@ namespace PelmeLix
                 {
                     var child_com_anim = child.GetComponent<IAnimationComponent>();
                     if (child_com_anim != null
-                            && child_com_anim.IsAnimationClipPlay(animationName))
+                            && child_com_anim.GetPlayingAnimationParam(animationName) != null)
                     {
                         child_com_anim.Stop();
                     }

@@ -300,7 +300,7 @@ namespace PelmeLix{
 
             if (info != null)
             {
-                animationPlayingDatas.Clear();
+                animationPlayingDatas.Remove(animationPlayingData);
 
                 AnimationPlayingData curAnimationData = new AnimationPlayingData();
                 curAnimationData.AnimationName = animationName;
