@@ -90,6 +90,12 @@ namespace Example
                     ApplyInput(e["input"]);
                 }
                 FrameLoop.Tick(DeltaTime);
+                // As the host: the wrappers of an object the frame destroyed run their OnDestroy (as in DestroyAll) and are forgotten.
+                foreach (var wrapper in Enumerable.Reverse(Wrappers).Where(w => w.Owner.agentObj == null).ToList())
+                {
+                    wrapper.OnDestroy();
+                    Wrappers.Remove(wrapper);
+                }
             }
         }
 

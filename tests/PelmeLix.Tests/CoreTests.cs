@@ -32,7 +32,15 @@ public class CoreTests
         Assert.Equal("door-1", houseAgent.GetChildAgent("door-1").AgentGuid);
         Assert.Equal(3, door.layer);
         Assert.Equal((int)SceneMgr.SceneNodeType.Model, houseAgent.SceneNodeType);
+        int doorGone = 0;
+        Debug.OnLog = (t, m) => doorGone += m.Contains("Agent Door 销毁") ? 1 : 0;
+        Object.Destroy(door); // destroyed by code: the host runs the object's wrappers' OnDestroy after the frame, once
+        host.Tick(1);
+        Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(door));
+        Assert.Same(houseAgent, SRServiceResAgentMgr.Ins.GetAgent(house));
         host.DestroyAll();
+        Debug.OnLog = null;
+        Assert.Equal(1, doorGone);
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(house));
         Assert.Null(SRServiceResAgentMgr.Ins.GetAgent(door));
     }
