@@ -215,6 +215,7 @@ public class AnimTests
         property.SetValue(wrapper, (string)property.GetValue(wrapper));
         parts.Play("empty", "wave");
         Assert.Empty(parts.GetRolePartAgentsByRolePartsGroup("empty"));
+        Assert.Null(new PelmeLix.BluePrintBehavior.SRBPRolePartBehavior().GetRolePartGameObject(host.Objects["Robot"], "empty"));
         host.DestroyAll();
     }
 }

@@ -216,4 +216,30 @@ public class BlueprintTests
         finally { UnityEngine.Debug.OnLog = null; }
         Assert.Contains(logs, m => m.Contains("找不到子对象"));
     }
+
+    [Fact]
+    public void AgentNodesSkipObjectsWithoutAgentOrBlueprintAndRandomReachesMax()
+    {
+        object Go(int id, string guid) => Node(Id(id), 14, "getgameobjectbyguid", new object[] { guid }, new object[] { null });
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onstart", new object[] { null }, next: Id(2)),
+            Node(Id(2), 17, outs: new object[] { Id(10), Id(20), Id(30), Id(40) }),
+            Node(Id(10), 2, "playtagetblueprint", new object[] { Id(90), "bp2" }, new object[] { null }, Id(11)), Print(Id(11), "played on rock"),
+            Node(Id(20), 2, "stoptagetblueprint", new object[] { Id(91), "bp2" }, new object[] { null }, Id(21)), Print(Id(21), "stopped on lamp"),
+            Node(Id(30), 2, "PlayTwoObjectBluePrint", new object[] { Id(90), "bp2", Id(92), "bp2" }, new object[] { null }, Id(31)), Print(Id(31), "played two"),
+            Node(Id(40), 2, "SetSceneNodeParent", new object[] { Id(91), Id(90) }, new object[] { null }, Id(41)), Print(Id(41), "lamp under rock"),
+            Go(90, "rock-node"), Go(91, "lamp-node"), Node(Id(92), 14, "getSelfGameObject", new object[0], new object[] { null }),
+        });
+        var bp2 = JObject.Parse(ExampleScene).SelectToken("objects[0].components[1].properties.bpInfo.bpManagerRefenceId[1]");
+        ((JArray)scene.SelectToken("objects[0].components[1].properties.bpInfo.bpManagerRefenceId")).Add(bp2);
+        ((JArray)scene["objects"]).Add(JObject.Parse(@"{""name"":""Rock"",""guid"":""rock-node""}"));
+        ((JArray)scene["objects"]).Add(JObject.Parse(@"{""name"":""Lamp"",""parent"":""Robot"",""guid"":""lamp-node"",""components"":[
+            {""type"":""AgentComponent_ResAgentObj"",""properties"":{""resAgentObjPropertyData"":{""Guid"":""lamp-1""}}}]}"));
+        var lines = Run(scene.ToString(), 0, out var h);
+        Assert.Equal(h.Objects["Rock"].transform, h.Objects["Lamp"].transform.parent);
+        h.DestroyAll();
+        Assert.Equal(new[] { "played on rock", "stopped on lamp", "bp2: started", "played two", "lamp under rock" }, lines);
+        Assert.Contains(1, Enumerable.Range(0, 64).Select(_ => new BPMath().CreateRandom(0, 1)));
+    }
 }

@@ -55,7 +55,7 @@ namespace PelmeLix
         public void SetSceneNodeParent(GameObject child, GameObject parent)
         {
             SceneManager.Instance.FindSceneNode(parent).Scene.SetHierarchy(parent, child);
-            SRServiceResAgentMgr.Ins?.GetAgent(parent).AddChildAgent(SRServiceResAgentMgr.Ins?.GetAgent(child));
+            SRServiceResAgentMgr.Ins?.GetAgent(parent)?.AddChildAgent(SRServiceResAgentMgr.Ins?.GetAgent(child));
         }
     }
 }

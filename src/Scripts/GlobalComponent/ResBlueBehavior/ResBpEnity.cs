@@ -18,25 +18,25 @@ namespace PelmeLix.BluePrintBehavior
         [BluePrint("PlayTagetBluePrint", "playtagetblueprint", "业务场景/PlayTagetBluePrint","播放指定蓝图")]
         public void PlayTagetBluePrint(GameObject go, string bpName)
         {
-            IResBluePrintComponent comm = SRServiceResAgentMgr.Ins.GetAgent(go).GetComponent<IResBluePrintComponent>();
-            comm.Play(bpName);
+            IResBluePrintComponent comm = SRServiceResAgentMgr.Ins.GetAgent(go)?.GetComponent<IResBluePrintComponent>();
+            comm?.Play(bpName);
         }
         [BluePrint("StopTagetBluePrint", "stoptagetblueprint", "业务场景/StopTagetBluePrint", "停止指定蓝图")]
         public void StopagetBluePrint(GameObject go, string bpName)
         {
-            IResBluePrintComponent comm = SRServiceResAgentMgr.Ins.GetAgent(go).GetComponent<IResBluePrintComponent>();
-            comm.Stop(bpName);
+            IResBluePrintComponent comm = SRServiceResAgentMgr.Ins.GetAgent(go)?.GetComponent<IResBluePrintComponent>();
+            comm?.Stop(bpName);
         }
         [BluePrint("PlayTwoObjectBluePrint", "PlayTwoObjectBluePrint", "业务场景/PlayTwoObjectBluePrint", "播放两个游戏物体身上的指定蓝图")]
         public void PlayTwoObjectBluePrint(GameObject target1, string name1, GameObject target2, string name2)
         {
-            IResBluePrintComponent comp1 = SRServiceResAgentMgr.Ins.GetAgent(target1).GetComponent<IResBluePrintComponent>();
+            IResBluePrintComponent comp1 = SRServiceResAgentMgr.Ins.GetAgent(target1)?.GetComponent<IResBluePrintComponent>();
             if (comp1 != null)
             {
                 comp1.Play(name1);
             }
                 
-            IResBluePrintComponent comp2 = SRServiceResAgentMgr.Ins.GetAgent(target2).GetComponent<IResBluePrintComponent>();
+            IResBluePrintComponent comp2 = SRServiceResAgentMgr.Ins.GetAgent(target2)?.GetComponent<IResBluePrintComponent>();
             if (comp2 != null)
             {
                 comp2.Play(name2);

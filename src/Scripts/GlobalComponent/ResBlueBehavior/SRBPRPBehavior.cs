@@ -155,7 +155,7 @@ namespace PelmeLix.BluePrintBehavior
             if (component != null)
             {
                 var list = component.GetRolePartAgentsByRolePartsGroup(rolePartName);
-                if (list != null) return list[0]?.AgentRealObj;
+                if (list != null && list.Count > 0) return list[0]?.AgentRealObj;
             }
             return null;
         }

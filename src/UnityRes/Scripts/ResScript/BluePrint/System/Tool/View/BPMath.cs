@@ -9,6 +9,7 @@ namespace ResBluePrint
     public class BPMath : IBluePrintCom, IBluePrintMath
     {
         public string bpMngGuid { get; set; }
+        private static readonly System.Random random = new System.Random();
 
         [BluePrintAttribute("IntAddInt", "intaddint", BPContextType.BothSides, CodeComments = "A+B")]
         public int IntAddInt(int A = 0, int B = 0)
@@ -281,8 +282,7 @@ namespace ResBluePrint
                 return 0;
             }
 
-            System.Random random = new System.Random();
-            return random.Next(min, max);
+            return (int)random.NextInt64(min, (long)max + 1);
         }
 
         [BluePrintAttribute("Vector3AddVector3", "Vector3AddVector3", CodeComments = "A+B")]
