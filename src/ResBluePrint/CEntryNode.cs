@@ -136,6 +136,7 @@ namespace ResBluePrint
         public override void Stop()
         {
             base.Stop();
+            if (method == null) return;
             if (method.Name.Contains("OnUpdate"))
             {
                 method.Invoke(BindObject, new object[] {false});
@@ -148,6 +149,7 @@ namespace ResBluePrint
             {
                 method.Invoke(BindObject, new object[] { });
                 Process();
+                MessageHelper.MessageHelper.RemoveListener(bindMessage,Process);
             }
             else
             {
@@ -158,6 +160,7 @@ namespace ResBluePrint
         public override void Pause()
         {
             base.Pause();
+            if (method == null) return;
             if (method.Name.Contains("OnUpdate"))
             {
                 method.Invoke(BindObject, new object[] {false});

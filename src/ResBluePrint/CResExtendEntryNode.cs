@@ -56,6 +56,7 @@ namespace ResBluePrint
         private object oldBindGameObj;
 
         private string bindMessage;
+        private ClickCom clickCom;
 
         public CResExtendEntryNode(string nodeId, BPManager manager = null) : base(nodeId, manager)
         {
@@ -212,7 +213,7 @@ namespace ResBluePrint
                                 ISREventObject senderEventOjb = null;
                                 SREventFacade.eventObjManager.BindEventObject(sender, out senderEventOjb);
 
-                                ClickCom cc = new ClickCom();
+                                ClickCom cc = clickCom = new ClickCom();
                                 cc.OnClick += () =>
                                 {
                                     Process();
@@ -258,10 +259,14 @@ namespace ResBluePrint
             {
                 method.Invoke(BindObject, new object[] { });
                 Process();
+                MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
             }
             else
             {
                 MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
+                MessageHelper.MessageHelper.RemoveListener<string>(bindMessage, Process);
+                MessageHelper.MessageHelper.RemoveListener<float>(bindMessage, Process);
+                if (clickCom != null) clickCom.OnClick = null;
             }
         }
 
@@ -278,6 +283,9 @@ namespace ResBluePrint
             }
 
             MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener<string>(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener<float>(bindMessage, Process);
+            if (clickCom != null) clickCom.OnClick = null;
         }
 
         private void ChangeComponent()

@@ -78,7 +78,7 @@ namespace ResBluePrint
             };
             OutputParameters = new System.Collections.Generic.List<COutputProperty>();
     
-            oldBindGameObj = InputParameters[0];
+            oldBindGameObj = InputParameters[0].ObjectProperty;
         }
     
         public override void Play()
@@ -148,15 +148,21 @@ namespace ResBluePrint
         public override void Stop()
         {
             base.Stop();
-            Method.Invoke(BindObject, new object[] { false });
+            Method?.Invoke(BindObject, new object[] { false });
             MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener<string>(startPath.ObjectProperty.ToString(), StartProcess);
+            MessageHelper.MessageHelper.RemoveListener(startPath.ObjectProperty.ToString() + "_End", ChangeIsOpenToTrue);
+            MessageHelper.MessageHelper.RemoveListener<string>(endPath.ObjectProperty.ToString(), EndProcess);
         }
     
         public override void Pause()
         {
             base.Pause();
-            Method.Invoke(BindObject, new object[] { false });
+            Method?.Invoke(BindObject, new object[] { false });
             MessageHelper.MessageHelper.RemoveListener(bindMessage, Process);
+            MessageHelper.MessageHelper.RemoveListener<string>(startPath.ObjectProperty.ToString(), StartProcess);
+            MessageHelper.MessageHelper.RemoveListener(startPath.ObjectProperty.ToString() + "_End", ChangeIsOpenToTrue);
+            MessageHelper.MessageHelper.RemoveListener<string>(endPath.ObjectProperty.ToString(), EndProcess);
         }
     
     

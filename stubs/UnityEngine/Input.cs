@@ -35,6 +35,15 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held;
         public static bool GetKeyDown(KeyCode key) => s_Keys.TryGetValue(key, out var s) && s.held && s.frame == Time.frameCount;
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static int touchCount { get; private set; }
+        static readonly List<Touch> s_Touches = new List<Touch>();
+        public static int touchCount => s_Touches.Count;
+        public static Touch GetTouch(int index) => s_Touches[index];
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public TouchPhase phase { get; set; }
     }
 }

@@ -242,4 +242,29 @@ public class BlueprintTests
         Assert.Equal(new[] { "played on rock", "stopped on lamp", "bp2: started", "played two", "lamp under rock" }, lines);
         Assert.Contains(1, Enumerable.Range(0, 64).Select(_ => new BPMath().CreateRandom(0, 1)));
     }
+
+    [Fact]
+    public void EntryNodesListenOnceAfterPauseAndPlayAndSkipAnEmptyKey()
+    {
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onkeydown", new object[] { null }, next: Id(2)), Print(Id(2), "empty key"),
+            Node(Id(3), 1, "onkeydown", new object[] { null, "Space" }, next: Id(4)), Print(Id(4), "space"),
+            Node(Id(5), 16, "onmessagereceiverpro", new object[] { null, "ping" }, next: Id(6)), Print(Id(6), "ping"),
+            Node(Id(7), 15, "onupdate", new object[] { "go", "halt", "ctl_GameObject", true }, new object[] { Id(8), Id(10), Id(9), Id(10) }),
+            Print(Id(8), "open"), Print(Id(9), "closed"), Node(Id(10), 7, value: 0),
+        });
+        scene["events"] = JArray.Parse(@"[{""frame"":1,""input"":{""keys"":{""Space"":true}}}]");
+        var lines = Run(scene.ToString(), 1, out var h);
+        BPManager bp = Component(h).CreateBpManager("ctl");
+        using (var console = new Console())
+        {
+            bp.Pause();
+            bp.Play();
+            foreach (string msg in new[] { "ping", "go", "halt" }) MessageHelper.MessageHelper.BroadcastMsg(msg, "x");
+            lines.AddRange(console.Lines);
+        }
+        h.DestroyAll();
+        Assert.Equal(new[] { "space", "ping", "open", "closed" }, lines);
+    }
 }

@@ -28,13 +28,13 @@ namespace ResBluePrint
                         {
                             MessageHelper.MessageHelper.BroadcastMsg(val);
                         }
-                        else if (key.Contains("KEYNAME")&&Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), key.Replace("KEYNAME",""), true)))
+                        else if (key.Contains("KEYNAME")&&System.Enum.TryParse(key.Replace("KEYNAME",""), true, out KeyCode keyCode)&&Input.GetKeyDown(keyCode))
                         {
                             MessageHelper.MessageHelper.BroadcastMsg(val);
                         }
                         else if (key.Contains("OnMouseDown"))
                         {
-                            if ((Input.GetMouseButtonDown(0)||Input.touchCount>0)&&sendDic["OnMouseDown"])
+                            if ((Input.GetMouseButtonDown(0)||(Input.touchCount>0&&Input.GetTouch(0).phase==TouchPhase.Began))&&sendDic["OnMouseDown"])
                             {
                                 Debug.Log("按下按钮");
                                 MessageHelper.MessageHelper.BroadcastMsg(val);

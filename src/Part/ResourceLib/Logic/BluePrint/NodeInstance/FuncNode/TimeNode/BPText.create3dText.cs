@@ -22,14 +22,15 @@ namespace ResBluePrint
             {
                 var node = data as DataNode;
                 temp.text = node.Data.ObjectProperty.ToString();
-                node.Data.GetNodeIdDelegate += flashText;
+                var text = temp;
+                node.Data.GetNodeIdDelegate += value => flashText(text, value);
             }
           
         }
 
-        private void flashText(object value)
+        private void flashText(TextMesh text, object value)
         {
-            temp.text = value.ToString();
+            text.text = value.ToString();
 
             Debug.Log("节点值发生变化,temp.text同步改变为：" + value.ToString());
         }
