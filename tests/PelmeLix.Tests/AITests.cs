@@ -55,15 +55,15 @@ public class AITests
         return seq;
     }
 
-    /// <summary>Runs an example scene; its action blueprints print their names, which are returned in order.</summary>
-    private static List<string> Printed(string scene, int frames, out SceneHost h)
+    /// <summary>Runs an example scene (each match of the pattern replaced); its action blueprints print their names, which are returned in order.</summary>
+    private static List<string> Printed(string scene, int frames, out SceneHost h, string pattern = "^$", string replacement = "")
     {
         SceneHost.StartModule();
         var printed = new List<string>();
         System.Action<string> print = printed.Add;
         MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
         h = new SceneHost();
-        h.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", scene)));
+        h.Load(System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", scene)), pattern, replacement));
         h.Tick(frames);
         MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
         return printed;
@@ -90,6 +90,16 @@ public class AITests
         var printed = Printed("ai_scan.json", 20, out var h);
         h.DestroyAll();
         Assert.Equal(new[] { "Idle", "Idle", "Idle", "Greet", "Greet", "Greet", "Greet", "Idle", "Idle", "Idle" }, printed);
+    }
+
+    [Theory]
+    [InlineData(".*ViewRangeComponent.*\n", "")]  // a scan action on an agent with no view range
+    [InlineData("\"ValueType\": 1, \"Value\": 1", "\"ValueType\": 4, \"Value\": \"[1,0,0]\"")]  // a Vector3 condition on the visitor's int property
+    public void ScanThatCannotSeeOrCompareLeavesOnlyTheOwnActions(string pattern, string replacement)
+    {
+        var printed = Printed("ai_scan.json", 20, out var h, pattern, replacement);
+        h.DestroyAll();
+        Assert.Equal(new[] { "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle" }, printed);
     }
 
     [Fact]

@@ -49,6 +49,7 @@ namespace PelmeLix {
 		    }
 		    set {
 			    _realObj = value;
+			    _viewCom = null;
 		    }
 	    }
 
@@ -71,6 +72,7 @@ namespace PelmeLix {
 				return;
 		    }
 		    _realObj = obj;
+		    _viewCom = null;
 	    }
 
 	    /// <summary>
@@ -181,7 +183,7 @@ namespace PelmeLix {
 			    return;
 		    }
 
-		    if (_viewRangeAgent != null)
+		    if (_viewRangeAgent != null && viewCom != null)
 		    {
 			    var resList =viewCom.GetAllResAgentInRange();
 				_viewRangeAgent.RemoveAllViewRangeAgent();

@@ -110,7 +110,7 @@ namespace SRAIPlanner
             if(_dicPropertyTypes.TryGetValue(propertyName,out propertyType))
             {
                 if ((typeof(T) == propertyType)
-                   || (Type.GetTypeCode(typeof(T)) == TypeCode.Object))
+                   || typeof(T).IsAssignableFrom(propertyType))
                 {
                     value = GetProperty<T>(propertyName);
                     return true;
