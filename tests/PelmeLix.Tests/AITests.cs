@@ -7,11 +7,11 @@ using Xunit;
 
 public class AITests
 {
-    // One agent: domain "Self" (traits Energy{Energy,Hours,Rate}, Position{Position}); actions and terminal actions as given.
+    // One agent: domain "Self" (traits Energy{Energy,Hours,Rate,Note}, Position{Position}); actions and terminal actions as given.
     private static string Scene(string actions, string terminal = "", int energy = 3)
     {
         string domain = @"{""Version"":""0.2"",""ListTrait"":[{""Name"":""Self"",""TraitData"":[
-            {""Name"":""Energy"",""ListTraitProperty"":[{""Name"":""Energy"",""Type"":1,""Value"":" + energy + @"},{""Name"":""Hours"",""Type"":1,""Value"":0},{""Name"":""Rate"",""Type"":2,""Value"":1.5}]},
+            {""Name"":""Energy"",""ListTraitProperty"":[{""Name"":""Energy"",""Type"":1,""Value"":" + energy + @"},{""Name"":""Hours"",""Type"":1,""Value"":0},{""Name"":""Rate"",""Type"":2,""Value"":1.5},{""Name"":""Note"",""Type"":0}]},
             {""Name"":""Position"",""ListTraitProperty"":[{""Name"":""Position"",""Type"":4,""Value"":""[0,0,0]""}]}]}]}";
         string action = @"{""Version"":""0.2"",""ListSRActionData"":[" + actions + @"],""ListSRTerminalActionData"":[" + terminal + @"],""ListScanActionPer"":[]}";
         return @"{""objects"":[{""name"":""W"",""guid"":""w-node"",""components"":[
@@ -113,6 +113,8 @@ public class AITests
         node.SetTraitProperty(h.Objects["W"], "Self", "Energy", "Hours", 2.5f);
         Assert.Equal(7, node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Energy"));
         Assert.Equal(0, node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Hours"));
+        node.SetTraitProperty(h.Objects["W"], "Self", "Energy", "Note", "tired");  // a property with no default takes any value
+        Assert.Equal("tired", node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Note"));
         h.DestroyAll();
     }
 

@@ -266,7 +266,7 @@ namespace PelmeLix {
 			    {
 				    if (trait.IsPropertyExist(propertyName))
 				    {
-					    if (trait.GetPropertyType(propertyName)==value.GetType())
+					    if (trait.GetPropertyType(propertyName).IsInstanceOfType(value))
 					    {
 						    trait.SetProperty(propertyName,value);
 					    }

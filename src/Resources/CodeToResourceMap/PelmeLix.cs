@@ -467,7 +467,7 @@ public class SROperationalActionBP : IResBluePrintCom, IBluePrintCom
         ISRServiceResAgent agent = SRServiceResAgentMgr.Ins.GetAgent(obj);
         if (agent != null)
         {
-            agent.GetComponent<ISRAIPlannerDomainComponent>().SetTraitProperty(domainName,traitName,propertyName,value);
+            agent.GetComponent<ISRAIPlannerDomainComponent>()?.SetTraitProperty(domainName,traitName,propertyName,value);
         }
     }
     
@@ -487,7 +487,7 @@ public class SROperationalActionBP : IResBluePrintCom, IBluePrintCom
         object v = null;
         if (agent != null)
         {
-           v = agent.GetComponent<ISRAIPlannerDomainComponent>().GetTraitProperty(domainName,traitName,propertyName);
+           v = agent.GetComponent<ISRAIPlannerDomainComponent>()?.GetTraitProperty(domainName,traitName,propertyName);
             
         }
         return v;
@@ -640,7 +640,7 @@ public class SROperationalActionBP : IResBluePrintCom, IBluePrintCom
             SetTraitProperty(obj, domainName, traitName, propertyName, value);
             if (MaxValue!=null)
             {
-                if (value==MaxValue)
+                if (MaxValue.Equals(value))
                 {
                     ActionFinish(obj,actionName);
                 }

@@ -141,7 +141,7 @@ namespace SRAIPlanner
                 return;
             }
 
-            if (value.GetType() != proType)
+            if (!proType.IsInstanceOfType(value))
             {
                 return;
             }
