@@ -123,7 +123,7 @@ public class AITests
     {
         SceneHost.StartModule();
         var h = new SceneHost();
-        h.Load(Scene(WorkRest, Stop));
+        h.Load(Scene(WorkRest + "," + Action("Jot", 0, Pre("Hours", 2, 1, "100"), Effect("Note", 2, 3, "\"tired\"")), Stop));
         var first = Run(h, 30);
         string domain = h.GetProperty("W", "AgentComponent_SRAIPlannerDomainComponent", "PlannerInfo");
         string actions = h.GetProperty("W", "AgentComponent_SRAIPlannerActionComponent", "PlannerActionInfo");
@@ -134,6 +134,7 @@ public class AITests
             {""type"":""AgentComponent_SRAIPlannerDomainComponent"",""properties"":{""PlannerInfo"":" + Newtonsoft.Json.JsonConvert.ToString(domain) + @"}},
             {""type"":""AgentComponent_SRAIPlannerActionComponent"",""properties"":{""PlannerActionInfo"":" + Newtonsoft.Json.JsonConvert.ToString(actions) + @"}}]}]}");
         Assert.Equal(first, Run(h2, 30));
+        Assert.Contains("\"tired\"", h2.GetProperty("W", "AgentComponent_SRAIPlannerActionComponent", "PlannerActionInfo"));  // a string effect's value
         h2.DestroyAll();
     }
 

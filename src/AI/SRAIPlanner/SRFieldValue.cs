@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace SRAIPlanner
 {
+    [System.Serializable]
     public class SRFieldValue
     {
         [SerializeField]

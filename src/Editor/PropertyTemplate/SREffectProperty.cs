@@ -66,6 +66,7 @@ namespace PelmeLix {
 			        Value=ReadVector3FrString(json,"Value",default(Vector3));
 			        break;
 		        case PropertyType.String:
+			        Value=ReadString(json,"Value");
 			        break;
 	        }
         }
