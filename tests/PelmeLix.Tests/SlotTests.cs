@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Example;
 using PelmeLix;
 using PelmeLix.SlotComponent;
@@ -54,6 +55,30 @@ public class SlotTests
         Assert.True(slots.DeleteSlot(id));
         Assert.Null(slots.GetSlot(id));
         Assert.Equal(1, h.Objects["Bone2"].transform.childCount);
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void SlotWithoutItsNodeIsNotKept_AllPrimarySlotsAreDeletedAndBonesKept()
+    {
+        SceneHost.StartModule();
+        var h = new SceneHost();
+        h.Load(Scene());
+        ISlotComponent slots = Slots(h, "Robot");
+        Transform bone2 = h.Objects["Bone2"].transform;
+        var hook = new SlotInfo("s-hook", slots.GetSlotByName("Bone2").SlotID, "Hook", 5, 0, Vector3.zero, Quaternion.identity);
+        Assert.True(slots.SetSlotData(slots.GetAllSlotArray().Append(hook).ToList()));   // Bone2 has no child at index 5
+        Assert.False(slots.ContainsSlotKey("s-hook"));
+        Assert.Null(slots.GetSlotObjectByName("Hook"));
+        Assert.False(slots.DeleteSlot("s-hook"));
+        Assert.Equal(1, bone2.childCount);
+
+        var mgr = (ISlotDataMgr)typeof(SlotComponent).GetField("_slotDataMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slots);
+        mgr.DeleteAllPrimarySlot();
+        Assert.Empty(slots.GetAllSlotID());
+        slots.InitAllSlotData();
+        Assert.Equal(4, slots.GetAllSlotID().Count);
+        Assert.Same(bone2, slots.GetSlotObject(slots.GetSlotByName("Bone2").SlotID).SlotTransform);
         h.DestroyAll();
     }
 

@@ -122,18 +122,19 @@ namespace PelmeLix.SlotComponent {
                 parentSlotTrans = parentSlotObject.SlotTransform;
             }
 
+            if (_slotInfoDic.ContainsKey(slotID)) return false;
+            GameObject slotObj = null;
             if (!isPrimarySlot)
             {
-                GameObject slotObj = new GameObject();
-                slotObj.name = slotInfo.Name;
                 if (null == parentSlotTrans) return false;
+                slotObj = new GameObject();
+                slotObj.name = slotInfo.Name;
                 Transform trans = slotObj.transform;
                 trans.SetParent(parentSlotTrans);
                 trans.localPosition = localPos;
                 trans.localRotation = localRot;
             }
 
-            if (_slotInfoDic.ContainsKey(slotID)) return false;
             slotObject = CreateSlotObject(slotInfo, parentSlotTrans);
             if (slotObject != null)
             {
@@ -145,6 +146,12 @@ namespace PelmeLix.SlotComponent {
                 {
                     parentObj.AddChild(slotObject);
                 }
+            }
+            else
+            {
+                //找不到对应节点：不存储空插槽，删掉刚创建的节点
+                if (null != slotObj) GameObject.DestroyImmediate(slotObj);
+                return false;
             }
             
             //存储数据（添加插槽）
@@ -331,7 +338,12 @@ namespace PelmeLix.SlotComponent {
             for (int i = 0, count = primarySlotList.Count; i < count; i++)
             {
                 string slotId = primarySlotList[i].SlotID;
-                DeleteSlot(slotId);
+                //DeleteSlot不删原生插槽：这里只删数据，模型节点保留
+                SlotObject slotObj = _slotObjectDic[slotId];
+                slotObj.GetParent()?.RemoveChild(slotObj);
+                _slotInfoDic.Remove(slotId);
+                _slotObjectDic.Remove(slotId);
+                IDConfigMgr.Inst.Remove(slotId);
             }
         }
 
