@@ -182,10 +182,10 @@ namespace PelmeLix.ViewRangeComponent
             m_nearPlane = 5f;
             m_farPlane = 10f;
             
-            m_nearPanlePointList.Clear();
-            m_listNear.Clear();
-            m_farPanlePointList.Clear();
-            m_listFar.Clear();
+            m_nearPanlePointList?.Clear();
+            m_listNear?.Clear();
+            m_farPanlePointList?.Clear();
+            m_listFar?.Clear();
 
             m_nearPanlePointList = null;
             m_listNear = null;

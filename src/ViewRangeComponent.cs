@@ -93,7 +93,7 @@ namespace PelmeLix.ViewRangeComponent
             _eulerAngle = Vector3.zero;
             _offset = Vector3.zero;
             _transPath = null;
-            _data.Reset();
+            _data?.Reset();
             _curResAgents.Clear();
             _nearestResAgents.Clear();
             _dises.Clear();
@@ -214,7 +214,7 @@ namespace PelmeLix.ViewRangeComponent
 
         public void SetSensorType(ESensorType type)
         {
-            if (_sensorType != type)
+            if (_sensor != null)
             {
                 _sensor.Dispose();
             }
@@ -443,8 +443,8 @@ namespace PelmeLix.ViewRangeComponent
             info.SetFarClipPlane(_farClipPlane);
             info.SetSensorData(_data);
             //  自定义数据赋值
-            info.SolidData.SetOffset(_offset);
-            (info.SolidData as SphereData).SetRadius(_farClipPlane);
+            info.SolidData?.SetOffset(_offset);
+            (info.SolidData as SphereData)?.SetRadius(_farClipPlane);
             ViewRangeData.SetComponentData(info);
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using Newtonsoft.Json.Linq;
 using PelmeLix;
@@ -12,11 +13,11 @@ public class ViewTests
 {
     // example/scenes/viewrange.json: Watcher at the origin facing +z, radius (far plane) 5, near 1.5, 90° field of view,
     // sensor 1.6 up; Walker starts 10 ahead, walks to (1,0,3) on frame 3 and back out to (1,0,8) on frame 6; Behind stays at (0,0,-3).
-    static SceneHost Load(out IViewRangeComponent view)
+    static SceneHost Load(out IViewRangeComponent view, string sensorType = "0")
     {
         SceneHost.StartModule();
         var h = new SceneHost();
-        h.Load(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "viewrange.json")));
+        h.Load(File.ReadAllText(Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", "viewrange.json")).Replace("\"SensorType\": 0", "\"SensorType\": " + sensorType));
         view = h.Wrappers.OfType<AgentComponent_ViewRangeComponent>().Single().Component;
         return h;
     }
@@ -44,6 +45,29 @@ public class ViewTests
         h.Tick(3);
         Assert.Equal(new[] { "enter g-walker", "out g-walker" }, events);
         Assert.Empty(view.GetAllResAgentInRange());
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void SphereSensorRaisesEnterAndOutForWhatComesIntoItsSphere()
+    {
+        var h = Load(out var view);
+        var sensor = (ISensorBase)view.GetType().GetField("_sensor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        var events = new List<string>();
+        sensor.AddOnSensorEnterListener(o => events.Add("enter " + o.name));
+        sensor.AddOnSensorOutListener(o => events.Add("out " + o.name));
+        h.Tick(7);
+        Assert.Equal(new[] { "enter Behind", "enter Walker", "out Walker" }, events);   // the sphere alone: no field of view
+        h.DestroyAll();
+    }
+
+    [Fact]
+    public void NoSensorTypeLoadsSavesAndIsDestroyed()
+    {
+        var h = Load(out var view, "-1");   // ESensorType.None: no sensor and no sensor data
+        h.Tick(2);
+        Assert.Empty(view.GetAllResAgentInRange());
+        Assert.Equal(-1, (int)JObject.Parse(h.GetProperty("Watcher", "AgentComponent_ViewRangeComponent", "ViewRangeInfo"))["SensorType"]);
         h.DestroyAll();
     }
 

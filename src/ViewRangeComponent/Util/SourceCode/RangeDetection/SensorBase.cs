@@ -78,6 +78,7 @@ namespace PelmeLix.ViewRangeComponent
             _eulerAngle = Quaternion.identity.eulerAngles;
             _layerMask = -1;
             _detectType = EDetectType.U3D_Trigger;
+            _preObjects.Clear();
             _curObjects.Clear();
             _onSensorEnter = null;
             _onSensorOut = null;

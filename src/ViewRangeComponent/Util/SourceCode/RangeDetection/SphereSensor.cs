@@ -60,6 +60,24 @@ namespace PelmeLix.ViewRangeComponent
                     _curObjects.Add(gameObj);
                 }
             }
+            //  离开
+            for (var i = 0; i < _preObjects.Count; i++)
+            {
+                if (!_curObjects.Contains(_preObjects[i]))
+                {
+                    _onSensorOut?.Invoke(_preObjects[i]);
+                }
+            }
+            //  进入
+            for (var i = 0; i < _curObjects.Count; i++)
+            {
+                if (!_preObjects.Contains(_curObjects[i]))
+                {
+                    _onSensorEnter?.Invoke(_curObjects[i]);
+                }
+            }
+            _preObjects.Clear();
+            _preObjects.AddRange(_curObjects);
         }
     }
 }
