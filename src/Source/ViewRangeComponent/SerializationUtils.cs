@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Text;
 using LitJson;
 
 namespace PelmeLix
@@ -65,7 +64,7 @@ namespace PelmeLix
             {
                 return null;
             }
-            MemoryStream stream = new MemoryStream(Encoding.Default.GetBytes(date));
+            MemoryStream stream = new MemoryStream(Convert.FromBase64String(date));
             BinaryFormatter binary=new BinaryFormatter();
             object ob = binary.Deserialize(stream);
             stream.Close();
@@ -86,8 +85,8 @@ namespace PelmeLix
             MemoryStream stream = new MemoryStream();
             BinaryFormatter binary=new BinaryFormatter();
             binary.Serialize(stream,date);
-            byte[] bs = stream.GetBuffer();
-            string str = Encoding.Default.GetString(bs);
+            byte[] bs = stream.ToArray();
+            string str = Convert.ToBase64String(bs);
             stream.Close();
             return str;
         }
