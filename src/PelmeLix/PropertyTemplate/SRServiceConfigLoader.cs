@@ -45,7 +45,7 @@ namespace PelmeLix {
 		    {
 			    //Android端读不了本地文件，只能通过UnityWebRequest来加载
 			    string path = ConfigPath + FileName;
-			    UnityWebRequest request = UnityWebRequest.Get(path);
+			    using UnityWebRequest request = UnityWebRequest.Get(path);
 			    request.SendWebRequest();
 
 			    //设置一个超时时间，超时则读取失败
@@ -81,7 +81,9 @@ namespace PelmeLix {
 
 			    return true;
 		    }
-		    else if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
+		    else if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer
+		             || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer
+		             || Application.platform == RuntimePlatform.LinuxEditor || Application.platform == RuntimePlatform.LinuxPlayer)
 		    {
 			    string jsonStr= File.ReadAllText(ConfigPath + FileName, Encoding.UTF8);
 			    json = JsonMapper.ToObject(jsonStr);

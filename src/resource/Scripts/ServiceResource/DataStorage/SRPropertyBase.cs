@@ -2,6 +2,7 @@ using Autofac;
 using LitJson;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace PelmeLix
@@ -187,7 +188,7 @@ namespace PelmeLix
             {
                 s = pValue.AsString;
             }
-            return ReadVector3FrString(s, default(Vector3));
+            return ReadVector3FrString(s, Default);
         }
 
         public static Vector3 ReadVector3FromString(JsonData json, string strKey)
@@ -233,7 +234,7 @@ namespace PelmeLix
 
             try
             {
-                return new Vector3(float.Parse(strVecs[0]), float.Parse(strVecs[1]), float.Parse(strVecs[2]));
+                return new Vector3(float.Parse(strVecs[0], CultureInfo.InvariantCulture), float.Parse(strVecs[1], CultureInfo.InvariantCulture), float.Parse(strVecs[2], CultureInfo.InvariantCulture));
 
             }
             catch (Exception e)
@@ -446,7 +447,7 @@ namespace PelmeLix
         public static List<long> ReadBaseLongArray(JsonData json, string strKey)
         {
             List<long> vList = new List<long>();
-            if (json == null || JsonData.IsNullOrEmpty(json))
+            if (json == null || JsonData.IsNullOrEmpty(json) || !json.ContainsKey(strKey))
             {
                 return vList;
             }
@@ -466,7 +467,7 @@ namespace PelmeLix
         public static List<float> ReadBaseFloatArray(JsonData json, string strKey)
         {
             List<float> chList = new List<float>();
-            if (json == null || JsonData.IsNullOrEmpty(json))
+            if (json == null || JsonData.IsNullOrEmpty(json) || !json.ContainsKey(strKey))
             {
                 return chList;
             }
@@ -584,7 +585,7 @@ namespace PelmeLix
 
         public static void WriteVector3FrString(JsonData json, string strKey, Vector3 value)
         {
-            var vec = "[" + value.x + "," + value.y + "," + value.z + "]";
+            var vec = FormattableString.Invariant($"[{value.x},{value.y},{value.z}]");
             if (string.IsNullOrEmpty(strKey))
             {
                 json.Add(vec);
@@ -632,7 +633,7 @@ namespace PelmeLix
             json[strKey] = new JsonData();
             foreach (Vector3 v in vList)
             {
-                string pos = "[" + v.x + "," + v.y + "," + v.z + "]";
+                string pos = FormattableString.Invariant($"[{v.x},{v.y},{v.z}]");
                 json[strKey].Add(pos);
             }
         }
@@ -642,7 +643,7 @@ namespace PelmeLix
             json[strKey] = new JsonData();
             foreach (Vector2 v in vList)
             {
-                string pos = "[" + v.x + "," + v.y + "]";
+                string pos = FormattableString.Invariant($"[{v.x},{v.y}]");
                 json[strKey].Add(pos);
             }
         }
