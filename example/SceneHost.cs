@@ -109,7 +109,7 @@ namespace Example
         public void DestroyAll()
         {
             foreach (var wrapper in Enumerable.Reverse(Wrappers)) wrapper.OnDestroy();
-            foreach (var go in Objects.Values.Where(g => g.transform.parent == null)) UnityEngine.Object.DestroyImmediate(go);
+            foreach (var go in Objects.Values.Where(g => g != null && g.transform.parent == null)) UnityEngine.Object.DestroyImmediate(go);
             SceneMgr.SceneManager.Instance.DefaultScene.Root.SceneNodes.RemoveAll(n => Objects.ContainsValue(n.RealObject));
             Wrappers.Clear();
             Objects.Clear();

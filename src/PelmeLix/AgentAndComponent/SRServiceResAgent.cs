@@ -84,7 +84,7 @@ namespace PelmeLix
         }
 
         /// <summary>
-        /// 激活：先加载本代理及子代理的数据，全部加载完成后再通知完成并激活组件（子代理随之激活）
+        /// 激活：先加载本代理及子代理的数据，全部加载完成后再通知完成并激活组件（子代理随之激活；已激活的子代理跳过）
         /// </summary>
         public void Active()
         {
@@ -104,7 +104,7 @@ namespace PelmeLix
             {
                 component.Active();
             }
-            _childAgents.OfType<SRServiceResAgent>().ToList().ForEach(c => c.ActiveComponents());
+            _childAgents.OfType<SRServiceResAgent>().Where(c => !c._isActive).ToList().ForEach(c => c.ActiveComponents());
         }
 
         public void Update(float deltaTime)
@@ -117,6 +117,10 @@ namespace PelmeLix
 
         public void LoadingData(bool childLoading = false)
         {
+            if (childLoading && _isActive)
+            {
+                return;
+            }
             foreach (var component in _components.ToList())
             {
                 component.LoadingData();
@@ -152,6 +156,10 @@ namespace PelmeLix
 
         public void OnAllLoadFinish(bool childLoading = false)
         {
+            if (childLoading && _isActive)
+            {
+                return;
+            }
             foreach (var component in _components.ToList())
             {
                 component.OnAllLoadFinish();

@@ -22,7 +22,8 @@ namespace PelmeLix
         {
             DebugUtil.Log("SRServiceResService.Init", "#72ddddff");
             DependencyInjection.Build();
-            new GameObject("SRServiceResService").AddComponent<SRServiceResUpdater>();
+            SRServiceResUpdater updater = new GameObject("SRServiceResService").AddComponent<SRServiceResUpdater>();
+            GameObject.DontDestroyOnLoad(updater.gameObject);
             InitFinish = true;
         }
     }
