@@ -192,6 +192,19 @@ public class AnimTests
     }
 
     [Fact]
+    public void RolePartSetToUnknownGuidPlaysAndStopsWithoutIt()
+    {
+        var host = LoadScene("roleparts.json");
+        var parts = Component<IRolePartsComponent>(host, "Robot");
+        parts.AddRolePartName("ghost-1", "arm");
+        parts.Play("arm", "wave");
+        parts.Stop("arm", "wave");
+        parts.StopAll();
+        Assert.False(Component<IAnimationComponent>(host, "Leg").IsPlaying);
+        host.DestroyAll();
+    }
+
+    [Fact]
     public void RolePartGroupEditedInInspectorPlaysAllItsParts()
     {
         var host = LoadScene("roleparts.json");

@@ -673,7 +673,10 @@ namespace PelmeLix
                 RemoveRoleGroupResAgent(formeragent, rolePartName);
                 sameone.SceneGuid = objGuid;
                 var resagent = GetResAgentByObjGuid(objGuid);
-                AddRoleGroupResAgent(resagent, rolePartName);
+                if (resagent != null)
+                {
+                    AddRoleGroupResAgent(resagent, rolePartName);
+                }
                 return;
             }
             var data = new SRRolePartName() { SceneGuid = objGuid, RolePartName = rolePartName };
