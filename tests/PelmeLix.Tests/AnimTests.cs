@@ -138,6 +138,24 @@ public class AnimTests
     }
 
     [Fact]
+    public void AudioRenameToTakenNameAndReloadedListKeepTheLookupRight()
+    {
+        var host = LoadScene("audio.json");
+        var audio = Component<IAudioComponent>(host, "Radio");
+        AudioInfo music = audio.GetAudio("music");
+        audio.Rename("music", "beep");
+        Assert.Same(music, audio.GetAudio("music"));
+        var wrapper = host.Wrappers.Find(w => w.GetType().Name == "AgentComponent_AudioComponent");
+        var property = wrapper.GetType().GetProperty("AudioInfo");
+        string saved = (string)property.GetValue(wrapper);
+        property.SetValue(wrapper, saved.Replace("\"Volume\":0.8", "\"Volume\":0.5").Replace("\"beep\"", "\"horn\""));
+        Assert.Null(audio.GetAudio("beep"));
+        Assert.Equal((0.5, true), (audio.GetAudio("music").Volume, audio.GetAudio("horn") != null));
+        Assert.True(music.AudioObj == null);
+        host.DestroyAll();
+    }
+
+    [Fact]
     public void IncompleteSoundEntryDoesNotEndTheSave()
     {
         var host = LoadScene("audio.json");

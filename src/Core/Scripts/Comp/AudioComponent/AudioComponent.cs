@@ -30,7 +30,7 @@ namespace PelmeLix
         {
             if (string.IsNullOrEmpty(oldName) || string.IsNullOrEmpty(newName))
                 return;
-            if (_audioInfoDic.ContainsKey(oldName))
+            if (_audioInfoDic.ContainsKey(oldName) && !_audioInfoDic.ContainsKey(newName))
             {
                 var info = _audioInfoDic[oldName];
                 _audioInfoDic?.Remove(oldName);
@@ -126,8 +126,8 @@ namespace PelmeLix
             foreach (var in1 in audioInfo?.audioInfoDic)
             {
                 in1.component = this;
-                AddAudio(in1);
             }
+            Reset();
 
         }
 
