@@ -83,10 +83,10 @@ namespace PelmeLix {
             AnimationName = ReadString(json, "AnimationName", "");
             IsLoop = ReadBoolean(json, "IsLoop", false);
             IsReverse = ReadBoolean(json, "IsReverse", false);
-            Speed = ReadDouble(json, "Speed", 0.0);
+            Speed = ReadDouble(json, "Speed", 1.0);
             ExcessiveTime = ReadDouble(json, "ExcessiveTime", 0.0);
-            StartTime = ReadDouble(json, "StartTime", 0.0);
-            EndTime = ReadDouble(json, "EndTime", 0.0);
+            StartTime = ReadDouble(json, "StartTime", -1.0);
+            EndTime = ReadDouble(json, "EndTime", -1.0);
         }
     }
 

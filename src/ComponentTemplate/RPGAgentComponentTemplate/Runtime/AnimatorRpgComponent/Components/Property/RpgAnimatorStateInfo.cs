@@ -38,7 +38,7 @@ namespace PelmeLix
         {
             this.StateInfo = ReadClassArray<SRStateInfo>(data, "StateInfo");
             this.AnimationActionName = ReadString(data, "AnimationActionName", "");
-            this.Enable = ReadBoolean(data, "Enable", false);
+            this.Enable = ReadBoolean(data, "Enable", true);
             this.PerformanceKey = ReadString(data, "Performance", "");
         }
 
