@@ -134,6 +134,7 @@ public class AnimTests
 
         audio.Rename("music", "song");
         Assert.Same(music, audio.GetAudio("song"));
+        Assert.Contains("\"song\"", host.GetProperty("Radio", "AgentComponent_AudioComponent", "AudioInfo"));
         host.DestroyAll();
     }
 

@@ -33,6 +33,7 @@ namespace PelmeLix
             if (_audioInfoDic.ContainsKey(oldName) && !_audioInfoDic.ContainsKey(newName))
             {
                 var info = _audioInfoDic[oldName];
+                info.AudioName = newName;
                 _audioInfoDic?.Remove(oldName);
                 _audioInfoDic?.Add(newName, info);
             }
