@@ -30,9 +30,10 @@ namespace PelmeLix
         {
             if (string.IsNullOrEmpty(oldName) || string.IsNullOrEmpty(newName))
                 return;
-            if (_audioInfoDic.ContainsKey(oldName))
+            if (_audioInfoDic.ContainsKey(oldName) && !_audioInfoDic.ContainsKey(newName))
             {
                 var info = _audioInfoDic[oldName];
+                info.AudioName = newName;
                 _audioInfoDic?.Remove(oldName);
                 _audioInfoDic?.Add(newName, info);
             }
@@ -126,8 +127,8 @@ namespace PelmeLix
             foreach (var in1 in audioInfo?.audioInfoDic)
             {
                 in1.component = this;
-                AddAudio(in1);
             }
+            Reset();
 
         }
 
