@@ -16,7 +16,7 @@ namespace ResBluePrint
                     InputData.ObjectProperty = Refence.Data.ObjectProperty;
                 }
 
-                if (InputData.ObjectProperty.GetType() == typeof(object))
+                if (InputData.ObjectProperty?.GetType() == typeof(object))
                 {
                     InputData.ObjectProperty = data.ObjectProperty;
                 }

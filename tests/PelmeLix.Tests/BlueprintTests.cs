@@ -216,4 +216,64 @@ public class BlueprintTests
         finally { UnityEngine.Debug.OnLog = null; }
         Assert.Contains(logs, m => m.Contains("找不到子对象"));
     }
+
+    [Fact]
+    public void ImproperInputsWarnAndUnsetVariablesRead()
+    {
+        object Start() => Node(Id(1), 1, "onstart", new object[] { null }, next: Id(2));
+        object PrintOf(int id, int data, int next = 0) => Node(Id(id), 2, "printanything", new object[] { Id(data), true, true }, new object[] { null }, next == 0 ? null : Id(next));
+        object After() => Print(Id(9), "after");
+        var graphs = new[]
+        {
+            // an int for the string of an action warns; an int for a float widens
+            new List<object> { Start(), Node(Id(2), 2, "print", new object[] { 5, true, true }, new object[] { null }, Id(3)), PrintOf(3, 4),
+                Node(Id(4), 14, "floataddfloat", new object[] { 1, 2.5 }, new object[] { null }) },
+            // a string for the int of a data control node warns
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 14, "intaddint", new object[] { "a", 1 }, new object[] { null }), After() },
+            // a setter of a variable with no value
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 9, ins: new object[] { null, Id(4) }, outs: new object[] { null }), Node(Id(4), 7), After() },
+            // a gainer of a server variable, which a client without a server part does not load
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 10, ins: new object[] { Id(4) }, outs: new object[] { null }),
+                new { nodeID = Id(4), type = 7, value = 3, context = 1 }, After() },
+        };
+        var lines = new List<string>();
+        foreach (var nodes in graphs)
+        {
+            lines.AddRange(Run(WithBlueprint(nodes).ToString(), 0, out var h));
+            h.DestroyAll();
+        }
+        Assert.Equal(new[]
+        {
+            "warn:Improper parameter(action node).", "warn:Action node can not to process.", "3.5",
+            "warn:Improper parameter(action node).", "warn:DataControl node can not to process.", null, "after",
+            null, "after", null, "after",
+        }, lines);
+    }
+
+    public sealed class WaitTemplate : IBluePrintCom, IBluePrintAsyn
+    {
+        public CustomFinished FinishedDelegate { get; set; }
+
+        [BluePrint("Wait", "test-wait")]
+        public void Wait(string text) => FinishedDelegate(new List<object> { text });
+    }
+
+    [Fact]
+    public void AsyncActionGoesOnWhenItFinishes()
+    {
+        SceneHost.StartModule();
+        var wait = typeof(WaitTemplate).GetMethod("Wait");
+        var attribute = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<BluePrintAttribute>(wait);
+        attribute.MethodInfoCache = wait;
+        BluePrintManagerPool.Instance.TemplateDic[attribute] = typeof(WaitTemplate);
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onupdate", new object[] { null }, next: Id(2)),
+            Node(Id(2), 3, "test-wait", new object[] { "done" }, new object[] { null }, Id(3)),
+            Node(Id(3), 2, "printanything", new object[] { Id(2), true, true }, new object[] { null }),
+        });
+        var lines = Run(scene.ToString(), 1, out var h);
+        h.DestroyAll();
+        Assert.Equal(new[] { "done" }, lines);
+    }
 }

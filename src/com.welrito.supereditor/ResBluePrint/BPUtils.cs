@@ -39,7 +39,7 @@ namespace ResBluePrint
             Type type = target.GetType();
             var field = type.GetField(variableName);
             object value = field?.GetValue(target);
-            if (value == null)
+            if (field == null)
             {
                 var property = type.GetProperty(variableName);
                 value = property.GetValue(target, new List<object>().ToArray());

@@ -69,6 +69,7 @@ namespace ResBluePrint
         public override void Play()
         {
             base.Play();
+            this.async = BindObject as IBluePrintAsyn;
             this.async.FinishedDelegate = progressNextNode;
         }
 

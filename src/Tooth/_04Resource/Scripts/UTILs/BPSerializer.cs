@@ -391,18 +391,22 @@ namespace ResBluePrint
             {
                 CBaseBluePrintNode bpnode = BPAttributeCache.Instance.GetNodeByNodeID(BPnodeDatas[k].nodeID);
 
+                //节点或其引用的数据节点不在(如服务端的数据节点未加载)时，保留其自身的Data
                 switch (BPnodeDatas[k].type)
                 {
 
                     case BluePrintType.Data_Gainer:
-                        (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Refence.Data;
+                        if ((bpnode as DataNodeGainer)?.Refence != null)
+                            (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Refence.Data;
                         break;
                     case BluePrintType.Data_Setter:
-                        (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Refence.Data;
+                        if ((bpnode as DataNodeSetter)?.Refence != null)
+                            (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Refence.Data;
                         break;
                     case BluePrintType.NodeID_Gainer:
                         var _gainer = bpnode as DataNodeIDGainer;
-                        _gainer.Data.ObjectProperty = _gainer.Refence.NodeId;
+                        if (_gainer?.Refence != null)
+                            _gainer.Data.ObjectProperty = _gainer.Refence.NodeId;
                         break;
                 }
             }

@@ -30,11 +30,11 @@ namespace ResBluePrint
 
                 if (GetNodeIdDelegate != null)
                 {
-                    GetNodeIdDelegate(_ObjectProperty);
+                    GetNodeIdDelegate(value);
                 }
                 if (GetNodeIdDelegateInternal != null)
                 {
-                    GetNodeIdDelegateInternal(_ObjectProperty);
+                    GetNodeIdDelegateInternal(value);
                 }
             }
         }
