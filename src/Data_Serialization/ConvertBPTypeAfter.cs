@@ -171,11 +171,11 @@ namespace ResBluePrint
                     str = str.TrimStart(new char[] { '(' });
                     str = str.TrimEnd(new char[] { ')' });
                     string[] strParams = str.Split(new char[] { ',' });
-                    if (strParams.Length == 2)
+                    if (strParams.Length == 2 && strParams.All(x => float.TryParse(x, out _)))
                     {
                         value = new Vector2(Convert.ToSingle(strParams[0]), Convert.ToSingle(strParams[1]));
                     }
-                    if (strParams.Length == 3)
+                    if (strParams.Length == 3 && strParams.All(x => float.TryParse(x, out _)))
                     {
                         value = new Vector3(Convert.ToSingle(strParams[0]), Convert.ToSingle(strParams[1]), Convert.ToSingle(strParams[2]));
                     }

@@ -276,4 +276,22 @@ public class BlueprintTests
         h.DestroyAll();
         Assert.Equal(new[] { "done" }, lines);
     }
+
+    private sealed class Saved
+    {
+        public long Big;
+        public HashList Table;
+    }
+
+    [Fact]
+    public void JsonToolReadsBackLongsAndHashLists()
+    {
+        var table = new HashList { { "tin", 4 } };
+        table["cup"] = 7;
+        table[5] = new UnityEngine.Vector3(1, 2, 3);
+        Saved back = BPJsonTool.FromJson<Saved>(BPJsonTool.ToJson(new Saved { Big = 5000000000, Table = table }));
+        Assert.Equal(5000000000, back.Big);
+        Assert.Equal(new object[] { "tin", "cup", 5 }, back.Table.Keys.Cast<object>());
+        Assert.Equal(new object[] { 4, 7, new UnityEngine.Vector3(1, 2, 3) }, back.Table.Keys.Cast<object>().Select(k => back.Table[k]));
+    }
 }

@@ -94,6 +94,7 @@ namespace ResBluePrint
             if (attribute == null)
             {
                 Debug.Log(string.Format("Can`t find method by method:{0}", methodID));
+                return null;
             }
             //Find the template class according to methodID
             Type type = this.FindBPATypeBymethodID(methodID);
@@ -112,6 +113,7 @@ namespace ResBluePrint
             if (attribute == null)
             {
                 Debug.Log(string.Format("Can`t find method by method:{0}", methodID));
+                return null;
             }
             for (int i = 0; i < manager.BPNodes.Count; i++)
             {
@@ -170,6 +172,7 @@ namespace ResBluePrint
             if (attribute == null)
             {
                 Debug.Log(string.Format("Can`t find method by method:{0}", methodID));
+                return null;
             }
             node.context = attribute.context;
             //Find the template class according to methodID

@@ -12,6 +12,22 @@ namespace ResBluePrint
             this.keys.Add(key);
         }
 
+        public override object this[object key]
+        {
+            get
+            {
+                return base[key];
+            }
+            set
+            {
+                if (!base.ContainsKey(key))
+                {
+                    this.keys.Add(key);
+                }
+                base[key] = value;
+            }
+        }
+
         public override System.Collections.ICollection Keys
         {
             get

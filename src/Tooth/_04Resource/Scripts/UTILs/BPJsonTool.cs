@@ -28,7 +28,8 @@ namespace ResBluePrint
         {
             if (reader.TokenType == JsonToken.Integer)
             {
-                return Convert.ToInt32(reader.Value);
+                //64位成员保持long
+                return objectType == typeof(Int64) ? reader.Value : Convert.ToInt32(reader.Value);
             }
             // 特别处理浮点数转float的情况
             else if (reader.TokenType == JsonToken.Float)
@@ -174,7 +175,8 @@ namespace ResBluePrint
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            return reader;
+            //与ConvertBPTypeAfter对JObject的还原相同；空表还原为空的HashList
+            return BPTypeConverter.ConverDataValue(JObject.Load(reader)) as HashList ?? new HashList();
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
