@@ -77,8 +77,14 @@ public class BlueprintTests
         Component(h).Stop("bp2");
         h.Tick(2);
         MessageHelper.MessageHelper.BroadcastMsg("bp.ping");
+        // a removed blueprint stops too
+        Component(h).Play("bp2");
+        h.Tick(1);
+        Component(h).RemoveBpManager("bp2");
+        h.Tick(2);
         h.DestroyAll();
-        Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver" }, console.Lines);
+        Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver",
+            "bp2: started", "bp2: tick", "bp2: stopped" }, console.Lines);
     }
 
     [Fact]

@@ -263,6 +263,11 @@ namespace ResBluePrint
         {
             Clear();
             UnityEngine.Object.Destroy(InstanceGO);
+            SceneManager.Instance.SceneCreatedEvent -= OnSceneCreatedEvent;
+            if (SceneManager.Instance.DefaultScene != null)
+            {
+                SceneManager.Instance.DefaultScene.LoadSceneFinishedEvent -= OnLoadSceneFinishedEvent;
+            }
         }
 
         public IPermanentCom GetIPermanentComNode(Type type)

@@ -122,6 +122,11 @@ namespace PelmeLix {
             BluePrintData curBPData = data.bpInfo.bpManagerRefenceId.Find((x) => { return x.id == guid; });
             if (curBPData != null)
             {
+                Stop(guid);
+                if (BpManagerPools.ContainsKey(guid))
+                {
+                    BpManagerPools[guid].Destory();
+                }
                 data.bpInfo.bpManagerRefenceId.Remove(curBPData);
 
                 BpManagerPools.Remove(guid);
@@ -232,7 +237,7 @@ namespace PelmeLix {
 
             BluePrintData curBPData = data.bpInfo.bpManagerRefenceId.Find((x) => { return x.id == oldName; });
 
-            if (curBPData == null)
+            if (curBPData == null || data.bpInfo.bpManagerRefenceId.Exists((x) => { return x.id == newName; }))
             {
                 return;
             }
