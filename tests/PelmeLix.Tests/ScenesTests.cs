@@ -28,12 +28,12 @@ public class ScenesTests
     }
 
     /// <summary>Walks the walker along a path through the move blueprint node; returns the positions of each frame.</summary>
-    private static List<Vector3> Walk(SceneHost host, string pathId, int count, bool byTime, float value, int frames, System.Action end)
+    private static List<Vector3> Walk(SceneHost host, string pathId, int count, bool byTime, float value, int frames, System.Action end, int controllerType = 0)
     {
         GameObject walker = host.Objects["Walker"];
         MessageHelper.MessageHelper.AddListener("walk.end", end);
         if (byTime) new SRBPMoveBehaior().MoveAlongThePathByTime(walker, pathId, "walk.end", false, value, count);
-        else new SRBPMoveBehaior().MoveAlongThePathBySpeed(walker, pathId, "walk.end", false, value, count);
+        else new SRBPMoveBehaior().MoveAlongThePathBySpeed(walker, pathId, "walk.end", false, value, count, controllerType);
         var positions = new List<Vector3>();
         for (int i = 0; i < frames; i++)
         {
@@ -92,12 +92,15 @@ public class ScenesTests
         host.DestroyAll();
     }
 
-    [Fact]
-    public void PathMoveBySpeedWalksBothLoopsFromTheStartAndEndsOnce()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)] // by the character controller: the first segment too is walked, and each segment to its end
+    public void PathMoveBySpeedWalksBothLoopsFromTheStartAndEndsOnce(int controllerType)
     {
         SceneHost host = Load();
+        host.Objects["Walker"].AddComponent<CharacterController>();
         int ends = 0;
-        List<Vector3> p = Walk(host, "open", 2, false, 2, 70, () => ends++);
+        List<Vector3> p = Walk(host, "open", 2, false, 2, 70, () => ends++, controllerType);
         Near(new Vector3(1, 0, 0), p[4]);
         Near(new Vector3(2, 0, 1), p[14]);
         Near(new Vector3(0, 0, 2), p[29]);

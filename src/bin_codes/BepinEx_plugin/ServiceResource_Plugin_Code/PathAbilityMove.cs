@@ -216,6 +216,7 @@ namespace PelmeLix
                     }
 
                     bool overDistance = this.MoveToVector(_moveTarget);
+                    this._isMoving = !overDistance;
                     if (overDistance)
                     {
                         this.Stop();
@@ -396,9 +397,9 @@ namespace PelmeLix
 
                 Vector3 pos0 = this._pathData[this._index];
                 Vector3 pos1 = this._pathData[this._index + 1];
-                float d = _data.MoveControllerType == 1 ? Vector3.Distance(_target.transform.position, pos1) : Vector3.Distance(pos0, pos1);
+                float d = Vector3.Distance(pos0, pos1);
                 float t = d / this._speed;
-                if (this._index == 0)
+                if (this._index == 0 && this._calculateTime == 0)
                 {
                     _target.transform.position = pos0;
                 }
@@ -415,7 +416,7 @@ namespace PelmeLix
                     {
                         pos1 = this._pathData[this._index];
                     }
-                    d = _data.MoveControllerType == 1 ? Vector3.Distance(_target.transform.position, pos1) : Vector3.Distance(pos0, pos1);
+                    d = Vector3.Distance(pos0, pos1);
                     t = d / this._speed;
                 }
                 if (t > 0)
