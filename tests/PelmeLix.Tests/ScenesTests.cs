@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Example;
 using PelmeLix;
 using PelmeLix.BluePrintBehavior;
@@ -78,6 +79,51 @@ public class ScenesTests
         for (int i = 0; i < inside.Length; i++) Assert.Equal(expected[i], codes.GetNode(inside[i]).mapData.maskcode);
         Assert.Null(codes.GetNode(new Vector3(9.5f, 0, 10.5f)));
         host.DestroyAll();
+    }
+
+    [Fact]
+    public void MaskCodeGridSavedUnderADecimalCommaLoadsItsCellsBack()
+    {
+        SceneHost host = Load();
+        ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
+        codes.GetGridContain(codes.CreatGridBunds(new Vector3(10.5f, 0, 10), 2, 1)).Datas[3].maskcode = 8;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        SceneData data = null;
+        ResSceneManager.Instance.GetSceneData(ref data);
+        ResSceneManager.Instance.Init(data);
+        CultureInfo.CurrentCulture = culture;
+        GridNode node = codes.GetNode(new Vector3(12, 0, 11.5f));
+        Assert.Equal((8, new Vector3(12, 0, 11.5f)), (node.mapData.maskcode, node.mapData.position));
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void RemovedMaskCodeGridIsNoLongerFoundAndANewOneInItsPlaceIs()
+    {
+        SceneHost host = Load();
+        ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
+        GridData grid = codes.GetGridContain(codes.CreatGridBunds(new Vector3(10, 0, 10), 2, 1));
+        grid.Datas[0].maskcode = 1;
+        Assert.True(codes.RemoveGridData(grid));
+        Assert.Null(codes.GetNode(new Vector3(0.5f, 0, 0.5f)));
+        codes.CreatGridBunds(Vector3.zero, 2, 1);
+        Assert.Equal(0, codes.GetNode(new Vector3(0.5f, 0, 0.5f)).mapData.maskcode);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void TerrainEditorCameraGivesTheMainCameraBackWhenEditingEnds()
+    {
+        var main = new GameObject("Main Camera") { tag = "MainCamera" };
+        main.AddComponent<Camera>();
+        var cameras = new CameraController { IsEditor = true };
+        cameras.IsEditor = false;
+        Assert.Equal((true, false), (main.activeInHierarchy, cameras.MapControllerCamera.activeInHierarchy));
+        Object.Destroy(cameras.MapControllerCamera);
+        Object.Destroy(main);
     }
 
     [Fact]

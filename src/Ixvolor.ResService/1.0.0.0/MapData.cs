@@ -1,6 +1,7 @@
 using LitJson;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace PelmeLix
@@ -46,7 +47,7 @@ namespace PelmeLix
 
         public override void Serialize(JsonData json)
         {
-            var v3 = "[" + position.x + "," + position.y + "," + position.z + "]";
+            var v3 = "[" + position.x.ToString(CultureInfo.InvariantCulture) + "," + position.y.ToString(CultureInfo.InvariantCulture) + "," + position.z.ToString(CultureInfo.InvariantCulture) + "]";
 
             json.Add(v3);
             json.Add(maskcode);

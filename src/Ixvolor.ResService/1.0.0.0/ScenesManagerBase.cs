@@ -54,7 +54,7 @@ namespace PelmeLix
             }
             else
             {
-                GenerateGuid();
+                content = GenerateGuid();
             }
 
             return content;

@@ -25,6 +25,8 @@ namespace PelmeLix
             }
         }
 
+        GameObject mainCamera;
+
         private bool isEditor;
         public bool IsEditor
         {
@@ -35,14 +37,18 @@ namespace PelmeLix
             set
             {
                 isEditor = value;
+                if (mainCamera == null)
+                {
+                    mainCamera = Camera.main.gameObject;
+                }
                 if (value)
                 {
-                    Camera.main.gameObject.SetActive(false);
+                    mainCamera.SetActive(false);
                     MapControllerCamera.SetActive(true);
                 }
                 else
                 {
-                    Camera.main.gameObject.SetActive(true);
+                    mainCamera.SetActive(true);
                     MapControllerCamera.SetActive(false);
                 }
             }

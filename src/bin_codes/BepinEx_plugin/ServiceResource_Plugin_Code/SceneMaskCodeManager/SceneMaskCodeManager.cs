@@ -124,7 +124,12 @@ namespace PelmeLix
 
         public bool RemoveGridData(GridData gridData)
         {
-            return gridDataCenter.dataList.DataList.Remove(gridData);
+            if (!gridDataCenter.dataList.DataList.Remove(gridData))
+            {
+                return false;
+            }
+            gridTreesPool.Remove(gridData.id);
+            return true;
         }
 
         public MaskCodeListInfo GetMarkCodeListInfo()

@@ -2,6 +2,7 @@ using Autofac;
 using LitJson;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace PelmeLix
@@ -233,7 +234,7 @@ namespace PelmeLix
 
             try
             {
-                return new Vector3(float.Parse(strVecs[0]), float.Parse(strVecs[1]), float.Parse(strVecs[2]));
+                return new Vector3(float.Parse(strVecs[0], CultureInfo.InvariantCulture), float.Parse(strVecs[1], CultureInfo.InvariantCulture), float.Parse(strVecs[2], CultureInfo.InvariantCulture));
 
             }
             catch (Exception e)
@@ -584,7 +585,7 @@ namespace PelmeLix
 
         public static void WriteVector3FrString(JsonData json, string strKey, Vector3 value)
         {
-            var vec = "[" + value.x + "," + value.y + "," + value.z + "]";
+            var vec = "[" + value.x.ToString(CultureInfo.InvariantCulture) + "," + value.y.ToString(CultureInfo.InvariantCulture) + "," + value.z.ToString(CultureInfo.InvariantCulture) + "]";
             if (string.IsNullOrEmpty(strKey))
             {
                 json.Add(vec);
