@@ -111,14 +111,18 @@ namespace PelmeLix
                 meshRenderer.material = material;
                 var BoxCollider = obj.AddComponent<BoxCollider>();
                 obj.transform.parent = Agent.AgentRealObj.transform;
+                obj.transform.localPosition = LocalPosition;
+                obj.transform.localEulerAngles = LocalRotation;
+                obj.transform.localScale = Size;
                 return obj;
             }
             else
             {
                 var air = GameObject.Instantiate(obj);
                 air.transform.parent = Agent.AgentRealObj.transform;
-                air.transform.localPosition = Vector3.zero;
-                air.transform.localEulerAngles = Vector3.zero;
+                air.transform.localPosition = LocalPosition;
+                air.transform.localEulerAngles = LocalRotation;
+                air.transform.localScale = Size;
                 var meshRenderer = air.GetComponent<MeshRenderer>();
                 meshRenderer.enabled = true;
                 return air;
@@ -144,6 +148,8 @@ namespace PelmeLix
         {
             AirWallData.AirWallData.LocalPosition = position;
             AirWallData.AirWallData.LocalRotation = rotation;
+            AirWallData.AirWallData.Size = sizi;
+            InitWallData(AirWallData.AirWallData);
         }
 
 

@@ -71,6 +71,14 @@ public class PhysicsTests
     }
 
     [Fact]
+    public void Collider_WithoutTheSlotComponent_ListingTheNodesGivesTheEmptyList()
+    {
+        var h = Scene("AgentComponent_ColliderComponent", "ColliderNodeList", ColliderData, "", "Body");
+        Assert.Empty(Com<IColliderComponent>(h).FindAllColliderNodes());
+        h.DestroyAll();
+    }
+
+    [Fact]
     public void ColliderGroups_RoundTrip()
     {
         const string groups = "{\"Version\":\"v0.2\",\"BlInitTreeStruct\":0,\"ColliderCustomTypeList\":[" +

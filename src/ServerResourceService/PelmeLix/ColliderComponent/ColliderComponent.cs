@@ -400,11 +400,12 @@ namespace PelmeLix
                 colliderNodes.Add(FindColliderNode(trans));
             }
 
+            colliderNodes.RemoveAll(x => x == null);
             foreach (var item in colliderNodes)
             {
                 if (ColliderData.ColliderNodeList.FindIndex(x => x.SlotObj == item.SlotObj) == -1)
                 {
-                    colliderNodes.Add(item);
+                    ColliderData.ColliderNodeList.Add(item);
                 }
             }
 

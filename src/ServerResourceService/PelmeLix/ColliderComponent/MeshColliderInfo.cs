@@ -18,6 +18,7 @@ public class MeshColliderInfo : ColliderInfoBase
 
         base.Init(obj);
         MeshCollider meshCollider = obj.AddComponent<MeshCollider>();
+        meshCollider.isTrigger = IsTrigger;
         Collider = meshCollider;
     }
 }

@@ -98,11 +98,11 @@ namespace PelmeLix
                     }
 
 
-                    if (node != null && node.GetComponent<Collider>() != null || node.name=="[Root]")
+                    if (node != null && (node.GetComponent<Collider>() != null || node.name=="[Root]"))
                     {
                         foreach (NodePathInfo info in type.NodePathList)
                         {
-                            if (info.NodePath == node.name)
+                            if (info.NodePath == GetPathToAgent(node))
                             {
                                 if (msg != null)
                                 {
@@ -261,7 +261,7 @@ namespace PelmeLix
             {
                 for (int i = 0; i < type.NodePathList.Count; i++)
                 {
-                    if (type.NodePathList[i].NodePath.Contains(nodeName))
+                    if (("/" + type.NodePathList[i].NodePath + "/").Contains("/" + nodeName + "/"))
                     {
                         type.NodePathList.RemoveAt(i);
                         i--;

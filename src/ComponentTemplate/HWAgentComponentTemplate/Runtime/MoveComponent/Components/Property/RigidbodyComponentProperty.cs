@@ -116,11 +116,11 @@ namespace PelmeLix
 
         public override void DeSerialize(JsonData json)
         {
-            this.Mass = ReadFloat(json, nameof(this.Mass), 0);
+            this.Mass = ReadFloat(json, nameof(this.Mass), 1);
             this.Drag = ReadFloat(json, nameof(this.Drag), 0);
-            this.AngularDrag = ReadFloat(json, nameof(this.AngularDrag), 0);
+            this.AngularDrag = ReadFloat(json, nameof(this.AngularDrag), 0.05f);
             this.IsUseGravity = ReadBoolean(json, nameof(IsUseGravity), false);
-            this.IsKinematic = ReadBoolean(json, nameof(IsKinematic), false);
+            this.IsKinematic = ReadBoolean(json, nameof(IsKinematic), true);
         }
 
         public object Clone()
