@@ -7,11 +7,11 @@ using Xunit;
 
 public class AITests
 {
-    // One agent: domain "Self" (traits Energy{Energy,Hours,Rate}, Position{Position}); actions and terminal actions as given.
+    // One agent: domain "Self" (traits Energy{Energy,Hours,Rate,Note}, Position{Position}); actions and terminal actions as given.
     private static string Scene(string actions, string terminal = "", int energy = 3)
     {
         string domain = @"{""Version"":""0.2"",""ListTrait"":[{""Name"":""Self"",""TraitData"":[
-            {""Name"":""Energy"",""ListTraitProperty"":[{""Name"":""Energy"",""Type"":1,""Value"":" + energy + @"},{""Name"":""Hours"",""Type"":1,""Value"":0},{""Name"":""Rate"",""Type"":2,""Value"":1.5}]},
+            {""Name"":""Energy"",""ListTraitProperty"":[{""Name"":""Energy"",""Type"":1,""Value"":" + energy + @"},{""Name"":""Hours"",""Type"":1,""Value"":0},{""Name"":""Rate"",""Type"":2,""Value"":1.5},{""Name"":""Note"",""Type"":0}]},
             {""Name"":""Position"",""ListTraitProperty"":[{""Name"":""Position"",""Type"":4,""Value"":""[0,0,0]""}]}]}]}";
         string action = @"{""Version"":""0.2"",""ListSRActionData"":[" + actions + @"],""ListSRTerminalActionData"":[" + terminal + @"],""ListScanActionPer"":[]}";
         return @"{""objects"":[{""name"":""W"",""guid"":""w-node"",""components"":[
@@ -55,15 +55,15 @@ public class AITests
         return seq;
     }
 
-    /// <summary>Runs an example scene; its action blueprints print their names, which are returned in order.</summary>
-    private static List<string> Printed(string scene, int frames, out SceneHost h)
+    /// <summary>Runs an example scene (each match of the pattern replaced); its action blueprints print their names, which are returned in order.</summary>
+    private static List<string> Printed(string scene, int frames, out SceneHost h, string pattern = "^$", string replacement = "")
     {
         SceneHost.StartModule();
         var printed = new List<string>();
         System.Action<string> print = printed.Add;
         MessageHelper.MessageHelper.AddListener("Debug_Print2Console", print);
         h = new SceneHost();
-        h.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", scene)));
+        h.Load(System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(System.IO.Path.Combine(BlueprintTests.FindRoot(), "example", "scenes", scene)), pattern, replacement));
         h.Tick(frames);
         MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
         return printed;
@@ -92,6 +92,16 @@ public class AITests
         Assert.Equal(new[] { "Idle", "Idle", "Idle", "Greet", "Greet", "Greet", "Greet", "Idle", "Idle", "Idle" }, printed);
     }
 
+    [Theory]
+    [InlineData(".*ViewRangeComponent.*\n", "")]  // a scan action on an agent with no view range
+    [InlineData("\"ValueType\": 1, \"Value\": 1", "\"ValueType\": 4, \"Value\": \"[1,0,0]\"")]  // a Vector3 condition on the visitor's int property
+    public void ScanThatCannotSeeOrCompareLeavesOnlyTheOwnActions(string pattern, string replacement)
+    {
+        var printed = Printed("ai_scan.json", 20, out var h, pattern, replacement);
+        h.DestroyAll();
+        Assert.Equal(new[] { "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle", "Idle" }, printed);
+    }
+
     [Fact]
     public void TraitNodesReadAndWriteTheAgentsTraits()
     {
@@ -103,6 +113,8 @@ public class AITests
         node.SetTraitProperty(h.Objects["W"], "Self", "Energy", "Hours", 2.5f);
         Assert.Equal(7, node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Energy"));
         Assert.Equal(0, node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Hours"));
+        node.SetTraitProperty(h.Objects["W"], "Self", "Energy", "Note", "tired");  // a property with no default takes any value
+        Assert.Equal("tired", node.GetTraitProperty(h.Objects["W"], "Self", "Energy", "Note"));
         h.DestroyAll();
     }
 
@@ -111,7 +123,7 @@ public class AITests
     {
         SceneHost.StartModule();
         var h = new SceneHost();
-        h.Load(Scene(WorkRest, Stop));
+        h.Load(Scene(WorkRest + "," + Action("Jot", 0, Pre("Hours", 2, 1, "100"), Effect("Note", 2, 3, "\"tired\"")), Stop));
         var first = Run(h, 30);
         string domain = h.GetProperty("W", "AgentComponent_SRAIPlannerDomainComponent", "PlannerInfo");
         string actions = h.GetProperty("W", "AgentComponent_SRAIPlannerActionComponent", "PlannerActionInfo");
@@ -122,6 +134,7 @@ public class AITests
             {""type"":""AgentComponent_SRAIPlannerDomainComponent"",""properties"":{""PlannerInfo"":" + Newtonsoft.Json.JsonConvert.ToString(domain) + @"}},
             {""type"":""AgentComponent_SRAIPlannerActionComponent"",""properties"":{""PlannerActionInfo"":" + Newtonsoft.Json.JsonConvert.ToString(actions) + @"}}]}]}");
         Assert.Equal(first, Run(h2, 30));
+        Assert.Contains("\"tired\"", h2.GetProperty("W", "AgentComponent_SRAIPlannerActionComponent", "PlannerActionInfo"));  // a string effect's value
         h2.DestroyAll();
     }
 

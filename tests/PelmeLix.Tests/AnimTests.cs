@@ -134,6 +134,25 @@ public class AnimTests
 
         audio.Rename("music", "song");
         Assert.Same(music, audio.GetAudio("song"));
+        Assert.Contains("\"song\"", host.GetProperty("Radio", "AgentComponent_AudioComponent", "AudioInfo"));
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void AudioRenameToTakenNameAndReloadedListKeepTheLookupRight()
+    {
+        var host = LoadScene("audio.json");
+        var audio = Component<IAudioComponent>(host, "Radio");
+        AudioInfo music = audio.GetAudio("music");
+        audio.Rename("music", "beep");
+        Assert.Same(music, audio.GetAudio("music"));
+        var wrapper = host.Wrappers.Find(w => w.GetType().Name == "AgentComponent_AudioComponent");
+        var property = wrapper.GetType().GetProperty("AudioInfo");
+        string saved = (string)property.GetValue(wrapper);
+        property.SetValue(wrapper, saved.Replace("\"Volume\":0.8", "\"Volume\":0.5").Replace("\"beep\"", "\"horn\""));
+        Assert.Null(audio.GetAudio("beep"));
+        Assert.Equal((0.5, true), (audio.GetAudio("music").Volume, audio.GetAudio("horn") != null));
+        Assert.True(music.AudioObj == null);
         host.DestroyAll();
     }
 
@@ -188,6 +207,19 @@ public class AnimTests
         MessageHelper.MessageHelper.RemoveListener("Debug_Print2Console", print);
         Assert.False(arm.IsPlaying);
         Assert.Equal(new[] { "Arm", "leg" }, new[] { lines[1], lines[3] });
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void RolePartSetToUnknownGuidPlaysAndStopsWithoutIt()
+    {
+        var host = LoadScene("roleparts.json");
+        var parts = Component<IRolePartsComponent>(host, "Robot");
+        parts.AddRolePartName("ghost-1", "arm");
+        parts.Play("arm", "wave");
+        parts.Stop("arm", "wave");
+        parts.StopAll();
+        Assert.False(Component<IAnimationComponent>(host, "Leg").IsPlaying);
         host.DestroyAll();
     }
 

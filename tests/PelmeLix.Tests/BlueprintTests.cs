@@ -77,8 +77,14 @@ public class BlueprintTests
         Component(h).Stop("bp2");
         h.Tick(2);
         MessageHelper.MessageHelper.BroadcastMsg("bp.ping");
+        // a removed blueprint stops too
+        Component(h).Play("bp2");
+        h.Tick(1);
+        Component(h).RemoveBpManager("bp2");
+        h.Tick(2);
         h.DestroyAll();
-        Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver" }, console.Lines);
+        Assert.Equal(new[] { "bp2: started", "bp2: tick", "bp2: stopped", "bp.ping reached the message receiver",
+            "bp2: started", "bp2: tick", "bp2: stopped" }, console.Lines);
     }
 
     [Fact]
@@ -215,6 +221,84 @@ public class BlueprintTests
         }
         finally { UnityEngine.Debug.OnLog = null; }
         Assert.Contains(logs, m => m.Contains("找不到子对象"));
+    }
+
+    [Fact]
+    public void ImproperInputsWarnAndUnsetVariablesRead()
+    {
+        object Start() => Node(Id(1), 1, "onstart", new object[] { null }, next: Id(2));
+        object PrintOf(int id, int data, int next = 0) => Node(Id(id), 2, "printanything", new object[] { Id(data), true, true }, new object[] { null }, next == 0 ? null : Id(next));
+        object After() => Print(Id(9), "after");
+        var graphs = new[]
+        {
+            // an int for the string of an action warns; an int for a float widens
+            new List<object> { Start(), Node(Id(2), 2, "print", new object[] { 5, true, true }, new object[] { null }, Id(3)), PrintOf(3, 4),
+                Node(Id(4), 14, "floataddfloat", new object[] { 1, 2.5 }, new object[] { null }) },
+            // a string for the int of a data control node warns
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 14, "intaddint", new object[] { "a", 1 }, new object[] { null }), After() },
+            // a setter of a variable with no value
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 9, ins: new object[] { null, Id(4) }, outs: new object[] { null }), Node(Id(4), 7), After() },
+            // a gainer of a server variable, which a client without a server part does not load
+            new List<object> { Start(), PrintOf(2, 3, 9), Node(Id(3), 10, ins: new object[] { Id(4) }, outs: new object[] { null }),
+                new { nodeID = Id(4), type = 7, value = 3, context = 1 }, After() },
+        };
+        var lines = new List<string>();
+        foreach (var nodes in graphs)
+        {
+            lines.AddRange(Run(WithBlueprint(nodes).ToString(), 0, out var h));
+            h.DestroyAll();
+        }
+        Assert.Equal(new[]
+        {
+            "warn:Improper parameter(action node).", "warn:Action node can not to process.", "3.5",
+            "warn:Improper parameter(action node).", "warn:DataControl node can not to process.", null, "after",
+            null, "after", null, "after",
+        }, lines);
+    }
+
+    public sealed class WaitTemplate : IBluePrintCom, IBluePrintAsyn
+    {
+        public CustomFinished FinishedDelegate { get; set; }
+
+        [BluePrint("Wait", "test-wait")]
+        public void Wait(string text) => FinishedDelegate(new List<object> { text });
+    }
+
+    [Fact]
+    public void AsyncActionGoesOnWhenItFinishes()
+    {
+        SceneHost.StartModule();
+        var wait = typeof(WaitTemplate).GetMethod("Wait");
+        var attribute = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<BluePrintAttribute>(wait);
+        attribute.MethodInfoCache = wait;
+        BluePrintManagerPool.Instance.TemplateDic[attribute] = typeof(WaitTemplate);
+        JObject scene = WithBlueprint(new List<object>
+        {
+            Node(Id(1), 1, "onupdate", new object[] { null }, next: Id(2)),
+            Node(Id(2), 3, "test-wait", new object[] { "done" }, new object[] { null }, Id(3)),
+            Node(Id(3), 2, "printanything", new object[] { Id(2), true, true }, new object[] { null }),
+        });
+        var lines = Run(scene.ToString(), 1, out var h);
+        h.DestroyAll();
+        Assert.Equal(new[] { "done" }, lines);
+    }
+
+    private sealed class Saved
+    {
+        public long Big;
+        public HashList Table;
+    }
+
+    [Fact]
+    public void JsonToolReadsBackLongsAndHashLists()
+    {
+        var table = new HashList { { "tin", 4 } };
+        table["cup"] = 7;
+        table[5] = new UnityEngine.Vector3(1, 2, 3);
+        Saved back = BPJsonTool.FromJson<Saved>(BPJsonTool.ToJson(new Saved { Big = 5000000000, Table = table }));
+        Assert.Equal(5000000000, back.Big);
+        Assert.Equal(new object[] { "tin", "cup", 5 }, back.Table.Keys.Cast<object>());
+        Assert.Equal(new object[] { 4, 7, new UnityEngine.Vector3(1, 2, 3) }, back.Table.Keys.Cast<object>().Select(k => back.Table[k]));
     }
 
     [Fact]

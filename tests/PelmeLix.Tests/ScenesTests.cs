@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Example;
 using PelmeLix;
 using PelmeLix.BluePrintBehavior;
@@ -28,12 +29,12 @@ public class ScenesTests
     }
 
     /// <summary>Walks the walker along a path through the move blueprint node; returns the positions of each frame.</summary>
-    private static List<Vector3> Walk(SceneHost host, string pathId, int count, bool byTime, float value, int frames, System.Action end)
+    private static List<Vector3> Walk(SceneHost host, string pathId, int count, bool byTime, float value, int frames, System.Action end, int controllerType = 0)
     {
         GameObject walker = host.Objects["Walker"];
         MessageHelper.MessageHelper.AddListener("walk.end", end);
         if (byTime) new SRBPMoveBehaior().MoveAlongThePathByTime(walker, pathId, "walk.end", false, value, count);
-        else new SRBPMoveBehaior().MoveAlongThePathBySpeed(walker, pathId, "walk.end", false, value, count);
+        else new SRBPMoveBehaior().MoveAlongThePathBySpeed(walker, pathId, "walk.end", false, value, count, controllerType);
         var positions = new List<Vector3>();
         for (int i = 0; i < frames; i++)
         {
@@ -81,6 +82,51 @@ public class ScenesTests
     }
 
     [Fact]
+    public void MaskCodeGridSavedUnderADecimalCommaLoadsItsCellsBack()
+    {
+        SceneHost host = Load();
+        ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
+        codes.GetGridContain(codes.CreatGridBunds(new Vector3(10.5f, 0, 10), 2, 1)).Datas[3].maskcode = 8;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        SceneData data = null;
+        ResSceneManager.Instance.GetSceneData(ref data);
+        ResSceneManager.Instance.Init(data);
+        CultureInfo.CurrentCulture = culture;
+        GridNode node = codes.GetNode(new Vector3(12, 0, 11.5f));
+        Assert.Equal((8, new Vector3(12, 0, 11.5f)), (node.mapData.maskcode, node.mapData.position));
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void RemovedMaskCodeGridIsNoLongerFoundAndANewOneInItsPlaceIs()
+    {
+        SceneHost host = Load();
+        ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
+        GridData grid = codes.GetGridContain(codes.CreatGridBunds(new Vector3(10, 0, 10), 2, 1));
+        grid.Datas[0].maskcode = 1;
+        Assert.True(codes.RemoveGridData(grid));
+        Assert.Null(codes.GetNode(new Vector3(0.5f, 0, 0.5f)));
+        codes.CreatGridBunds(Vector3.zero, 2, 1);
+        Assert.Equal(0, codes.GetNode(new Vector3(0.5f, 0, 0.5f)).mapData.maskcode);
+        host.DestroyAll();
+    }
+
+    [Fact]
+    public void TerrainEditorCameraGivesTheMainCameraBackWhenEditingEnds()
+    {
+        var main = new GameObject("Main Camera") { tag = "MainCamera" };
+        main.AddComponent<Camera>();
+        var cameras = new CameraController { IsEditor = true };
+        cameras.IsEditor = false;
+        Assert.Equal((true, false), (main.activeInHierarchy, cameras.MapControllerCamera.activeInHierarchy));
+        Object.Destroy(cameras.MapControllerCamera);
+        Object.Destroy(main);
+    }
+
+    [Fact]
     public void GlobalLayersMapNamesToNumbersAndBack()
     {
         SceneHost host = Load();
@@ -92,12 +138,15 @@ public class ScenesTests
         host.DestroyAll();
     }
 
-    [Fact]
-    public void PathMoveBySpeedWalksBothLoopsFromTheStartAndEndsOnce()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)] // by the character controller: the first segment too is walked, and each segment to its end
+    public void PathMoveBySpeedWalksBothLoopsFromTheStartAndEndsOnce(int controllerType)
     {
         SceneHost host = Load();
+        host.Objects["Walker"].AddComponent<CharacterController>();
         int ends = 0;
-        List<Vector3> p = Walk(host, "open", 2, false, 2, 70, () => ends++);
+        List<Vector3> p = Walk(host, "open", 2, false, 2, 70, () => ends++, controllerType);
         Near(new Vector3(1, 0, 0), p[4]);
         Near(new Vector3(2, 0, 1), p[14]);
         Near(new Vector3(0, 0, 2), p[29]);

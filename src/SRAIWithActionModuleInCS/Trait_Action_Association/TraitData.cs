@@ -110,7 +110,7 @@ namespace SRAIPlanner
             if(_dicPropertyTypes.TryGetValue(propertyName,out propertyType))
             {
                 if ((typeof(T) == propertyType)
-                   || (Type.GetTypeCode(typeof(T)) == TypeCode.Object))
+                   || typeof(T).IsAssignableFrom(propertyType))
                 {
                     value = GetProperty<T>(propertyName);
                     return true;
@@ -141,7 +141,7 @@ namespace SRAIPlanner
                 return;
             }
 
-            if (value.GetType() != proType)
+            if (!proType.IsInstanceOfType(value))
             {
                 return;
             }
