@@ -114,10 +114,7 @@ namespace ResBluePrint
                 for (int i = 0; i < parameters.Length; i++)
                 {
                     var item = parameters[i];
-                    TypeCode code = Type.GetTypeCode(item?.GetType());
-                    //Invoke takes null, and widens a number to a wider one (int to float)
-                    bool widens = infos[i].ParameterType.IsPrimitive && code > TypeCode.Boolean && code < Type.GetTypeCode(infos[i].ParameterType);
-                    if (item != null && !infos[i].ParameterType.IsInstanceOfType(item) && !widens)
+                    if (!IsProperParameter(infos[i].ParameterType, item))
                     {
                         outputMsg = "Improper parameter(action node).";
                         MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", outputMsg);

@@ -113,11 +113,7 @@ namespace ResBluePrint
                 ParameterInfo[] paraInfos = this.method.GetParameters();
                 for (int i = 0; i < parameters.Length; i++)
                 {
-                    System.Type paraType = paraInfos[i].ParameterType;
-                    System.TypeCode code = System.Type.GetTypeCode(parameters[i]?.GetType());
-                    //Invoke takes null, and widens a number to a wider one (int to float)
-                    bool widens = paraType.IsPrimitive && code > System.TypeCode.Boolean && code < System.Type.GetTypeCode(paraType);
-                    if (parameters[i] != null && !paraType.IsInstanceOfType(parameters[i]) && !widens)
+                    if (!IsProperParameter(paraInfos[i].ParameterType, parameters[i]))
                     {
                         string content = "Improper parameter(action node).";
                         MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", content);

@@ -66,6 +66,14 @@ namespace ResBluePrint
                 DestoryDelegate(NodeId);
             }
         }
+
+        //参数是否可传给方法：Invoke接受null，也会把数值放宽为更宽的类型(int到float)
+        protected static bool IsProperParameter(Type paraType, object value)
+        {
+            TypeCode code = Type.GetTypeCode(value?.GetType());
+            bool widens = paraType.IsPrimitive && code > TypeCode.Boolean && code < Type.GetTypeCode(paraType);
+            return value == null || paraType.IsInstanceOfType(value) || widens;
+        }
         
 
        
