@@ -21,7 +21,7 @@ namespace Example
         /// <summary>As the host's module loader: every [Module] class of the module is initialised.</summary>
         public static void StartModule()
         {
-            // bp: the host console shows the blueprint warnings (Print lines already reach stdout through Debug.Log).
+            // The host console shows the blueprint warnings (Print lines already reach stdout through Debug.Log).
             MessageHelper.MessageHelper.RemoveListener<string>("Debug_PrintWarning2Console", PrintWarning);
             MessageHelper.MessageHelper.AddListener<string>("Debug_PrintWarning2Console", PrintWarning);
             foreach (Type type in typeof(SRServiceResourceModule).Assembly.GetTypes()
@@ -31,7 +31,7 @@ namespace Example
             }
         }
 
-        // bp: host console listener for blueprint warnings.
+        // The host console listener for blueprint warnings.
         private static void PrintWarning(string msg) => Console.WriteLine("Warning: " + msg);
 
         public void Load(string sceneJson)

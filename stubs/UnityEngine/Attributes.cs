@@ -4,5 +4,5 @@ using System;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed partial class SerializeField : Attribute { }
+    public sealed class SerializeField : Attribute { }
 }

@@ -2,9 +2,9 @@
 // source holds its settings and its play state (isPlaying), the clip is a blank placeholder.
 namespace UnityEngine
 {
-    public partial class AudioClip : Object { }
+    public class AudioClip : Object { }
 
-    public partial class AudioSource : Behaviour
+    public class AudioSource : Behaviour
     {
         bool m_Playing;
 

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public partial class Component : Object
+    public class Component : Object
     {
         internal GameObject m_GameObject;
         public GameObject gameObject => m_GameObject;
@@ -32,7 +32,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Behaviour : Component
+    public class Behaviour : Component
     {
         bool m_Enabled = true;
         public bool enabled
@@ -43,7 +43,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && m_GameObject is object && m_GameObject.activeInHierarchy;
     }
 
-    public partial class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Behaviour
     {
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
 

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
-    public static partial class Debug
+    public static class Debug
     {
         /// <summary>When set, every log message goes here instead of the console.</summary>
         public static Action<LogType, string> OnLog;

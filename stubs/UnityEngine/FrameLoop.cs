@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static partial class FrameLoop
+    public static class FrameLoop
     {
         static readonly List<(Object obj, float at)> s_PendingDestroy = new List<(Object, float)>();
 

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public sealed partial class GameObject : Object
+    public sealed class GameObject : Object
     {
         /// <summary>Every live GameObject, in creation order (the scene).</summary>
         internal static readonly List<GameObject> s_All = new List<GameObject>();

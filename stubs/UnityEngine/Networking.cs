@@ -5,12 +5,12 @@ using System.IO;
 
 namespace UnityEngine.Networking
 {
-    public partial class DownloadHandler
+    public class DownloadHandler
     {
         public string text { get; internal set; }
     }
 
-    public partial class UnityWebRequest : IDisposable
+    public class UnityWebRequest : IDisposable
     {
         public string url { get; }
         public bool isDone { get; private set; }

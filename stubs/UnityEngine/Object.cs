@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public partial class Object
+    public class Object
     {
         static int s_NextId;
         readonly int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextId);

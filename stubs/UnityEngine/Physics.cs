@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public partial class Collider : Component
+    public class Collider : Component
     {
         bool m_Enabled = true;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
@@ -31,7 +31,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class BoxCollider : Collider
+    public class BoxCollider : Collider
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
@@ -45,7 +45,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class SphereCollider : Collider
+    public class SphereCollider : Collider
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public float radius { get; set; } = 0.5f;
@@ -57,7 +57,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class CapsuleCollider : Collider
+    public class CapsuleCollider : Collider
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public float radius { get; set; } = 0.5f;
@@ -93,7 +93,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class MeshCollider : Collider
+    public class MeshCollider : Collider
     {
         public bool convex { get; set; }
         public Mesh sharedMesh { get; set; }
@@ -102,7 +102,7 @@ namespace UnityEngine
         internal override bool OverlapsSphere(Vector3 c, float r) => sharedMesh is object && base.OverlapsSphere(c, r);
     }
 
-    public partial class Mesh : Object
+    public class Mesh : Object
     {
         public Bounds bounds { get; set; }
     }
@@ -110,7 +110,7 @@ namespace UnityEngine
     public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
     public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
 
-    public partial class Rigidbody : Component
+    public class Rigidbody : Component
     {
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
@@ -125,7 +125,7 @@ namespace UnityEngine
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     /// <summary>Holds its settings; Move shifts the transform without collision.</summary>
-    public partial class CharacterController : Collider
+    public class CharacterController : Collider
     {
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
@@ -154,28 +154,28 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct LayerMask
+    public struct LayerMask
     {
         int m_Mask;
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
     }
 
-    public partial struct Ray
+    public struct Ray
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
         public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
-    public partial struct RaycastHit
+    public struct RaycastHit
     {
         public Vector3 point { get; set; }
     }
 
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
-    public static partial class Physics
+    public static class Physics
     {
         public const int AllLayers = -1;
         public static bool queriesHitTriggers { get; set; } = true;

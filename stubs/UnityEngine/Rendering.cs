@@ -6,13 +6,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public partial class Material : Object
+    public class Material : Object
     {
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color value) => m_Colors[name] = value;
     }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public Material[] materials { get; set; } = Array.Empty<Material>();
@@ -23,10 +23,10 @@ namespace UnityEngine
         }
     }
 
-    public partial class MeshRenderer : Renderer { }
-    public partial class SkinnedMeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
 
-    public partial class LineRenderer : Renderer
+    public class LineRenderer : Renderer
     {
         readonly List<Vector3> m_Positions = new List<Vector3>();
         public float startWidth { get; set; } = 1f;
@@ -47,20 +47,20 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
-    public partial class TextMesh : Component
+    public class TextMesh : Component
     {
         public string text { get; set; } = "";
         public float offsetZ { get; set; }
     }
 
-    public partial class Light : Behaviour
+    public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
         public float range { get; set; } = 10f;
         public float intensity { get; set; } = 1f;
     }
 
-    public partial class Camera : Behaviour
+    public class Camera : Behaviour
     {
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
@@ -91,12 +91,12 @@ namespace UnityEngine
         }
     }
 
-    public partial class RectTransform : Transform { }
+    public class RectTransform : Transform { }
 
-    public partial class Animator : Behaviour { }
+    public class Animator : Behaviour { }
 
     /// <summary>Editor drawing; nothing is drawn.</summary>
-    public static partial class Gizmos
+    public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawCube(Vector3 center, Vector3 size) { }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public static partial class Resources
+    public static class Resources
     {
         public static T Load<T>(string path) where T : Object => null;
         /// <summary>Every live object of the type, active or not (the array has the element type asked for).</summary>
