@@ -65,17 +65,17 @@ namespace PelmeLix
             try
             {
                 MemoryStream batchZipStream = new MemoryStream(Convert.FromBase64String(str));
-                ZipInputStream ztream = new ZipInputStream(batchZipStream);
+                ZipInputStream zipStream = new ZipInputStream(batchZipStream);
 
-                while (ztream.GetNextEntry() != null)
+                while (zipStream.GetNextEntry() != null)
                 {
-                    byte[] datas = new byte[ztream.Length];
-                    ztream.Read(datas, 0, (int)ztream.Length);
+                    byte[] datas = new byte[zipStream.Length];
+                    zipStream.Read(datas, 0, (int)zipStream.Length);
                     result = System.Text.Encoding.UTF8.GetString(datas);
                     break;
                 }
 
-                ztream.Close();
+                zipStream.Close();
                 batchZipStream.Close();
             }
             catch (Exception e)

@@ -51,7 +51,7 @@ namespace PelmeLix
         void Active();
         void Update(float deltaTime);
         void LoadingData(bool childLoading = false);
-        void ReshLayer();
+        void RefreshLayer();
         void ChangeObjChildrenLayer(GameObject obj);
         void OnAllLoadFinish(bool childLoading = false);
         void Destroy();

@@ -7,7 +7,7 @@ namespace PelmeLix
     public abstract class SRComponentBase : ISRServiceResComponent
     {
         private bool _isShow;
-        private Transform _gzTransform;
+        private Transform _gizmosTransform;
 
         public ISRServiceResAgent Agent { get; set; }
 
@@ -28,10 +28,10 @@ namespace PelmeLix
         {
             this.StopUpdate();
 
-            if (_gzTransform != null)
+            if (_gizmosTransform != null)
             {
-                GameObject.Destroy(_gzTransform.gameObject);
-                _gzTransform = null;
+                GameObject.Destroy(_gizmosTransform.gameObject);
+                _gizmosTransform = null;
             }
             var agent = this.Agent as SRServiceResAgent;
             agent?.RemoveComponentInList(this);
@@ -42,9 +42,9 @@ namespace PelmeLix
 
         public virtual void Update(float deltaTime)
         {
-            if (_isShow && _gzTransform != null)
+            if (_isShow && _gizmosTransform != null)
             {
-                DrawGizmos(_gzTransform.gameObject);
+                DrawGizmos(_gizmosTransform.gameObject);
             }
         }
 
@@ -57,9 +57,9 @@ namespace PelmeLix
         {
             _isShow = isShow;
 
-            if (_gzTransform != null)
+            if (_gizmosTransform != null)
             {
-                _gzTransform.gameObject.SetActive(isShow);
+                _gizmosTransform.gameObject.SetActive(isShow);
             }
         }
 
@@ -75,26 +75,26 @@ namespace PelmeLix
 
         public virtual void Init()
         {
-            if (Agent != null && Agent.AgentRealObj != null && _gzTransform == null)
+            if (Agent != null && Agent.AgentRealObj != null && _gizmosTransform == null)
             {
                 Transform tf = Agent.AgentRealObj.transform.Find("ServiceResourceGizmos");
                 if (tf == null)
                 {
-                    GameObject tmpTF = new GameObject("ServiceResourceGizmos");
-                    tmpTF.transform.parent = Agent.AgentRealObj.transform;
-                    tmpTF.transform.localPosition = Vector3.zero;
-                    tmpTF.transform.localEulerAngles = Vector3.zero;
-                    tf = tmpTF.transform;
+                    GameObject gizmosRoot = new GameObject("ServiceResourceGizmos");
+                    gizmosRoot.transform.parent = Agent.AgentRealObj.transform;
+                    gizmosRoot.transform.localPosition = Vector3.zero;
+                    gizmosRoot.transform.localEulerAngles = Vector3.zero;
+                    tf = gizmosRoot.transform;
                 }
 
                 if (HaveGizmos && tf != null)
                 {
-                    this._gzTransform = new GameObject(GetType().Name).transform;
-                    this._gzTransform.parent = tf;
-                    this._gzTransform.localPosition = Vector3.zero;
-                    this._gzTransform.localEulerAngles = Vector3.zero;
+                    this._gizmosTransform = new GameObject(GetType().Name).transform;
+                    this._gizmosTransform.parent = tf;
+                    this._gizmosTransform.localPosition = Vector3.zero;
+                    this._gizmosTransform.localEulerAngles = Vector3.zero;
 
-                    this._gzTransform.gameObject.SetActive(false);
+                    this._gizmosTransform.gameObject.SetActive(false);
                 }
                 
             }

@@ -80,7 +80,7 @@ namespace PelmeLix
 
         public void Init()
         {
-            ReshLayer();
+            RefreshLayer();
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace PelmeLix
             }
         }
 
-        public void ReshLayer()
+        public void RefreshLayer()
         {
             var data = AgentObjData;
             if (data == null || !data.IsSetLayer || AgentRealObj == null)

@@ -16,8 +16,6 @@ namespace PelmeLix
         [CustomInspectorProperty(CustomPropertyUIClassName = "String", name = "空气墙信息列表")]
         public string AirWallData { get { return GetProperty("AirWallData"); } set { SetProperty("AirWallData", value); } }
 
-        private string _animationInfo = "";
-
         public AgentComponent_AirWallComponent()
         {
         }

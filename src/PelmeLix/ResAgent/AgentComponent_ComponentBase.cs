@@ -17,7 +17,7 @@ namespace PelmeLix
         {
             if (!typeof(T2).IsAbstract)
             {
-                Propertys = (SRPropertyBase)Activator.CreateInstance(typeof(T2)) as T2;
+                Propertys = Activator.CreateInstance(typeof(T2)) as T2;
             }
         }
 
@@ -69,7 +69,7 @@ namespace PelmeLix
             DebugUtil.Log("删除组件" + this.GetType().Name, "#72ddddff");
             if (Component != null && !Component.IsDestroyed)
             {
-                Component?.Destroy();
+                Component.Destroy();
             }
             Component = default(T1);
         }

@@ -27,10 +27,10 @@ namespace PelmeLix
 
         public void InitComponent()
         {
-            ResBluePrintComponentProperty _Property = Propertys as ResBluePrintComponentProperty;
-            if (!string.IsNullOrEmpty(_Property.bpInfo.defaultBlueManager))
+            ResBluePrintComponentProperty property = Propertys as ResBluePrintComponentProperty;
+            if (!string.IsNullOrEmpty(property.bpInfo.defaultBlueManager))
             {
-                Component.Play(_Property.bpInfo.defaultBlueManager);
+                Component.Play(property.bpInfo.defaultBlueManager);
             }
         }
 
