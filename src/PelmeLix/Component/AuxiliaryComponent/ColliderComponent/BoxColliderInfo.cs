@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PelmeLix;
 
-[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 0)]
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = (int)ColliderType.BoxCollider)]
 public class BoxColliderInfo : ColliderInfoBase
 {
     //BoxCollider

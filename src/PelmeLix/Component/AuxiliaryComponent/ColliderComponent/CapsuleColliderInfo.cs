@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PelmeLix;
 
-[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 2)]
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = (int)ColliderType.CapsuleCollider)]
 public class CapsuleColliderInfo : ColliderInfoBase
 {
     //CapsuleCollider
@@ -11,7 +11,7 @@ public class CapsuleColliderInfo : ColliderInfoBase
     public double CenterY { get; set; }
     public double CenterZ { get; set; }
     public double Radius { get; set; }
-    public double Hight { get; set; }
+    public double Height { get; set; }
     public int Direction { get; set; }
 
     public override void Serialize(LitJson.JsonData json)
@@ -22,7 +22,7 @@ public class CapsuleColliderInfo : ColliderInfoBase
         WriteValue(json, "CenterZ", CenterZ);
 
         WriteValue(json, "Radius", Radius);
-        WriteValue(json, "Hight", Hight);
+        WriteValue(json, "Hight", Height);
         WriteValue(json, "Direction", Direction);
     }
 
@@ -34,7 +34,7 @@ public class CapsuleColliderInfo : ColliderInfoBase
         CenterZ = ReadDouble(json, "CenterZ");
 
         Radius = ReadDouble(json, "Radius");
-        Hight = ReadDouble(json, "Hight");
+        Height = ReadDouble(json, "Hight");
         Direction = ReadInteger(json, "Direction");
     }
 
@@ -50,7 +50,7 @@ public class CapsuleColliderInfo : ColliderInfoBase
         CapsuleCollider capsuleCollider = obj.AddComponent<CapsuleCollider>();
         capsuleCollider.center = new Vector3((float)CenterX, (float)CenterY, (float)CenterZ);
         capsuleCollider.radius = (float)Radius;
-        capsuleCollider.height = (float)Hight;
+        capsuleCollider.height = (float)Height;
         capsuleCollider.direction = Direction;
         capsuleCollider.isTrigger = IsTrigger;
         Collider = capsuleCollider;

@@ -59,7 +59,7 @@ namespace PelmeLix
 
             base.Init();
 
-            _slotCom = Agent.GetComponent<global::PelmeLix.SlotComponent.SlotComponent>();
+            _slotCom = Agent.GetComponent<SlotComponent.SlotComponent>();
             InitIDConfigData();
             DebugUtil.Log("ColliderComponent Init", "gray");
             _init = true;
@@ -120,10 +120,10 @@ namespace PelmeLix
                     node.IsHaveModify = true;
                     switch (type)
                     {
-                        case 0:
+                        case (int)ColliderType.BoxCollider:
                         {
                             var boxCollider = nodeTransform.gameObject.AddComponent<BoxCollider>();
-                            infobase.Type = 0;
+                            infobase.Type = (int)ColliderType.BoxCollider;
                             infobase.InfoBase = new BoxColliderInfo();
                             (infobase.InfoBase as BoxColliderInfo).CenterX = boxCollider.center.x;
                             (infobase.InfoBase as BoxColliderInfo).CenterY = boxCollider.center.y;
@@ -135,10 +135,10 @@ namespace PelmeLix
                             infobase.InfoBase.ColliderID = HEAD + Guid.NewGuid();
                             break;
                         }
-                        case 1:
+                        case (int)ColliderType.SphereCollider:
                         {
                             var sphereCollider = nodeTransform.gameObject.AddComponent<SphereCollider>();
-                            infobase.Type = 1;
+                            infobase.Type = (int)ColliderType.SphereCollider;
                             infobase.InfoBase = new SphereColliderInfo();
                             (infobase.InfoBase as SphereColliderInfo).CenterX = sphereCollider.center.x;
                             (infobase.InfoBase as SphereColliderInfo).CenterY = sphereCollider.center.y;
@@ -148,25 +148,25 @@ namespace PelmeLix
                             infobase.InfoBase.ColliderID = HEAD + Guid.NewGuid();
                             break;
                         }
-                        case 2:
+                        case (int)ColliderType.CapsuleCollider:
                         {
                             var capsuleCollider = nodeTransform.gameObject.AddComponent<CapsuleCollider>();
-                            infobase.Type = 2;
+                            infobase.Type = (int)ColliderType.CapsuleCollider;
                             infobase.InfoBase = new CapsuleColliderInfo();
                             (infobase.InfoBase as CapsuleColliderInfo).CenterX = capsuleCollider.center.x;
                             (infobase.InfoBase as CapsuleColliderInfo).CenterY = capsuleCollider.center.y;
                             (infobase.InfoBase as CapsuleColliderInfo).CenterZ = capsuleCollider.center.z;
                             (infobase.InfoBase as CapsuleColliderInfo).Radius = capsuleCollider.radius;
-                            (infobase.InfoBase as CapsuleColliderInfo).Hight = capsuleCollider.height;
+                            (infobase.InfoBase as CapsuleColliderInfo).Height = capsuleCollider.height;
                             (infobase.InfoBase as CapsuleColliderInfo).Direction = capsuleCollider.direction;
                             infobase.InfoBase.Collider = capsuleCollider;
                             infobase.InfoBase.ColliderID = HEAD + Guid.NewGuid();
                             break;
                         }
-                        case 3:
+                        case (int)ColliderType.MeshCollider:
                         {
                             var meshCollider = nodeTransform.gameObject.AddComponent<MeshCollider>();
-                            infobase.Type = 3;
+                            infobase.Type = (int)ColliderType.MeshCollider;
                             infobase.InfoBase = new MeshColliderInfo();
                             infobase.InfoBase.Collider = meshCollider;
                             infobase.InfoBase.ColliderID = HEAD + Guid.NewGuid();
@@ -202,7 +202,7 @@ namespace PelmeLix
                 {
                     var item = nodeTransform.gameObject.GetComponents<BoxCollider>()[i];
                     var info = new ColliderInfo();
-                    info.Type = 0;
+                    info.Type = (int)ColliderType.BoxCollider;
                     info.InfoBase = new BoxColliderInfo();
                     var infoInfoBase = info.InfoBase as BoxColliderInfo;
                     {
@@ -224,7 +224,7 @@ namespace PelmeLix
                 {
                     var item = nodeTransform.gameObject.GetComponents<SphereCollider>()[i];
                     var info = new ColliderInfo();
-                    info.Type = 1;
+                    info.Type = (int)ColliderType.SphereCollider;
                     info.InfoBase = new SphereColliderInfo();
                     var infoInfobase = info.InfoBase as SphereColliderInfo;
                     {
@@ -244,7 +244,7 @@ namespace PelmeLix
                 {
                     var item = nodeTransform.gameObject.GetComponents<CapsuleCollider>()[i];
                     var info = new ColliderInfo();
-                    info.Type = 2;
+                    info.Type = (int)ColliderType.CapsuleCollider;
                     info.InfoBase = new CapsuleColliderInfo();
                     var infoInfobase = info.InfoBase as CapsuleColliderInfo;
                     {
@@ -256,7 +256,7 @@ namespace PelmeLix
                         infoInfobase.CenterY = item.center.y;
                         infoInfobase.CenterZ = item.center.z;
                         infoInfobase.Radius = item.radius;
-                        infoInfobase.Hight = item.height;
+                        infoInfobase.Height = item.height;
                         infoInfobase.Direction = item.direction;
                     }
                     infoBaseList.Add(info);
@@ -266,7 +266,7 @@ namespace PelmeLix
                 {
                     var item = nodeTransform.gameObject.GetComponents<MeshCollider>()[i];
                     var info = new ColliderInfo();
-                    info.Type = 3;
+                    info.Type = (int)ColliderType.MeshCollider;
                     info.InfoBase = new MeshColliderInfo();
                     var infoInfobase = info.InfoBase as MeshColliderInfo;
                     { infoInfobase.Collider = item; }
@@ -364,15 +364,15 @@ namespace PelmeLix
 
         public ColliderNode FindColliderNode(Transform nodeTransform)
         {
-            var colliderNode =
+            var nodeIndex =
                 ColliderData.ColliderNodeList.FindIndex(x => x.SlotObj == nodeTransform.gameObject);
 
-            if (colliderNode == -1)
+            if (nodeIndex == -1)
             {
                 return AddOriginalColliderNode(nodeTransform);
             }
 
-            return ColliderData.ColliderNodeList[colliderNode];
+            return ColliderData.ColliderNodeList[nodeIndex];
         }
 
         public ColliderNode FindColliderNode(string nodeTransformName)

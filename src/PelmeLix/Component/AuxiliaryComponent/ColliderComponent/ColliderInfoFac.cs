@@ -7,7 +7,6 @@ public static class ColliderInfoFac
 {
     public static ColliderInfoBase CreateColliderInfo(int type)
     {
-        var colliderInfoBase = DependencyInjection.Container.ResolveKeyed<ColliderInfoBase>(type);
-        return colliderInfoBase;
+        return DependencyInjection.Container.ResolveKeyed<ColliderInfoBase>(type);
     }
 }

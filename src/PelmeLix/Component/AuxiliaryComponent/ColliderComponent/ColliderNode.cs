@@ -54,12 +54,10 @@ namespace PelmeLix
             PathToAgent = "";
             var pathArray = new List<string>();
             var path = SlotObj?.transform;
-            var currentLayer = 0;
             while (path != AgentObj?.transform && path != null)
             {
                 pathArray.Add(path.name);
                 path = path.parent;
-                currentLayer += 1;
             }
 
             for (var i = pathArray.Count - 1; i >= 0; i--)

@@ -16,8 +16,8 @@ namespace PelmeLix
         /// 删除碰撞器通过id
         /// </summary>
         /// <param name="nodeTransform"></param>
-        /// <param name="CollideId"></param>
-        void DeleteColliderById(Transform nodeTransform,string CollideId);
+        /// <param name="colliderId"></param>
+        void DeleteColliderById(Transform nodeTransform,string colliderId);
 
         /// <summary>
         /// 修改碰撞器信息

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PelmeLix;
 
-[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 3)]
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = (int)ColliderType.MeshCollider)]
 public class MeshColliderInfo : ColliderInfoBase
 {
     //MeshCollider

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PelmeLix;
 
-[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 1)]
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = (int)ColliderType.SphereCollider)]
 public class SphereColliderInfo : ColliderInfoBase
 {
     //SphereCollider
