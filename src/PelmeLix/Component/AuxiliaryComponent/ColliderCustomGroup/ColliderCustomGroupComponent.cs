@@ -13,7 +13,6 @@ namespace PelmeLix
     {
         private SlotComponent.SlotComponent _slotCom = null;
         private bool _init = false;
-        private string HEAD = "ColliderCustomGrou";
         public ColliderCustomGroupComponentProperty ColliderCustomGroupData => Propertys as ColliderCustomGroupComponentProperty;
         public override void OnAllLoadFinish()
         {
@@ -171,11 +170,11 @@ namespace PelmeLix
         /// <summary>
         /// 删除自定义类型
         /// </summary>
-        public void DeleteCustomType(string customeName)
+        public void DeleteCustomType(string customName)
         {
             for (int i = 0; i < ColliderCustomGroupData.ColliderCustomTypeList.Count; i++)
             {
-                if (ColliderCustomGroupData.ColliderCustomTypeList[i].CustomName == customeName)
+                if (ColliderCustomGroupData.ColliderCustomTypeList[i].CustomName == customName)
                 {
                     ColliderCustomGroupData.ColliderCustomTypeList.RemoveAt(i);
                 }
@@ -185,7 +184,6 @@ namespace PelmeLix
         private string GetPathToAgent(Transform node)
         {
             List<string> name = new List<string>();
-            int index = 0;
             while (node != Agent?.AgentRealObj.transform)
             {
                 name.Add(node.name);
@@ -197,7 +195,6 @@ namespace PelmeLix
                 {
                     node = node.parent;
                 }
-                index++;
             }
             if (name.Count > 0)
             {
