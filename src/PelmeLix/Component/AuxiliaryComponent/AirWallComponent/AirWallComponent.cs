@@ -30,7 +30,7 @@ namespace PelmeLix
         /// <summary>
         /// 刷新空气墙的位置信息
         /// </summary>
-        void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 sizi);
+        void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 size);
     }
 
     [Register]
@@ -109,7 +109,7 @@ namespace PelmeLix
                 obj = new GameObject("AirWall");
                 var meshRenderer = obj.AddComponent<MeshRenderer>();
                 meshRenderer.material = material;
-                var BoxCollider = obj.AddComponent<BoxCollider>();
+                obj.AddComponent<BoxCollider>();
                 obj.transform.parent = Agent.AgentRealObj.transform;
                 obj.transform.localPosition = LocalPosition;
                 obj.transform.localEulerAngles = LocalRotation;
@@ -144,11 +144,11 @@ namespace PelmeLix
         /// <summary>
         /// 刷新空气墙的位置信息
         /// </summary>
-        public void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 sizi)
+        public void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 size)
         {
             AirWallData.AirWallData.LocalPosition = position;
             AirWallData.AirWallData.LocalRotation = rotation;
-            AirWallData.AirWallData.Size = sizi;
+            AirWallData.AirWallData.Size = size;
             InitWallData(AirWallData.AirWallData);
         }
 

@@ -86,14 +86,13 @@ namespace PelmeLix
         {
            
 
-            var p = Size; 
-			var BoxCollider = wall.GetComponent<UnityEngine.BoxCollider>();
-            if (BoxCollider == null)
+			var boxCollider = wall.GetComponent<UnityEngine.BoxCollider>();
+            if (boxCollider == null)
             {
-                BoxCollider = wall.gameObject.AddComponent<UnityEngine.BoxCollider>();
+                boxCollider = wall.gameObject.AddComponent<UnityEngine.BoxCollider>();
             }
-            BoxCollider.size = new UnityEngine.Vector3(Size.x, Size.y, Size.z);
-            BoxCollider.center = new UnityEngine.Vector3(0.5f * (Size.x - 1f),0.5f * (Size.y - 1f),0.5f * (Size.z - 1f));
+            boxCollider.size = new UnityEngine.Vector3(Size.x, Size.y, Size.z);
+            boxCollider.center = new UnityEngine.Vector3(0.5f * (Size.x - 1f),0.5f * (Size.y - 1f),0.5f * (Size.z - 1f));
         }
     }
 }
