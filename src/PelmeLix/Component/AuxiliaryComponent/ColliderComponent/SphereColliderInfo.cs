@@ -3,41 +3,32 @@ using UnityEngine;
 
 namespace PelmeLix;
 
-[RegisterAttribute(As = typeof(ColliderInfoBase), Key = 0)]
-public class BoxColliderInfo : ColliderInfoBase
+[RegisterAttribute(As = typeof(ColliderInfoBase), Key = (int)ColliderType.SphereCollider)]
+public class SphereColliderInfo : ColliderInfoBase
 {
-    //BoxCollider
+    //SphereCollider
     public double CenterX { get; set; }
     public double CenterY { get; set; }
     public double CenterZ { get; set; }
-    public double SizeX { get; set; }
-    public double SizeY { get; set; }
-    public double SizeZ { get; set; }
+    public double Radius { get; set; }
 
     public override void Serialize(LitJson.JsonData json)
     {
         base.Serialize(json);
-
         WriteValue(json, "CenterX", CenterX);
         WriteValue(json, "CenterY", CenterY);
         WriteValue(json, "CenterZ", CenterZ);
 
-        WriteValue(json, "SizeX", SizeX);
-        WriteValue(json, "SizeY", SizeY);
-        WriteValue(json, "SizeZ", SizeZ);
+        WriteValue(json, "Radius", Radius);
     }
 
     public override void DeSerialize(LitJson.JsonData json)
     {
         base.DeSerialize(json);
-
         CenterX = ReadDouble(json, "CenterX");
         CenterY = ReadDouble(json, "CenterY");
         CenterZ = ReadDouble(json, "CenterZ");
-
-        SizeX = ReadDouble(json, "SizeX");
-        SizeY = ReadDouble(json, "SizeY");
-        SizeZ = ReadDouble(json, "SizeZ");
+        Radius = ReadDouble(json, "Radius");
     }
 
     public override void Init(GameObject obj)
@@ -49,10 +40,10 @@ public class BoxColliderInfo : ColliderInfoBase
         }
 
         base.Init(obj);
-        BoxCollider boxCollider = obj.AddComponent<BoxCollider>();
-        boxCollider.center = new Vector3((float)CenterX, (float)CenterY, (float)CenterZ);
-        boxCollider.size = new Vector3((float)SizeX, (float)SizeY, (float)SizeZ);
-        boxCollider.isTrigger = IsTrigger;
-        Collider = boxCollider;
+        SphereCollider collider = obj.AddComponent<SphereCollider>();
+        collider.center = new Vector3((float)CenterX, (float)CenterY, (float)CenterZ);
+        collider.radius = (float)Radius;
+        collider.isTrigger = IsTrigger;
+        Collider = collider;
     }
 }
