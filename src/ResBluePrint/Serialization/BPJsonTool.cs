@@ -175,23 +175,23 @@ namespace ResBluePrint
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            //与ConvertBPTypeAfter对JObject的还原相同；空表还原为空的HashList
-            return BPTypeConverter.ConverDataValue(JObject.Load(reader)) as HashList ?? new HashList();
+            //与BPTypeConverter对JObject的还原相同；空表还原为空的HashList
+            return BPTypeConverter.ConvertDataValue(JObject.Load(reader)) as HashList ?? new HashList();
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             HashList v = (HashList)value;
-            Dictionary<object,object> _value = new Dictionary<object, object>();
+            Dictionary<object,object> dict = new Dictionary<object, object>();
 
-            foreach (var _key in v.Keys)
+            foreach (var key in v.Keys)
             {
-                _value.Add(writeObject(_key,true),writeObject(v[_key],false));
+                dict.Add(WriteObject(key,true),WriteObject(v[key],false));
             }
-            serializer.Serialize(writer, _value);
+            serializer.Serialize(writer, dict);
         }
 
-        private object writeObject(object objvalue,bool isKey)
+        private object WriteObject(object objvalue,bool isKey)
         {
             if (isKey)
             {

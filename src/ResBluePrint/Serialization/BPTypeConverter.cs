@@ -12,25 +12,25 @@ namespace ResBluePrint
         {
             if(data.value != null)
             {
-                data.value = ConverDataValue(data.value);
+                data.value = ConvertDataValue(data.value);
             }
             if(data.inputParams!= null)
             {
-                data.inputParams = ConverDataObjects(data.inputParams);
+                data.inputParams = ConvertDataObjects(data.inputParams);
             }
             if (data.outputParams != null)
             {
-                data.outputParams = ConverDataObjects(data.outputParams);
+                data.outputParams = ConvertDataObjects(data.outputParams);
             }
         }
 
-        private static object[] ConverDataObjects(object[] valueParams)
+        private static object[] ConvertDataObjects(object[] valueParams)
         {
             for(int i = 0; i<valueParams.Length; i++)
             {
                 if (valueParams[i] != null)
                 {
-                   valueParams[i] = ConverDataValue(valueParams[i]);
+                   valueParams[i] = ConvertDataValue(valueParams[i]);
                 }
             }
             return valueParams;
