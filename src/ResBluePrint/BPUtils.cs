@@ -10,7 +10,7 @@ namespace ResBluePrint
     public static class BPUtils
     {
         public static string GameObjectTag = "_GameObject";
-        public static string GameObjectGUITag = "_GOGuid";
+        public static string GameObjectGuidTag = "_GOGuid";
         public static string BluePrintMessageTag = "_BluePrintMessage";
         public static string BPActionRoute = "BluePrintAction";
         public static string BPAttributeRoute = "BluePrintAttribute";
@@ -22,7 +22,7 @@ namespace ResBluePrint
             return SceneManager.Instance.DefaultScene?.Root.GetSceneNode(guid).RealObject;
         }
 
-        public static string FindGuiByGo(GameObject go)
+        public static string FindGuidByGo(GameObject go)
         {
             string guid = string.Empty;
             if (SceneManager.Instance.FindSceneNode(go) == null)
@@ -72,7 +72,7 @@ namespace ResBluePrint
             return Regex.Match(resID, "^[0-9a-f]{8}(-[0-9a-f]{4}){3}-[0-9a-f]{12}$", RegexOptions.IgnoreCase).Success;
         }
 
-        public static bool IsCliseCircle(List<CBaseBluePrintNode> bpNodes)
+        public static bool IsCloseCircle(List<CBaseBluePrintNode> bpNodes)
         {
             return false;
         }

@@ -96,7 +96,7 @@ namespace ResBluePrint
                 {
                     var ownerobj = BindObject as MonoBehaviour;
 
-                    bindMessage = method.Name + BPUtils.FindGuiByGo(ownerobj.gameObject);
+                    bindMessage = method.Name + BPUtils.FindGuidByGo(ownerobj.gameObject);
                     if (method.Name.Contains("OnStart"))
                     {
                         method.Invoke(BindObject, new object[] { });
@@ -119,7 +119,7 @@ namespace ResBluePrint
                         var keyStr = InputParameters[1].ObjectProperty.ToString();
                         
                         
-                        var gui = BPUtils.FindGuiByGo(ownerobj.gameObject);
+                        var gui = BPUtils.FindGuidByGo(ownerobj.gameObject);
                         bindMessage = method.Name  + keyStr+gui;
                         
                     }

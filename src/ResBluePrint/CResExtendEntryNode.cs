@@ -139,7 +139,7 @@ namespace ResBluePrint
                 {
                     var ownerobj = BindObject as MonoBehaviour;
 
-                    bindMessage = method.Name + BPUtils.FindGuiByGo(ownerobj.gameObject);
+                    bindMessage = method.Name + BPUtils.FindGuidByGo(ownerobj.gameObject);
                     if (method.Name.Contains("OnStart"))
                     {
                         method.Invoke(BindObject, new object[] {});
@@ -161,7 +161,7 @@ namespace ResBluePrint
                         method.Invoke(BindObject, new object[] {InputParameters[1].ObjectProperty});
                         var keyStr = InputParameters[1].ObjectProperty.ToString();
                         
-                        var gui = BPUtils.FindGuiByGo(ownerobj.gameObject);
+                        var gui = BPUtils.FindGuidByGo(ownerobj.gameObject);
                         bindMessage = method.Name + keyStr+gui;
                     }
                     if (method.Name.Contains("OnMessageReceiverPro"))
@@ -186,7 +186,7 @@ namespace ResBluePrint
                             InputParameters[1].ObjectProperty.ToString().ToUpper():
                             InputParameters[1].ObjectProperty.ToString();
                         method.Invoke(BindObject,new []{keyStr});
-                        var gui = BPUtils.FindGuiByGo(ownerobj.gameObject);
+                        var gui = BPUtils.FindGuidByGo(ownerobj.gameObject);
                         bindMessage = method.Name + keyStr+gui;
                     }
 
@@ -194,7 +194,7 @@ namespace ResBluePrint
                     {
                         method.Invoke(BindObject,new []{InputParameters[1].ObjectProperty});
                         var keyStr = InputParameters[1].ObjectProperty.ToString();
-                        var gui = BPUtils.FindGuiByGo(ownerobj.gameObject);
+                        var gui = BPUtils.FindGuidByGo(ownerobj.gameObject);
                         bindMessage = method.Name + keyStr+gui;
                         
                         MessageHelper.MessageHelper.AddListener<float>(bindMessage, Process);

@@ -90,7 +90,7 @@ namespace ResBluePrint
                 {
                     var ownerobj = BindObject as MonoBehaviour;
     
-                    bindMessage = Method.Name + BPUtils.FindGuiByGo(ownerobj.gameObject);
+                    bindMessage = Method.Name + BPUtils.FindGuidByGo(ownerobj.gameObject);
                     Method.Invoke(BindObject, new object[] { true });
     
                     MessageHelper.MessageHelper.AddListener(bindMessage, Process);

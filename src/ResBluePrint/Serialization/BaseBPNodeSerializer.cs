@@ -39,7 +39,7 @@ namespace ResBluePrint
                 else if (list[i].ObjectProperty.GetType() == typeof(GameObject))
                 {
                     GameObject go = list[i].ObjectProperty as GameObject;
-                    objs.Add(BPUtils.FindGuiByGo(go));
+                    objs.Add(BPUtils.FindGuidByGo(go));
 
                 }
                 else
@@ -73,7 +73,7 @@ namespace ResBluePrint
                 else if (list[i].ObjectProperty.GetType() == typeof(GameObject))
                 {
                     GameObject go = list[i].ObjectProperty as GameObject;
-                    objs.Add(BPUtils.FindGuiByGo(go));
+                    objs.Add(BPUtils.FindGuidByGo(go));
 
                 }
                 else
@@ -108,7 +108,7 @@ namespace ResBluePrint
                 else if (property.ObjectProperty.GetType() == typeof(GameObject))
                 {
                     GameObject go = property.ObjectProperty as GameObject;
-                    objs.Add(BPUtils.FindGuiByGo(go));
+                    objs.Add(BPUtils.FindGuidByGo(go));
 
                 }
                 else
@@ -147,7 +147,7 @@ namespace ResBluePrint
                 else if (property.ObjectProperty is GameObject)
                 {
                     GameObject go = property.ObjectProperty as GameObject;
-                    objs.Add(BPUtils.FindGuiByGo(go));
+                    objs.Add(BPUtils.FindGuidByGo(go));
                 }
                 else if (property.ObjectProperty is ArrayList && objArray.Count > 0 && objArray[0] is GameObject)
                 {
@@ -155,7 +155,7 @@ namespace ResBluePrint
                     foreach (object obj in objArray)
                     {
                         GameObject go = obj as GameObject;
-                        objs.Add(BPUtils.FindGuiByGo(go));
+                        objs.Add(BPUtils.FindGuidByGo(go));
                     }
                 }
                 else

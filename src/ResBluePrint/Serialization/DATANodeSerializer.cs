@@ -23,7 +23,7 @@ namespace  ResBluePrint
             if (entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is GameObject)
             {
                 GameObject go = entryNode.Data.ObjectProperty as GameObject;
-                data.value = BPUtils.FindGuiByGo(go);
+                data.value = BPUtils.FindGuidByGo(go);
             }
             else if(entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is ArrayList && list.Count > 0 && list[0] is GameObject)
             {
@@ -31,13 +31,13 @@ namespace  ResBluePrint
                 foreach (object obj in list)
                 {
                     GameObject go = obj as GameObject;
-                    tempList.Add(BPUtils.FindGuiByGo(go));
+                    tempList.Add(BPUtils.FindGuidByGo(go));
                 }
                 data.value = tempList;
             }
             else if(entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is string && BPUtils.FindGoByGuid(entryNode.Data.ObjectProperty.ToString()) != null)
             {
-                data.value = entryNode.Data.ObjectProperty.ToString() + BPUtils.GameObjectGUITag;
+                data.value = entryNode.Data.ObjectProperty.ToString() + BPUtils.GameObjectGuidTag;
             }
             else
             {
@@ -87,9 +87,9 @@ namespace  ResBluePrint
                 entryNode.Data.ObjectProperty = tempList;
                 
             }
-            else if (data.value != null && data.value.ToString().Contains(BPUtils.GameObjectGUITag) && BPUtils.FindGoByGuid(data.value.ToString().Replace(BPUtils.GameObjectGUITag, "")) != null)
+            else if (data.value != null && data.value.ToString().Contains(BPUtils.GameObjectGuidTag) && BPUtils.FindGoByGuid(data.value.ToString().Replace(BPUtils.GameObjectGuidTag, "")) != null)
             {
-                entryNode.Data.ObjectProperty = data.value.ToString().Replace(BPUtils.GameObjectGUITag, "");
+                entryNode.Data.ObjectProperty = data.value.ToString().Replace(BPUtils.GameObjectGuidTag, "");
             }else
             {
                 string val = data.value as string;

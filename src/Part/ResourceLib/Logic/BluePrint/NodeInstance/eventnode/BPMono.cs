@@ -50,7 +50,7 @@ namespace ResBluePrint
         [BluePrint("OnUpdate", "onupdate", CodeComments = "隔固定时间触发")]
         public void OnUpdate(bool bsend = true)
         {
-            var guid = "OnUpdate"+BPUtils.FindGuiByGo(gameObject);
+            var guid = "OnUpdate"+BPUtils.FindGuidByGo(gameObject);
             if (msgDic.ContainsKey("onupdate"))
             {
                 msgDic["onupdate"] = guid;
@@ -78,7 +78,7 @@ namespace ResBluePrint
         [BluePrint("OnKeyDown", "onkeydown", "事件监听类/OnKeyDown", null, CodeComments = "当按下keyName按钮时触发")]
         public void OnKeyDown(string keyName = "")
         {
-            var guid = "OnKeyDown"+keyName+ BPUtils.FindGuiByGo(gameObject);
+            var guid = "OnKeyDown"+keyName+ BPUtils.FindGuidByGo(gameObject);
             keyName += "KEYNAME";
             if (msgDic.ContainsKey(keyName))
             {
@@ -95,7 +95,7 @@ namespace ResBluePrint
         [BluePrint("OnMouseDown", "onmousedown", "事件监听类/OnMouseDown", null, CodeComments = "监听到鼠标左键按下时触发")]
         public void OnMouseDown(bool bsend = true)
         {
-            var guid = "OnMouseDown" + BPUtils.FindGuiByGo(gameObject);
+            var guid = "OnMouseDown" + BPUtils.FindGuidByGo(gameObject);
             if (msgDic.ContainsKey("OnMouseDown"))
             {
                 msgDic["OnMouseDown"] = guid;

@@ -17,7 +17,7 @@ namespace ResBluePrint
                 return "";
             }
 
-            var targetGuid = BPUtils.FindGuiByGo(target);
+            var targetGuid = BPUtils.FindGuidByGo(target);
             BPUtils.IsValidGuid(targetGuid);
             return targetGuid;
         }
