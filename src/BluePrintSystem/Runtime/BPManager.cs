@@ -207,7 +207,7 @@ namespace ResBluePrint
         public void DeserializationByJson(string json)
         {
             Clear();
-            this.Serializer.DeserializerNodeListJosn(json);
+            this.Serializer.DeserializeNodeListJson(json);
 
             this.BPNodes = this.Serializer.BPnodes;
         }

@@ -57,11 +57,11 @@ namespace ResBluePrint
         
         public void SaveTo3DP(string clientKey = "BluePrint", string serverKey = "BluePrint_Server")
         {
-            var _list = GetNodeListJson();
-            var _clientJson = _list[0];
-            var _serverJson = _list[1];
-            SceneManager.Instance.DefaultScene.SetInfo(clientKey,_clientJson);
-            SceneManager.Instance.DefaultScene.SetInfo(serverKey, _serverJson);
+            var list = GetNodeListJson();
+            var clientJson = list[0];
+            var serverJson = list[1];
+            SceneManager.Instance.DefaultScene.SetInfo(clientKey,clientJson);
+            SceneManager.Instance.DefaultScene.SetInfo(serverKey, serverJson);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace ResBluePrint
         /// 反序列化客户端/服务端的JSON/xml
         /// </summary>
         /// <param name="stream"></param>
-        public void DeserializerNodeListJosn(string stream)
+        public void DeserializeNodeListJson(string stream)
         {
             BPAttributeCache.Instance.BPNodes = this.BPnodes;
             BPAttributeCache.Instance.TemplateDic = TemplateDic;
@@ -113,12 +113,12 @@ namespace ResBluePrint
                 Debug.Log("旧版本XML数据不兼容");
                 try
                 {
-                    ReadXMLSteam(stream);
+                    ReadXMLStream(stream);
                 }
                 catch (System.Exception e)
                 {
                     Debug.Log(e.Message);
-                    ReadXMLSteam2(stream);
+                    ReadXMLStream2(stream);
                 }
 
             }
@@ -132,39 +132,37 @@ namespace ResBluePrint
                 return;
             }
             string stream = SceneManager.Instance.DefaultScene.Root.GetInfo(clientKey);
-            DeserializerNodeListJosn(stream);
+            DeserializeNodeListJson(stream);
         }
         #endregion
 
-        private void ReadXMLSteam(string xmlStream)
+        private void ReadXMLStream(string xmlStream)
         {
             this.BPnodeDatas.Clear();
             this.BPnodes.Clear();
             var xmlOverride = new XmlAttributeOverrides();
             var xmlSer = new XmlSerializer(typeof(List<object>), xmlOverride, baseTypes, new XmlRootAttribute("ArrayOfAnyType1"), "");
             var memoryStream = new MemoryStream(new UTF8Encoding().GetBytes(xmlStream));
-            var streamWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
-            var o_mngs = xmlSer.Deserialize(XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) as List<object>;
-            for (int i = 0; i < o_mngs.Count; i++)
+            var nodeDatas = xmlSer.Deserialize(XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) as List<object>;
+            for (int i = 0; i < nodeDatas.Count; i++)
             {
-                this.BPnodeDatas.Add((BPNodeData)o_mngs[i]);
+                this.BPnodeDatas.Add((BPNodeData)nodeDatas[i]);
             }
 
             Data2Node();
         }
 
-        private void ReadXMLSteam2(string xmlStream)
+        private void ReadXMLStream2(string xmlStream)
         {
             this.BPnodeDatas.Clear();
             this.BPnodes.Clear();
             var xmlOverride = new XmlAttributeOverrides();
             var xmlSer = new XmlSerializer(typeof(List<object>), xmlOverride, baseTypes, new XmlRootAttribute("ArrayOfAnyType2"), "");
             var memoryStream = new MemoryStream(new UTF8Encoding().GetBytes(xmlStream));
-            var streamWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
-            var o_mngs = xmlSer.Deserialize(XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) as List<object>;
-            for (int i = 0; i < o_mngs.Count; i++)
+            var nodeDatas = xmlSer.Deserialize(XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) as List<object>;
+            for (int i = 0; i < nodeDatas.Count; i++)
             {
-                this.BPnodeDatas.Add((BPNodeData)o_mngs[i]);
+                this.BPnodeDatas.Add((BPNodeData)nodeDatas[i]);
             }
 
             Data2Node();
@@ -404,9 +402,9 @@ namespace ResBluePrint
                             (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Refence.Data;
                         break;
                     case BluePrintType.NodeID_Gainer:
-                        var _gainer = bpnode as DataNodeIDGainer;
-                        if (_gainer?.Refence != null)
-                            _gainer.Data.ObjectProperty = _gainer.Refence.NodeId;
+                        var gainer = bpnode as DataNodeIDGainer;
+                        if (gainer?.Refence != null)
+                            gainer.Data.ObjectProperty = gainer.Refence.NodeId;
                         break;
                 }
             }
