@@ -84,28 +84,28 @@ namespace  ResBluePrint
             {
                 return null;
             }
-            CBaseBluePrintNode data = BPAttributeCache.Instance.GetNodeByNodeID(nodeData.nodeID);
+            CBaseBluePrintNode node = BPAttributeCache.Instance.GetNodeByNodeID(nodeData.nodeID);
             BluePrintType type = nodeData.type;
             switch (type)
             {
                 //IF 
                 case BluePrintType.Control_IF:
-                    IfNode ifNode = data as IfNode;
+                    IfNode ifNode = node as IfNode;
                     ifNode.Condition = Array2CInputProperties(nodeData.inputParams)[0];
                     if (nodeData.outputParams[0] != null)
                     {
-                        string falseNodeId = nodeData.outputParams[0] as string;//这个值需要从int强制转成string 不然会object报错
-                        ifNode.TrueNode = BPAttributeCache.Instance.GetNodeByNodeID(falseNodeId);//获取节点由外部集合存储
+                        string trueNodeId = nodeData.outputParams[0] as string;//这个值需要从int强制转成string 不然会object报错
+                        ifNode.TrueNode = BPAttributeCache.Instance.GetNodeByNodeID(trueNodeId);//获取节点由外部集合存储
                     }
                     if (nodeData.outputParams[1] != null)
                     {
-                        string trueNodeId = nodeData.outputParams[1] as string;//这个值需要从int强制转成string 不然会object报错
-                        ifNode.FalseNode = BPAttributeCache.Instance.GetNodeByNodeID(trueNodeId);//获取节点由外部集合存储
+                        string falseNodeId = nodeData.outputParams[1] as string;//这个值需要从int强制转成string 不然会object报错
+                        ifNode.FalseNode = BPAttributeCache.Instance.GetNodeByNodeID(falseNodeId);//获取节点由外部集合存储
                     }
                     break;
                 //While
                 case BluePrintType.Control_WhileLoop:
-                    WhileLoopNode whileLoopNode = data as WhileLoopNode;
+                    WhileLoopNode whileLoopNode = node as WhileLoopNode;
                     whileLoopNode.Condition = Array2CInputProperties(nodeData.inputParams)[0];
                     if (nodeData.outputParams[0] != null)
                     {
@@ -120,7 +120,7 @@ namespace  ResBluePrint
                     break;
                 //For
                 case BluePrintType.Control_ForLoop:
-                    ForLoopNode forLoopNode = data as ForLoopNode;
+                    ForLoopNode forLoopNode = node as ForLoopNode;
                     forLoopNode.Count = Array2CInputProperties(nodeData.inputParams)[0];
                     if (nodeData.outputParams[0] != null)
                     {
@@ -135,7 +135,7 @@ namespace  ResBluePrint
                     break;
                 //Switch
                 case BluePrintType.Control_Switch:
-                    SwitchNode switchNode = data as SwitchNode;
+                    SwitchNode switchNode = node as SwitchNode;
                     
                     if (nodeData.inputParams != null)
                     {
@@ -158,7 +158,7 @@ namespace  ResBluePrint
                     break;
                 //Seq
                 case BluePrintType.Control_Sequence:
-                    SequenceNode sequenceNode = data as SequenceNode;
+                    SequenceNode sequenceNode = node as SequenceNode;
 
                     //存储outputparams
                     List<COutputProperty> outlist = Array2COutputProperties(nodeData.outputParams);
@@ -175,7 +175,7 @@ namespace  ResBluePrint
                     break;
             }
 
-            return data;
+            return node;
         }
 
     }
