@@ -53,10 +53,10 @@ namespace  ResBluePrint
             {
                 if (inParams.Count > index)
                 {
-                    CInputProperty inputParams = inParams[index];
-                    inputParams.OriginalObject = en.InputParameters[index].OriginalObject;
-                    inputParams.OriginalType = en.InputParameters[index].OriginalType;
-                    en.InputParameters[index] = inputParams;
+                    CInputProperty inputParam = inParams[index];
+                    inputParam.OriginalObject = en.InputParameters[index].OriginalObject;
+                    inputParam.OriginalType = en.InputParameters[index].OriginalType;
+                    en.InputParameters[index] = inputParam;
                 }
 
             }

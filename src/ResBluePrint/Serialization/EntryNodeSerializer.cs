@@ -4,10 +4,8 @@ namespace  ResBluePrint
 {
     class EntryNodeSerializer : BaseBPNodeSerializer
     {
-        private BPManager manager;
         public EntryNodeSerializer( BPManager manager) : base(manager)
         {
-            this.manager = manager;
         }
     
         /// <summary>
@@ -59,10 +57,10 @@ namespace  ResBluePrint
             {
                 if (inParams.Count > index)
                 {
-                    CInputProperty inputParams = inParams[index];
+                    CInputProperty inputParam = inParams[index];
                     if (index == 0)
                     {
-                        CBaseBluePrintNode cb2= manager.Serializer.BPnodes.Find(x => x.NodeId == en.NodeId);
+                        CBaseBluePrintNode cb2= bpManager.Serializer.BPnodes.Find(x => x.NodeId == en.NodeId);
                         if (cb2 != null)
                         {
                             en.InputParameters[0] = cb2.InputParameters[0];
@@ -71,9 +69,9 @@ namespace  ResBluePrint
                         continue; //entry节点的设定不需要了
                     }
 
-                    inputParams.OriginalObject = en.InputParameters[index].OriginalObject;
-                    inputParams.OriginalType = en.InputParameters[index].OriginalType;
-                    en.InputParameters[index] = inputParams;
+                    inputParam.OriginalObject = en.InputParameters[index].OriginalObject;
+                    inputParam.OriginalType = en.InputParameters[index].OriginalType;
+                    en.InputParameters[index] = inputParam;
                 }
 
             }
