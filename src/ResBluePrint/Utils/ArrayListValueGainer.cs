@@ -18,7 +18,7 @@ namespace ResBluePrint
         {
             type = BluePrintType.Util_ArrayListGainer;
             InputData = new CInputProperty();
-            InputIndex = new CInputProperty(){ObjectProperty = (System.Int32)0};
+            InputIndex = new CInputProperty(){ObjectProperty = 0};
             data = new COutputProperty();
         }
 
@@ -39,10 +39,10 @@ namespace ResBluePrint
             if(InputData.ObjectProperty.GetType() != typeof(ArrayList)) return ;
             var dataList = InputData.ObjectProperty as ArrayList;
             if (dataList.Count < 1 ) return;
-            var _i = Convert.ToInt32(InputIndex.ObjectProperty) ;
+            var index = Convert.ToInt32(InputIndex.ObjectProperty) ;
              data = new COutputProperty()
              {
-                 ObjectProperty = dataList[_i]
+                 ObjectProperty = dataList[index]
              };
         }
     }

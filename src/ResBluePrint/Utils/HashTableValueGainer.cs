@@ -39,10 +39,10 @@ namespace ResBluePrint
             if(InputData.ObjectProperty.GetType() != typeof(HashList)) return ;
             var hashTable = InputData.ObjectProperty as HashList;
             if (hashTable.Count < 1 ) return;
-            var _key = InputKey.ObjectProperty;
+            var key = InputKey.ObjectProperty;
              data = new COutputProperty()
              {
-                 ObjectProperty = hashTable[_key]
+                 ObjectProperty = hashTable[key]
              };
         }
     }
