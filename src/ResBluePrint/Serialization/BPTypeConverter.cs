@@ -71,18 +71,18 @@ namespace ResBluePrint
                     }
                     if (type == "UnityEngine.Color")
                     {
-                        value = ((JToken)jObject).ToObject<Color>();
+                        value = jObject.ToObject<Color>();
                     }
                     if (type == "UnityEngine.Quaternion")
                     {
-                        value = ((JToken)jObject).ToObject<Quaternion>();
+                        value = jObject.ToObject<Quaternion>();
                     }
 
                 }
                 else
                 {
                     HashList list = new HashList();
-                    Dictionary<object, object> dict = ((JToken)jObject).ToObject<Dictionary<object, object>>();
+                    Dictionary<object, object> dict = jObject.ToObject<Dictionary<object, object>>();
                     foreach (KeyValuePair<object, object> item in dict)
                     {
                         list.Add(ConvertType(item.Key), ConvertType(item.Value));
@@ -152,11 +152,11 @@ namespace ResBluePrint
                     }
                     if (type == "UnityEngine.Color")
                     {
-                        value = ((JToken)jObject).ToObject<Color>();
+                        value = jObject.ToObject<Color>();
                     }
                     if (type == "UnityEngine.Quaternion")
                     {
-                        value = ((JToken)jObject).ToObject<Quaternion>();
+                        value = jObject.ToObject<Quaternion>();
                     }
                    
                 }
