@@ -13,19 +13,19 @@ namespace  ResBluePrint
             BPNodeData data = new BPNodeData();
             data.nodeID = node.NodeId;
             data.type = node.type;
-            DataNode entryNode = node as DataNode;
-            data.valueName = entryNode.DataName;
+            DataNode dataNode = node as DataNode;
+            data.valueName = dataNode.DataName;
             ArrayList list = new ArrayList();
-            if (entryNode.Data.ObjectProperty is ArrayList )
+            if (dataNode.Data.ObjectProperty is ArrayList )
             {
-                list = entryNode.Data.ObjectProperty as ArrayList;
+                list = dataNode.Data.ObjectProperty as ArrayList;
             }
-            if (entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is GameObject)
+            if (dataNode.Data.ObjectProperty != null && dataNode.Data.ObjectProperty is GameObject)
             {
-                GameObject go = entryNode.Data.ObjectProperty as GameObject;
+                GameObject go = dataNode.Data.ObjectProperty as GameObject;
                 data.value = BPUtils.FindGuidByGo(go);
             }
-            else if(entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is ArrayList && list.Count > 0 && list[0] is GameObject)
+            else if(dataNode.Data.ObjectProperty != null && dataNode.Data.ObjectProperty is ArrayList && list.Count > 0 && list[0] is GameObject)
             {
                 ArrayList tempList = new ArrayList();
                 foreach (object obj in list)
@@ -35,13 +35,13 @@ namespace  ResBluePrint
                 }
                 data.value = tempList;
             }
-            else if(entryNode.Data.ObjectProperty != null && entryNode.Data.ObjectProperty is string && BPUtils.FindGoByGuid(entryNode.Data.ObjectProperty.ToString()) != null)
+            else if(dataNode.Data.ObjectProperty != null && dataNode.Data.ObjectProperty is string && BPUtils.FindGoByGuid(dataNode.Data.ObjectProperty.ToString()) != null)
             {
-                data.value = entryNode.Data.ObjectProperty.ToString() + BPUtils.GameObjectGuidTag;
+                data.value = dataNode.Data.ObjectProperty.ToString() + BPUtils.GameObjectGuidTag;
             }
             else
             {
-                data.value = entryNode.Data.ObjectProperty;
+                data.value = dataNode.Data.ObjectProperty;
             }
            
             return data;
@@ -49,12 +49,12 @@ namespace  ResBluePrint
 
         public override CBaseBluePrintNode GetNode(BPNodeData data)
         {
-            DataNode entryNode =  BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNode;
-            entryNode.DataName = data.valueName;
+            DataNode dataNode =  BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNode;
+            dataNode.DataName = data.valueName;
             if (data.context == BPContextType.BothSides)
             {
-                entryNode.context = BPContextType.BothSides;
-                entryNode.RegisteAttributeSynchronization();
+                dataNode.context = BPContextType.BothSides;
+                dataNode.RegisteAttributeSynchronization();
             }
             
             ArrayList list = new ArrayList();
@@ -64,8 +64,8 @@ namespace  ResBluePrint
             }
             if (data.value != null && BPUtils.FindGoByGuid(data.value.ToString()) != null)
             {
-                entryNode.goGuid = data.value.ToString();
-                entryNode.Data.ObjectProperty = BPUtils.FindGoByGuid(data.value.ToString());
+                dataNode.goGuid = data.value.ToString();
+                dataNode.Data.ObjectProperty = BPUtils.FindGoByGuid(data.value.ToString());
             }
             else if (data.value != null && data.value is ArrayList && list.Count > 0 && list[0].ToString().Contains(BPUtils.GameObjectTag))
             {
@@ -84,29 +84,29 @@ namespace  ResBluePrint
                     }
                 }
                 
-                entryNode.Data.ObjectProperty = tempList;
+                dataNode.Data.ObjectProperty = tempList;
                 
             }
             else if (data.value != null && data.value.ToString().Contains(BPUtils.GameObjectGuidTag) && BPUtils.FindGoByGuid(data.value.ToString().Replace(BPUtils.GameObjectGuidTag, "")) != null)
             {
-                entryNode.Data.ObjectProperty = data.value.ToString().Replace(BPUtils.GameObjectGuidTag, "");
+                dataNode.Data.ObjectProperty = data.value.ToString().Replace(BPUtils.GameObjectGuidTag, "");
             }else
             {
                 string val = data.value as string;
                 if (data.value is string && val.Contains(BPUtils.GameObjectTag))
                 {
                     GameObject go = new GameObject();
-                    entryNode.Data.ObjectProperty = go;
+                    dataNode.Data.ObjectProperty = go;
                     bpManager.GarbageCollection.Add(go);
                 }
                
                 else
                 {
-                    entryNode.Data.ObjectProperty = data.value;
+                    dataNode.Data.ObjectProperty = data.value;
                 }
             }
 
-            return entryNode;
+            return dataNode;
         }
     }
 
