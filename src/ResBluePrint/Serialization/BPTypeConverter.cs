@@ -12,25 +12,25 @@ namespace ResBluePrint
         {
             if(data.value != null)
             {
-                data.value = ConverDataValue(data.value);
+                data.value = ConvertDataValue(data.value);
             }
             if(data.inputParams!= null)
             {
-                data.inputParams = ConverDataObjects(data.inputParams);
+                data.inputParams = ConvertDataObjects(data.inputParams);
             }
             if (data.outputParams != null)
             {
-                data.outputParams = ConverDataObjects(data.outputParams);
+                data.outputParams = ConvertDataObjects(data.outputParams);
             }
         }
 
-        private static object[] ConverDataObjects(object[] valueParams)
+        private static object[] ConvertDataObjects(object[] valueParams)
         {
             for(int i = 0; i<valueParams.Length; i++)
             {
                 if (valueParams[i] != null)
                 {
-                   valueParams[i] = ConverDataValue(valueParams[i]);
+                   valueParams[i] = ConvertDataValue(valueParams[i]);
                 }
             }
             return valueParams;
@@ -71,18 +71,18 @@ namespace ResBluePrint
                     }
                     if (type == "UnityEngine.Color")
                     {
-                        value = ((JToken)jObject).ToObject<Color>();
+                        value = jObject.ToObject<Color>();
                     }
                     if (type == "UnityEngine.Quaternion")
                     {
-                        value = ((JToken)jObject).ToObject<Quaternion>();
+                        value = jObject.ToObject<Quaternion>();
                     }
 
                 }
                 else
                 {
                     HashList list = new HashList();
-                    Dictionary<object, object> dict = ((JToken)jObject).ToObject<Dictionary<object, object>>();
+                    Dictionary<object, object> dict = jObject.ToObject<Dictionary<object, object>>();
                     foreach (KeyValuePair<object, object> item in dict)
                     {
                         list.Add(ConvertType(item.Key), ConvertType(item.Value));
@@ -152,11 +152,11 @@ namespace ResBluePrint
                     }
                     if (type == "UnityEngine.Color")
                     {
-                        value = ((JToken)jObject).ToObject<Color>();
+                        value = jObject.ToObject<Color>();
                     }
                     if (type == "UnityEngine.Quaternion")
                     {
-                        value = ((JToken)jObject).ToObject<Quaternion>();
+                        value = jObject.ToObject<Quaternion>();
                     }
                    
                 }
