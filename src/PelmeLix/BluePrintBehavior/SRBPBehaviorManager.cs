@@ -6,7 +6,7 @@ namespace PelmeLix.BluePrintBehavior
     /// <summary>
     /// 业务蓝图管理
     /// </summary>
-    public class SRBPBehaviorMananger
+    public class SRBPBehaviorManager
     {
         private List<SRBPBehaviorBase> m_behavior = new List<SRBPBehaviorBase>();
     }

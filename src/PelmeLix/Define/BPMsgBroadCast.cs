@@ -1,6 +1,6 @@
 namespace PelmeLix
 {
-    public class BPMsgBroastDefine
+    public class BPMsgBroadcastDefine
     {
         public static string AnimationPlayFinish = "AnimationPlayFinish";
         public static string AnimationPlayBegin = "AnimationPlayBegin";
