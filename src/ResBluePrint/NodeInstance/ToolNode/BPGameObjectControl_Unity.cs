@@ -147,16 +147,16 @@ namespace ResBluePrint
                 return null;
             }
 
-            Rigidbody rightBody = obj.GetComponent<Rigidbody>();
-            if (rightBody == null)
+            Rigidbody rigidbody = obj.GetComponent<Rigidbody>();
+            if (rigidbody == null)
             {
                 obj.AddComponent<Rigidbody>();
-                rightBody = obj.GetComponent<Rigidbody>();
+                rigidbody = obj.GetComponent<Rigidbody>();
             }
 
-            if (rightBody != null)
+            if (rigidbody != null)
             {
-                ObjectAddRightBody(rightBody, Mass, Drag, AngularDrag, UseGravity, IsKinematic, Interpolate,
+                SetRigidbodyProperties(rigidbody, Mass, Drag, AngularDrag, UseGravity, IsKinematic, Interpolate,
                     CollisionDetection);
                 MeshCollider meshCollider = obj.GetComponent<MeshCollider>();
                 if (meshCollider == null)
@@ -188,10 +188,10 @@ namespace ResBluePrint
                 return null;
             }
 
-            Rigidbody rightBody = obj.GetComponent<Rigidbody>();
-            if (rightBody != null)
+            Rigidbody rigidbody = obj.GetComponent<Rigidbody>();
+            if (rigidbody != null)
             {
-                Object.Destroy(rightBody);
+                Object.Destroy(rigidbody);
             }
 
             return obj;
@@ -202,14 +202,14 @@ namespace ResBluePrint
             , "判断游戏物体是否为空")]
         public bool GameObjectIsNullOrEmpty(GameObject obj)
         {
-            if (obj == null || isGarbageCollection(obj))
+            if (obj == null || IsInGarbageCollection(obj))
             {
                 return true;
             }
             return false;
         }
 
-        bool isGarbageCollection(GameObject obj)
+        bool IsInGarbageCollection(GameObject obj)
         {
             if (BPMgr.GarbageCollection.Contains(obj))
             {
@@ -218,33 +218,33 @@ namespace ResBluePrint
             return false;
         }
 
-        private void ObjectAddRightBody(Rigidbody rightBody, float Mass, float Drag, float AngularDrag,
+        private void SetRigidbodyProperties(Rigidbody rigidbody, float Mass, float Drag, float AngularDrag,
             bool UseGravity = true, bool IsKinematic = false, int Interpolate = 0, int CollisionDetection = 0)
         {
-            if (rightBody == null)
+            if (rigidbody == null)
             {
                 return;
             }
 
-            rightBody.mass = Mass;
-            rightBody.drag = Drag;
-            rightBody.angularDrag = AngularDrag;
-            rightBody.useGravity = UseGravity;
-            rightBody.isKinematic = IsKinematic;
+            rigidbody.mass = Mass;
+            rigidbody.drag = Drag;
+            rigidbody.angularDrag = AngularDrag;
+            rigidbody.useGravity = UseGravity;
+            rigidbody.isKinematic = IsKinematic;
             //插值模式 
             switch (Interpolate)
             {
                 case 0:
-                    rightBody.interpolation = RigidbodyInterpolation.None;
+                    rigidbody.interpolation = RigidbodyInterpolation.None;
                     break;
                 case 1:
-                    rightBody.interpolation = RigidbodyInterpolation.Interpolate;
+                    rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
                     break;
                 case 2:
-                    rightBody.interpolation = RigidbodyInterpolation.Extrapolate;
+                    rigidbody.interpolation = RigidbodyInterpolation.Extrapolate;
                     break;
                 default:
-                    rightBody.interpolation = RigidbodyInterpolation.None;
+                    rigidbody.interpolation = RigidbodyInterpolation.None;
                     break;
             }
 
@@ -252,16 +252,16 @@ namespace ResBluePrint
             switch (CollisionDetection)
             {
                 case 0:
-                    rightBody.collisionDetectionMode = CollisionDetectionMode.Discrete;
+                    rigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
                     break;
                 case 1:
-                    rightBody.collisionDetectionMode = CollisionDetectionMode.Continuous;
+                    rigidbody.collisionDetectionMode = CollisionDetectionMode.Continuous;
                     break;
                 case 2:
-                    rightBody.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+                    rigidbody.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
                     break;
                 default:
-                    rightBody.collisionDetectionMode = CollisionDetectionMode.Discrete;
+                    rigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
                     break;
             }
         }
