@@ -9,7 +9,7 @@ namespace PelmeLix {
 
         private BPManager bpManager;
         private Dictionary<string, BPManager> BpManagerPools = new Dictionary<string, BPManager>();
-        private BPCoroutineManager _bPCoroutineManager;
+        private BPCoroutineManager _bpCoroutineManager;
 
         public ResBluePrintComponentProperty data => Propertys as ResBluePrintComponentProperty;
         #region 生命周期
@@ -19,12 +19,12 @@ namespace PelmeLix {
 
             data.com = this;
 
-            if (_bPCoroutineManager == null)
+            if (_bpCoroutineManager == null)
             {
-                _bPCoroutineManager = BluePrintManagerPool.Instance.gameObject.GetComponent<BPCoroutineManager>();
-                if (_bPCoroutineManager == null)
+                _bpCoroutineManager = BluePrintManagerPool.Instance.gameObject.GetComponent<BPCoroutineManager>();
+                if (_bpCoroutineManager == null)
                 {
-                    _bPCoroutineManager = BluePrintManagerPool.Instance.gameObject.AddComponent<BPCoroutineManager>();
+                    _bpCoroutineManager = BluePrintManagerPool.Instance.gameObject.AddComponent<BPCoroutineManager>();
                 }
             }
 
@@ -50,9 +50,9 @@ namespace PelmeLix {
 
             if (data.bpInfo.bpManagerRefenceId.Find((x) => { return x.id == guid; }) == null)
             {
-                BluePrintData bluepData = new BluePrintData(guid);
+                BluePrintData bpData = new BluePrintData(guid);
 
-                data.bpInfo.bpManagerRefenceId.Add(bluepData);
+                data.bpInfo.bpManagerRefenceId.Add(bpData);
             }
 
             bpManager = Create(guid);
@@ -76,9 +76,9 @@ namespace PelmeLix {
 
             if (data.bpInfo.bpManagerRefenceId.Find((x) => { return x.id == guid; }) == null)
             {
-                BluePrintData bluepData = new BluePrintData(guid);
+                BluePrintData bpData = new BluePrintData(guid);
 
-                data.bpInfo.bpManagerRefenceId.Add(bluepData);
+                data.bpInfo.bpManagerRefenceId.Add(bpData);
             }
             
             bpManager = Create(guid);
