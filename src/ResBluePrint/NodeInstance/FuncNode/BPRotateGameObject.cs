@@ -9,10 +9,10 @@ namespace ResBluePrint
         [BluePrint("RotateGameObject", "totategamebbject", CodeComments = "围绕自身轴旋转target物体 rSpeed角度")]
         public void RotateGameObject(GameObject target,Vector3 rSpeed)
         {
-            Vector3 vector3 = rSpeed/10;
+            Vector3 rotation = rSpeed/10;
             if (target!=null)
             {
-                target.transform.Rotate(vector3);
+                target.transform.Rotate(rotation);
             }
         }
     }

@@ -4,7 +4,7 @@ namespace ResBluePrint
 {
     public class BPText : IResBluePrintCom
     {
-        private TextMesh temp;
+        private TextMesh textMesh;
         public BPManager BPMgr { get; set; }
         public string Info { get; set; } = "BPText";
 
@@ -15,20 +15,20 @@ namespace ResBluePrint
             BPMgr?.GarbageCollection.Add(go);
             go.transform.position = new Vector3(10,0);
             go.transform.Rotate(new Vector3(0, 180, 0));
-            temp = go.AddComponent<TextMesh>();
+            textMesh = go.AddComponent<TextMesh>();
             go.GetComponent<TextMesh>().offsetZ = 4;
             var data = BPMgr.GetBPNode(蓝图变量ID);
             if (data!=null)
             {
                 var node = data as DataNode;
-                temp.text = node.Data.ObjectProperty.ToString();
-                var text = temp;
-                node.Data.GetNodeIdDelegate += value => flashText(text, value);
+                textMesh.text = node.Data.ObjectProperty.ToString();
+                var text = textMesh;
+                node.Data.GetNodeIdDelegate += value => RefreshText(text, value);
             }
           
         }
 
-        private void flashText(TextMesh text, object value)
+        private void RefreshText(TextMesh text, object value)
         {
             text.text = value.ToString();
 

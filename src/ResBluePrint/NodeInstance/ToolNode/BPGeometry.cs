@@ -90,15 +90,15 @@ namespace ResBluePrint
 
         public float PointToLineDist(Vector3 point, Vector3 linePt, Vector3 lineDir)
         {
-            Vector3 tempVec = ProjectPointOnLine(point, linePt, lineDir);
-            return Vector3.Distance(point, tempVec);
+            Vector3 projectedPoint = ProjectPointOnLine(point, linePt, lineDir);
+            return Vector3.Distance(point, projectedPoint);
         }
 
         public Vector3 ProjectPointOnLine(Vector3 point, Vector3 linePt, Vector3 lineDir)
         {
             lineDir.Normalize();
-            float tempFloat = Vector3.Dot(point - linePt, lineDir);
-            return (linePt + lineDir * tempFloat);
+            float distanceAlongLine = Vector3.Dot(point - linePt, lineDir);
+            return (linePt + lineDir * distanceAlongLine);
         }
     }
 }
