@@ -76,8 +76,7 @@ namespace PelmeLix.BluePrintBehavior
             moveComponent?.SetFollwoRotationState(isRotateTargetObj);
             moveComponent?.SetMoveSpeed(speed);
             moveComponent?.SetMoveCount(count);
-            EMoveControllerType ControllerTypee = (EMoveControllerType)ControllerType;
-            moveComponent?.SetMoveControllerType(ControllerTypee);
+            moveComponent?.SetMoveControllerType((EMoveControllerType)ControllerType);
             moveComponent?.SetMoveConsult(EMoveConsult.Speed);
             moveComponent?.ManualActiveComponent();
             moveComponent?.SetTarget(targetObj);

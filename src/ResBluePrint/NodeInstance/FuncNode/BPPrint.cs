@@ -11,8 +11,7 @@ namespace ResBluePrint
         {
             if (string.IsNullOrEmpty(str))
             {
-                string NotContent = "nothing to print" ;
-                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", NotContent);
+                MessageHelper.MessageHelper.BroadcastMsg("Debug_PrintWarning2Console", "nothing to print");
                 return;
             }
             Debug.Log(str);

@@ -30,8 +30,7 @@ namespace ResBluePrint
                 return 0;
             }
 
-            var id = target.GetInstanceID();
-            return id;
+            return target.GetInstanceID();
         }
 
         [BluePrintAttribute("GetGameObjectName", "getgameobjectname", CodeComments = "通过游戏物体得到其名字")]
@@ -42,8 +41,7 @@ namespace ResBluePrint
                 return "";
             }
 
-            var name = target.name;
-            return name;
+            return target.name;
         }
     }
 }

@@ -120,7 +120,7 @@ namespace ResBluePrint
         [BluePrintAttribute("BPAbs", "bpabs", BPContextType.BothSides, CodeComments = "求绝对值")]
         public float BPAbs(float f)
         {
-            return (float)Math.Abs(f);
+            return Math.Abs(f);
         }
 
         [BluePrintAttribute("BPMinInt", "bpminint", BPContextType.BothSides, CodeComments = "int比较，求a,b之间的最小值")]
