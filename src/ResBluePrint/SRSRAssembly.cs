@@ -5,7 +5,7 @@ namespace ResBluePrint
     [Autofac.Register(As = typeof(IBPActionAssembly), Key = "PelmeLix", Singleton = true)]
     public class SRSRAssembly : IBPActionAssembly
     {
-        public Assembly GatAssembly()
+        public Assembly GetAssembly()
         {
             return Assembly.GetExecutingAssembly();
         }

@@ -4,7 +4,7 @@ namespace ResBluePrint
 {
     public interface IBPActionAssembly
     {
-        Assembly GatAssembly();
+        Assembly GetAssembly();
 
     }
 }

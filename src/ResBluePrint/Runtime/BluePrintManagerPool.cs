@@ -39,7 +39,7 @@ namespace ResBluePrint
                 return;
             }
             TemplateDic = new Dictionary<BluePrintAttribute, Type>();
-            Assembly assembly = DependencyInjection.Container.ResolveKeyed<IBPActionAssembly>("PelmeLix").GatAssembly();
+            Assembly assembly = DependencyInjection.Container.ResolveKeyed<IBPActionAssembly>("PelmeLix").GetAssembly();
             foreach (Type type in assembly.GetTypes())
             {
                 if (type.IsAbstract || !typeof(IBluePrintCom).IsAssignableFrom(type))
