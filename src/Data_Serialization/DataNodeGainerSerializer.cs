@@ -11,7 +11,7 @@ namespace  ResBluePrint
             data.nodeID = node.NodeId;
             data.type = node.type;
             DataNodeGainer dni = node as DataNodeGainer;
-            data.inputParams = new object[1] { dni.Refence.NodeId };
+            data.inputParams = new object[1] { dni.Reference.NodeId };
             data.outputParams = COutPutProperties2Array(dni.Data);
 
             return data;
@@ -21,7 +21,7 @@ namespace  ResBluePrint
         {
             DataNodeGainer dni = BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNodeGainer;
             string dataNodeId = data.inputParams[0] as string;
-            dni.Refence = BPAttributeCache.Instance.GetNodeByNodeID(dataNodeId) as DataNode;
+            dni.Reference = BPAttributeCache.Instance.GetNodeByNodeID(dataNodeId) as DataNode;
             dni.Data = Array2COutputProperties(data.outputParams)[0];
             return dni;
         }

@@ -14,7 +14,7 @@ namespace  ResBluePrint
             data.nodeID = node.NodeId;
             data.type = node.type;
             DataNodeSetter nodeSetter = node as DataNodeSetter;
-            data.inputParams = CInputProperties2Array(nodeSetter.InputData, new CInputProperty() { ObjectProperty = nodeSetter.Refence.NodeId });
+            data.inputParams = CInputProperties2Array(nodeSetter.InputData, new CInputProperty() { ObjectProperty = nodeSetter.Reference.NodeId });
             data.outputParams = COutPutProperties2Array(nodeSetter.Data);
             if (!(nodeSetter.InputData.ObjectProperty is GameObject))
             {
@@ -33,7 +33,7 @@ namespace  ResBluePrint
             DataNodeSetter nodeSetter = BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNodeSetter;
             string inputNodeId = data.inputParams[0] as string;
             string refNodeId = data.inputParams[1] as string;
-            nodeSetter.Refence  = BPAttributeCache.Instance.GetNodeByNodeID(refNodeId) as DataNode;
+            nodeSetter.Reference  = BPAttributeCache.Instance.GetNodeByNodeID(refNodeId) as DataNode;
             nodeSetter.Data = Array2COutputProperties(data.outputParams)[0];
             if (!(nodeSetter.InputData.ObjectProperty is GameObject))
             {

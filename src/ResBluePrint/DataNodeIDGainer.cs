@@ -2,14 +2,14 @@ namespace ResBluePrint
 {
     public class DataNodeIDGainer : CBaseBluePrintNode, IBluePrintData
     {
-        public DataNode Refence;
+        public DataNode Reference;
         public COutputProperty Data { get; set; }
         public DataNodeIDGainer(DataNode dataNode, string nodeGuid,BPManager bpMng) : base(nodeGuid)
         {
             type = BluePrintType.NodeID_Gainer;
-            Refence = dataNode;
+            Reference = dataNode;
             Data = new COutputProperty();
-            Data.ObjectProperty = Refence?.NodeId;
+            Data.ObjectProperty = Reference?.NodeId;
             this.bpManager = bpMng;
         }
     }

@@ -2,7 +2,7 @@ namespace ResBluePrint
 {
     public class DataNodeSetter : CBaseBluePrintNode, INextNode, IBluePrintData
     {
-        public DataNode Refence;
+        public DataNode Reference;
         public CBaseBluePrintNode nextNode { get; set; }
 
         public CInputProperty InputData;
@@ -13,7 +13,7 @@ namespace ResBluePrint
             {
                 if (InputData.ObjectProperty == null)
                 {
-                    InputData.ObjectProperty = Refence.Data.ObjectProperty;
+                    InputData.ObjectProperty = Reference.Data.ObjectProperty;
                 }
 
                 if (InputData.ObjectProperty?.GetType() == typeof(object))
@@ -29,8 +29,8 @@ namespace ResBluePrint
         }
         public DataNodeSetter(DataNode dataNode, string nodeGuid,BPManager bPMng) : base(nodeGuid)
         {
-            Refence = dataNode;
-            data = Refence?.Data;
+            Reference = dataNode;
+            data = Reference?.Data;
             this.type = BluePrintType.Data_Setter;
             InputData = new CInputProperty();
             this.bpManager = bPMng;
@@ -46,7 +46,7 @@ namespace ResBluePrint
 
         public void ReCover()
         {
-            Data = Refence.Data;
+            Data = Reference.Data;
         }
     }
 }

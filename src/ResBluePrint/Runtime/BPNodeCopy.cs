@@ -1,5 +1,3 @@
-using ResBluePrint;
-
 using UnityEngine;
 
 namespace ResBluePrint
@@ -114,19 +112,19 @@ namespace ResBluePrint
                 case BluePrintType.Data_Gainer:
                     {
                         DataNodeGainer node = m_CopyNode as DataNodeGainer;
-                        node.Data = node.Refence?.Data;
+                        node.Data = node.Reference?.Data;
                         break;
                     }
                 case BluePrintType.Data_Setter:
                     {
                         DataNodeSetter node = m_CopyNode as DataNodeSetter;
-                        node.Data = node.Refence?.Data;
+                        node.Data = node.Reference?.Data;
                         break;
                     }
                 case BluePrintType.NodeID_Gainer:
                     {
                         DataNodeIDGainer node = m_CopyNode as DataNodeIDGainer;
-                        node.Data.ObjectProperty = node.Refence?.NodeId;
+                        node.Data.ObjectProperty = node.Reference?.NodeId;
                         break;
                     }
                 default:

@@ -13,7 +13,7 @@ namespace ResBluePrint
             data.type = node.type;
 
             DataNodeIDGainer dataGain = node as DataNodeIDGainer;
-            data.inputParams = new object[] { dataGain.Refence.NodeId };
+            data.inputParams = new object[] { dataGain.Reference.NodeId };
             data.outputParams = COutPutProperties2Array(new COutputProperty[] { dataGain.Data });
             return data;
         }
@@ -23,7 +23,7 @@ namespace ResBluePrint
             DataNodeIDGainer bpNode = BPAttributeCache.Instance.GetNodeByNodeID(data.nodeID) as DataNodeIDGainer;
             //获取输入参数了
             string refID = data.inputParams[0] as string;
-            bpNode.Refence = BPAttributeCache.Instance.GetNodeByNodeID(refID) as DataNode;
+            bpNode.Reference = BPAttributeCache.Instance.GetNodeByNodeID(refID) as DataNode;
             bpNode.Data = Array2COutputProperties(data.outputParams)[0];
             return bpNode;
         }

@@ -396,17 +396,17 @@ namespace ResBluePrint
                 {
 
                     case BluePrintType.Data_Gainer:
-                        if ((bpnode as DataNodeGainer)?.Refence != null)
-                            (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Refence.Data;
+                        if ((bpnode as DataNodeGainer)?.Reference != null)
+                            (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Reference.Data;
                         break;
                     case BluePrintType.Data_Setter:
-                        if ((bpnode as DataNodeSetter)?.Refence != null)
-                            (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Refence.Data;
+                        if ((bpnode as DataNodeSetter)?.Reference != null)
+                            (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Reference.Data;
                         break;
                     case BluePrintType.NodeID_Gainer:
                         var _gainer = bpnode as DataNodeIDGainer;
-                        if (_gainer?.Refence != null)
-                            _gainer.Data.ObjectProperty = _gainer.Refence.NodeId;
+                        if (_gainer?.Reference != null)
+                            _gainer.Data.ObjectProperty = _gainer.Reference.NodeId;
                         break;
                 }
             }
