@@ -24,42 +24,42 @@ namespace ResBluePrint
             get { return codeComments; }
             set { codeComments = value; }
         }
-        public BluePrintAttribute(string inNdName, string methodId,string menuCatalog=null, string codeComments = null)
+        public BluePrintAttribute(string nodeName, string methodId,string menuCatalog=null, string codeComments = null)
         {
             MethodId = methodId;
-            NodeName = inNdName;
+            NodeName = nodeName;
             this.menuCatalog = menuCatalog;
             this.codeComments = codeComments;
             context = BPContextType.Client;
         }
 
-        public BluePrintAttribute(string inNdName, string methodId, bool isResExtend = false, string codeComments = null)
+        public BluePrintAttribute(string nodeName, string methodId, bool isResExtend = false, string codeComments = null)
         {
             MethodId = methodId;
-            NodeName = inNdName;
+            NodeName = nodeName;
             this.isResExtend = isResExtend;
             this.codeComments = codeComments;
             context = BPContextType.Client;
         }
-        public BluePrintAttribute(string inNdName, string methodId, BPContextType context, string menuCatalog = null, string codeComments = null)
+        public BluePrintAttribute(string nodeName, string methodId, BPContextType context, string menuCatalog = null, string codeComments = null)
         {
             MethodId = methodId;
-            NodeName = inNdName;
+            NodeName = nodeName;
             this.menuCatalog = menuCatalog;
             this.codeComments = codeComments;
             this.context = context;
         }
 
-        public BluePrintAttribute(string inNdName, string methodId)
+        public BluePrintAttribute(string nodeName, string methodId)
         {
             MethodId = methodId;
-            NodeName = inNdName;
+            NodeName = nodeName;
             context = BPContextType.Client;
         }
-        public BluePrintAttribute(string inNdName, string methodId, bool isResExtend)
+        public BluePrintAttribute(string nodeName, string methodId, bool isResExtend)
         {
             MethodId = methodId;
-            NodeName = inNdName;
+            NodeName = nodeName;
             context = BPContextType.Client;
             this.isResExtend = isResExtend;
         }

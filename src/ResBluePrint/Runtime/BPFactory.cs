@@ -97,7 +97,7 @@ namespace ResBluePrint
                 return null;
             }
             //Find the template class according to methodID
-            Type type = this.FindBPATypeBymethodID(methodID);
+            Type type = this.FindTemplateTypeByMethodID(methodID);
             object com =  (node.InputParameters[0].ObjectProperty as GameObject).AddComponent(type);
             node.Method = attribute.MethodInfoCache;
             node.BindObject = com;
@@ -133,7 +133,7 @@ namespace ResBluePrint
             GameObject gameobject = node.InputParameters[0].ObjectProperty as GameObject;
 
             //获得模板类型
-            Type type = this.FindBPATypeBymethodID(methodID);
+            Type type = this.FindTemplateTypeByMethodID(methodID);
             object com;
 
             //判断是否为单例状态
@@ -176,7 +176,7 @@ namespace ResBluePrint
             }
             node.context = attribute.context;
             //Find the template class according to methodID
-            Type type = this.FindBPATypeBymethodID(methodID);
+            Type type = this.FindTemplateTypeByMethodID(methodID);
             object com = (node.InputParameters[0].ObjectProperty as GameObject).AddComponent(type);
             if (com is IResBluePrintCom)
             {
@@ -195,14 +195,13 @@ namespace ResBluePrint
             //Find the Attribute according to methodID;
             BluePrintAttribute attribute = this.FindBPAttributeByMethodID(methodID);
             //Find the template class according to methodID;
-            Type type = this.FindBPATypeBymethodID(methodID);
+            Type type = this.FindTemplateTypeByMethodID(methodID);
             if (type == null)
             {
                 Debug.Log("Can't Find Template By:" + methodID);
                 return null;
             }
             node.context = attribute.context;
-            type.GetInterfaces();
             object com;//存储类的对象
                        //判断用户创建的Type类型是否继承了IPermanentCom接口的类，继承了那么该类就是一个单例类，单例类在整个生命周期中只有一个
             if (type.GetInterface("ResBluePrint.IPermanentCom") != null && type.IsClass)
@@ -240,7 +239,7 @@ namespace ResBluePrint
             //Find the Attribute according to methodID
             BluePrintAttribute attribute = this.FindBPAttributeByMethodID(methodId);
             //Find the template class according to methodID
-            Type type = this.FindBPATypeBymethodID(methodId);
+            Type type = this.FindTemplateTypeByMethodID(methodId);
             if (type == null)
             {
                 Debug.Log("Can't Find Template By:" + methodId);
@@ -266,7 +265,7 @@ namespace ResBluePrint
             //Find the Attribute according to methodID
             BluePrintAttribute attribute = this.FindBPAttributeByMethodID(methodId);
             //Find the template class according to methodID
-            Type type = this.FindBPATypeBymethodID(methodId);
+            Type type = this.FindTemplateTypeByMethodID(methodId);
             if (type == null)
             {
                 Debug.Log("Can't Find Template By:" + methodId);
@@ -285,7 +284,7 @@ namespace ResBluePrint
             return node;
         }
 
-        private Type FindBPATypeBymethodID(string methodID)
+        private Type FindTemplateTypeByMethodID(string methodID)
         {
             foreach(KeyValuePair<BluePrintAttribute,Type> keyvalue in this.TemplateDic)
             {

@@ -117,10 +117,10 @@ namespace ResBluePrint
         /// </summary>
         public Dictionary<string, string> AssembleInfo = new Dictionary<string, string>();
 
-        public void AddMethodAssembleInfo(string key,string vlaue)
+        public void AddMethodAssembleInfo(string key,string value)
         {
             if (!AssembleInfo.ContainsKey(key))
-                AssembleInfo.Add(key, vlaue); 
+                AssembleInfo.Add(key, value); 
         }
 
         public void DeleteBPNode(string nodeID)
@@ -135,7 +135,6 @@ namespace ResBluePrint
                 }
             }
             BPNodes.Remove(delNode);
-            delNode = null;
         }
 
         public CBaseBluePrintNode GetBPNode(string nodeID)
@@ -177,7 +176,7 @@ namespace ResBluePrint
         {
             Serializer.TemplateDic = BluePrintManagerPool.Instance.TemplateDic;
             state = BPState.BP_Stop;
-            Registe3DPEvent();
+            Register3DPEvent();
 
         }
 
@@ -185,7 +184,7 @@ namespace ResBluePrint
         /// 序列化蓝图来存储数据
         /// </summary>
         /// <param name="filename"></param>
-        public void Serilization(string filename = null)
+        public void Serialization(string filename = null)
         {
             if (!isDefault)
             {
@@ -320,7 +319,7 @@ namespace ResBluePrint
             this.BPNodes.InsertRange(0, orderList);
         }
 
-        private void Registe3DPEvent()
+        private void Register3DPEvent()
         {
             if (SceneManager.Instance.DefaultScene == null)
             {
