@@ -54,7 +54,7 @@ namespace  ResBluePrint
             if (data.context == BPContextType.BothSides)
             {
                 entryNode.context = BPContextType.BothSides;
-                entryNode.RegisteAttributeSynchronization();
+                entryNode.RegisterAttributeSynchronization();
             }
             
             ArrayList list = new ArrayList();

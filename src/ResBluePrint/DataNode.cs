@@ -9,9 +9,9 @@ namespace ResBluePrint
 
         public string DataName = "NewVariable";
         public DataContainerType ContainerType;
-        public DataVariableType VarialbeType;
+        public DataVariableType VariableType;
 
-        public event DataNodeValueChanageHandler ValueChangedDelgate;
+        public event DataNodeValueChangeHandler ValueChangedDelegate;
         public string goGuid;
         private COutputProperty data;
 
@@ -19,7 +19,7 @@ namespace ResBluePrint
         {
             data = new COutputProperty();
             type = BluePrintType.DATA;
-            data.GetNodeIdDelegateInternal += OnValueChange;
+            data.ValueChangedDelegateInternal += OnValueChange;
             this.bpManager = bPMng;
         }
 
@@ -49,14 +49,14 @@ namespace ResBluePrint
             data = null;
         }
 
-        public void RegisteAttributeSynchronization()
+        public void RegisterAttributeSynchronization()
         {
         }
 
         void OnValueChange(object value)
         {
-            if (ValueChangedDelgate != null)
-                ValueChangedDelgate(this.NodeId, value);
+            if (ValueChangedDelegate != null)
+                ValueChangedDelegate(this.NodeId, value);
         }
     }
 }

@@ -28,13 +28,13 @@ namespace ResBluePrint
                     _ObjectProperty = value;
                 }
 
-                if (GetNodeIdDelegate != null)
+                if (ValueChangedDelegate != null)
                 {
-                    GetNodeIdDelegate(value);
+                    ValueChangedDelegate(value);
                 }
-                if (GetNodeIdDelegateInternal != null)
+                if (ValueChangedDelegateInternal != null)
                 {
-                    GetNodeIdDelegateInternal(value);
+                    ValueChangedDelegateInternal(value);
                 }
             }
         }
@@ -44,9 +44,9 @@ namespace ResBluePrint
 	        _ObjectProperty = value;
 	    }
 
-	    public GetValueChangeEventHandler GetNodeIdDelegate;
+	    public GetValueChangeEventHandler ValueChangedDelegate;
 
-	    internal GetValueChangeEventHandler GetNodeIdDelegateInternal;
+	    internal GetValueChangeEventHandler ValueChangedDelegateInternal;
         public CBaseBluePrintNode LinkedObject;
 
     }

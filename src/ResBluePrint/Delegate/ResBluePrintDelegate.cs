@@ -5,7 +5,7 @@ namespace ResBluePrint
 {
     public delegate void ModifyBPNodeDatasDelegate(string bpMngName, List<BPNodeData> dataList);
 
-    public delegate void DataNodeValueChanageHandler(string nodeID, object value);
+    public delegate void DataNodeValueChangeHandler(string nodeID, object value);
     public delegate void SelfDestoryDelegate(string nodeId);
     public delegate void GetValueChangeEventHandler(object value);
 

@@ -21,8 +21,8 @@ namespace ResBluePrint
                 variableId = 蓝图变量ID;
                 var node = data as DataNode;
                 nodeValue = node.Data.ObjectProperty.ToString();
-                node.Data.GetNodeIdDelegate -= ChangeValue;
-                node.Data.GetNodeIdDelegate += ChangeValue;
+                node.Data.ValueChangedDelegate -= ChangeValue;
+                node.Data.ValueChangedDelegate += ChangeValue;
             }
 
             return "";

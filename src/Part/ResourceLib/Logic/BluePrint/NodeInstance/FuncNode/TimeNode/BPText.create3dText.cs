@@ -23,7 +23,7 @@ namespace ResBluePrint
                 var node = data as DataNode;
                 temp.text = node.Data.ObjectProperty.ToString();
                 var text = temp;
-                node.Data.GetNodeIdDelegate += value => flashText(text, value);
+                node.Data.ValueChangedDelegate += value => flashText(text, value);
             }
           
         }
