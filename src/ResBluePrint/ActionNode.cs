@@ -64,12 +64,12 @@ namespace ResBluePrint
 
         public override void Process()
         {
-            object[] objectPro = ProcessParameters();
+            object[] parameters = ProcessParameters();
             object returnObject = null;
 
-            if (method != null && CheckParameters(method, objectPro))
+            if (method != null && CheckParameters(method, parameters))
             {
-                returnObject = Method.Invoke(BindObject, objectPro);
+                returnObject = Method.Invoke(BindObject, parameters);
             }
             else
             {
@@ -78,9 +78,9 @@ namespace ResBluePrint
             }
             if (returnObject != null)
             {
-                List<COutputProperty> listEnum = new List<COutputProperty>();
-                listEnum.Add(new COutputProperty() { ObjectProperty = returnObject });
-                this.OutputParameters = listEnum;
+                List<COutputProperty> outputs = new List<COutputProperty>();
+                outputs.Add(new COutputProperty() { ObjectProperty = returnObject });
+                this.OutputParameters = outputs;
                 Data.ObjectProperty = returnObject;
             }
             if (nextNode != null)
@@ -98,15 +98,15 @@ namespace ResBluePrint
 
         private object[] ProcessParameters()
         {
-            object[] objectProt = new object[InputParameters.Count];
+            object[] parameters = new object[InputParameters.Count];
             for (int i = 0; i < this.InputParameters.Count; i++)
             {
-                objectProt[i] = this.InputParameters[i]?.ObjectProperty;
+                parameters[i] = this.InputParameters[i]?.ObjectProperty;
             }
-            return objectProt;
+            return parameters;
         }
 
-        private bool CheckParameters(MethodInfo mehtod, object[] parameters)
+        private bool CheckParameters(MethodInfo method, object[] parameters)
         {
             if (method.GetParameters().Length == parameters.Length)
             {

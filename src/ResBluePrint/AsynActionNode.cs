@@ -70,7 +70,7 @@ namespace ResBluePrint
         {
             base.Play();
             this.async = BindObject as IBluePrintAsyn;
-            this.async.FinishedDelegate = progressNextNode;
+            this.async.FinishedDelegate = ProcessNextNode;
         }
 
         public override void Pause()
@@ -96,15 +96,15 @@ namespace ResBluePrint
             this.BindObject = null;
         }
 
-        private void progressNextNode(List<object> callbackResult)
+        private void ProcessNextNode(List<object> callbackResult)
         {
-            List<COutputProperty> listEnum = new List<COutputProperty>();
-            foreach (object resultele in callbackResult)
+            List<COutputProperty> outputs = new List<COutputProperty>();
+            foreach (object result in callbackResult)
             {
-                listEnum.Add(new COutputProperty() { ObjectProperty = resultele });
-                this.Data = new COutputProperty() { ObjectProperty = resultele };
+                outputs.Add(new COutputProperty() { ObjectProperty = result });
+                this.Data = new COutputProperty() { ObjectProperty = result };
             }
-            this.OutputParameters = listEnum;
+            this.OutputParameters = outputs;
             if (nextNode != null)
             {
                 nextNode.Process();

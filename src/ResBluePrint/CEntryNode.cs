@@ -182,7 +182,7 @@ namespace ResBluePrint
                 var temp = bpManager.GetIPermanentComNode(BindObject.GetType()) as Component;
                 if (temp == null)
                 {
-                    temp = ((GameObject) targetGo).AddComponent(BindObject.GetType());
+                    temp = targetGo.AddComponent(BindObject.GetType());
                     bpManager.SingleInstanceList.Add(BindObject.GetType(), (IPermanentCom)temp);
                 }
                     

@@ -203,27 +203,27 @@ namespace ResBluePrint
                     //目标点击函数执行方法取消,转到DataNode的赋值操作，实现扩展更加丰富的数据节点链路管理
                     if (method.Name.Equals("TargetClick"))
                     {
-                        var targetNodeID = this.bpManager.GetBPNode(InputParameters[1].ObjectProperty.ToString());
-                        if (targetNodeID != null)
+                        var targetNode = this.bpManager.GetBPNode(InputParameters[1].ObjectProperty.ToString());
+                        if (targetNode != null)
                         {
-                            DataNode Data = targetNodeID as DataNode;
-                            if (Data.Data.ObjectProperty is GameObject)
+                            DataNode dataNode = targetNode as DataNode;
+                            if (dataNode.Data.ObjectProperty is GameObject)
                             {
-                                GameObject sender = Data.Data.ObjectProperty as GameObject;
-                                ISREventObject senderEventOjb = null;
-                                SREventFacade.eventObjManager.BindEventObject(sender, out senderEventOjb);
+                                GameObject sender = dataNode.Data.ObjectProperty as GameObject;
+                                ISREventObject senderEventObj = null;
+                                SREventFacade.eventObjManager.BindEventObject(sender, out senderEventObj);
 
-                                ClickCom cc = clickCom = new ClickCom();
-                                cc.OnClick += () =>
+                                clickCom = new ClickCom();
+                                clickCom.OnClick += () =>
                                 {
                                     Process();
                                 };
-                                if (senderEventOjb == null)
+                                if (senderEventObj == null)
                                 {
                                     UnityEngine.Debug.Log("<color=red>bind event error,target is null</color>");
                                     return;
                                 }
-                                senderEventOjb.AddEventComponent(cc);
+                                senderEventObj.AddEventComponent(clickCom);
                             }
                             else
                             {

@@ -105,7 +105,7 @@ namespace ResBluePrint
             return param;
         }
 
-        bool CheckParameters(MethodInfo mehtod, object[] parameters)
+        bool CheckParameters(MethodInfo method, object[] parameters)
         {
             string outputMsg = "";
             if (method.GetParameters().Length == parameters.Length)

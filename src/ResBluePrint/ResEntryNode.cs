@@ -171,7 +171,7 @@ namespace ResBluePrint
             if (oldBindGameObj != InputParameters[0].ObjectProperty)
             {
                 var targetGo = InputParameters[0].ObjectProperty as GameObject;
-                var temp = (targetGo).AddComponent(BindObject.GetType());
+                var temp = targetGo.AddComponent(BindObject.GetType());
     
                 GameObject.Destroy((MonoBehaviour)BindObject);
                 BindObject = temp;

@@ -25,7 +25,6 @@ namespace ResBluePrint
             {
                 ObjectProperty = 0
             };
-            Condition.ObjectProperty = 0;
         }
 
         public override void Process()

@@ -13,7 +13,7 @@ namespace ResBluePrint
         /// 循环体完成后输出的节点
         /// </summary>
         public CBaseBluePrintNode CompletedNode;
-        readonly int Max_LoopCount = 50;
+        readonly int MaxLoopCount = 50;
         public WhileLoopNode(string nodeGuid) : base(nodeGuid)
         {
             type = BluePrintType.Control_WhileLoop;
@@ -25,7 +25,7 @@ namespace ResBluePrint
 
         public override void Process()
         {
-            for (int i = 0; ((bool)Condition.ObjectProperty) && LoopBodyNode != null && i < Max_LoopCount; i++)
+            for (int i = 0; ((bool)Condition.ObjectProperty) && LoopBodyNode != null && i < MaxLoopCount; i++)
             {
                 LoopBodyNode.Process();
             }
