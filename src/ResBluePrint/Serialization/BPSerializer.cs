@@ -394,17 +394,17 @@ namespace ResBluePrint
                 {
 
                     case BluePrintType.Data_Gainer:
-                        if ((bpnode as DataNodeGainer)?.Refence != null)
-                            (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Refence.Data;
+                        if ((bpnode as DataNodeGainer)?.Reference != null)
+                            (bpnode as DataNodeGainer).Data = (bpnode as DataNodeGainer).Reference.Data;
                         break;
                     case BluePrintType.Data_Setter:
-                        if ((bpnode as DataNodeSetter)?.Refence != null)
-                            (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Refence.Data;
+                        if ((bpnode as DataNodeSetter)?.Reference != null)
+                            (bpnode as DataNodeSetter).Data = (bpnode as DataNodeSetter).Reference.Data;
                         break;
                     case BluePrintType.NodeID_Gainer:
                         var gainer = bpnode as DataNodeIDGainer;
-                        if (gainer?.Refence != null)
-                            gainer.Data.ObjectProperty = gainer.Refence.NodeId;
+                        if (gainer?.Reference != null)
+                            gainer.Data.ObjectProperty = gainer.Reference.NodeId;
                         break;
                 }
             }

@@ -54,7 +54,7 @@ namespace  ResBluePrint
             if (data.context == BPContextType.BothSides)
             {
                 dataNode.context = BPContextType.BothSides;
-                dataNode.RegisteAttributeSynchronization();
+                dataNode.RegisterAttributeSynchronization();
             }
             
             ArrayList list = new ArrayList();

@@ -23,7 +23,7 @@ namespace ResBluePrint
                 var node = data as DataNode;
                 textMesh.text = node.Data.ObjectProperty.ToString();
                 var text = textMesh;
-                node.Data.GetNodeIdDelegate += value => RefreshText(text, value);
+                node.Data.ValueChangedDelegate += value => RefreshText(text, value);
             }
           
         }
