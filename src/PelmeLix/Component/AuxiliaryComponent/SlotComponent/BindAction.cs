@@ -42,7 +42,7 @@ namespace PelmeLix.SlotComponent
                 objRoot = _agentObj;
             }
 
-            Vector3 localPositon = Vector3.zero;
+            Vector3 localPosition = Vector3.zero;
             Quaternion localRotation = Quaternion.identity;
 
             if (slotID == null) return false;
@@ -51,8 +51,7 @@ namespace PelmeLix.SlotComponent
             Transform slotTrans = slotObj.SlotTransform;
 
             Transform t = null;
-            ISlotComponent subSlotCom = null;
-            subSlotCom = SlotUtility.GetSlotComponent(objRoot, guid);
+            ISlotComponent subSlotCom = SlotUtility.GetSlotComponent(objRoot, guid);
 
             BindPointObject bindPointObj = null;
 
@@ -73,7 +72,7 @@ namespace PelmeLix.SlotComponent
             if (bindPointObj != null)
             {
                 t = bindPointObj.BindTrans;
-                localPositon = bindPointObj.LocalPosition;
+                localPosition = bindPointObj.LocalPosition;
                 localRotation = bindPointObj.LocalRotation;
             }
             else
@@ -82,7 +81,7 @@ namespace PelmeLix.SlotComponent
             }
 
             t.SetParent(slotTrans);
-            t.localPosition = -(Quaternion.Inverse(localRotation) * localPositon);
+            t.localPosition = -(Quaternion.Inverse(localRotation) * localPosition);
             t.localRotation = Quaternion.Inverse(localRotation);
             if (!_childrenTrans.Contains(t))
             {

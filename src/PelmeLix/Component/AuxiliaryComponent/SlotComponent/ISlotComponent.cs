@@ -70,9 +70,9 @@ namespace PelmeLix.SlotComponent
         /// <summary>
         /// 更新槽位名字
         /// </summary>
-        /// <param name="bindID"></param>
+        /// <param name="slotID"></param>
         /// <param name="name"></param>
-        void UpdateSlotName(string bindID, string name);
+        void UpdateSlotName(string slotID, string name);
 
         /// <summary>
         /// 得到槽位名称的列表

@@ -106,12 +106,12 @@ namespace PelmeLix.SlotComponent
             {
                 return Vector3.zero;
             }
-            var bindPointOBJ = slotCom.GetBindPointObject(bindID);
+            var bindPointObj = slotCom.GetBindPointObject(bindID);
 
-            if (bindPointOBJ != null)
+            if (bindPointObj != null)
             {
-                var localPosition = bindPointOBJ.LocalPosition;
-                return bindPointOBJ.BindTrans.position + localPosition;
+                var localPosition = bindPointObj.LocalPosition;
+                return bindPointObj.BindTrans.position + localPosition;
             }
             return Vector3.zero;
         }

@@ -40,8 +40,8 @@ namespace PelmeLix.SlotComponent
         public override void Destroy()
         {
             _bindAction.RemoveAllBind();
-            _slotDataMgr.Detory();
-            _bindDataMgr.Detory();
+            _slotDataMgr.Destroy();
+            _bindDataMgr.Destroy();
             base.Destroy();
         }
 

@@ -20,7 +20,7 @@ namespace PelmeLix.SlotComponent
 
         public void init() { }
 
-        public void Detory()
+        public void Destroy()
         {
             _bindPointInfoDic.Clear();
             _bindPointObjectDic.Clear();
@@ -71,9 +71,8 @@ namespace PelmeLix.SlotComponent
 
             string agentGuid = SRServiceResAgentMgr.Ins.GetAgent(_agentObj).AgentGuid;
             string bindID = IDConfigMgr.Inst.GetNewGuid();
-            var name = bindName;
 
-            var bindPointData = new BindPointInfo(agentGuid, bindID, name, localPosition, localRotation);
+            var bindPointData = new BindPointInfo(agentGuid, bindID, bindName, localPosition, localRotation);
             _bindPointInfoDic.Add(bindID, bindPointData);
 
             BindPointObject bindPointObject = CreateBindPointObject(bindPointData, _agentObj.transform);
@@ -85,14 +84,14 @@ namespace PelmeLix.SlotComponent
         {
             if (bindInfo == null) return null;
 
-            string Guid = bindInfo.Guid;
+            string guid = bindInfo.Guid;
             string bindID = bindInfo.BindID;
             string name = bindInfo.Name;
 
             Vector3 localPos = new Vector3((float)bindInfo.LocalPositionX, (float)bindInfo.LocalPositionY, (float)bindInfo.LocalPositionZ);
             Quaternion localRot = new Quaternion((float)bindInfo.LocalRotationX, (float)bindInfo.LocalRotationY,
                 (float)bindInfo.LocalRotationZ, (float)bindInfo.LocalRotationW);
-            return new BindPointObject(Guid, bindID, name, bindTrans, localPos, localRot);
+            return new BindPointObject(guid, bindID, name, bindTrans, localPos, localRot);
         }
 
         public bool DeleteBindPoint(string bindID)

@@ -8,7 +8,7 @@ namespace PelmeLix.SlotComponent
     public interface IBindDataMgr
     {
         void init();
-        void Detory();
+        void Destroy();
         /// <summary>
         /// 设置代理集物体
         /// </summary>
@@ -84,9 +84,9 @@ namespace PelmeLix.SlotComponent
         /// <summary>
         /// 是否包含已知槽位点
         /// </summary>
-        /// <param name="slotID"></param>
+        /// <param name="bindID"></param>
         /// <returns></returns>
-        bool ContainsKey(string slotID);
+        bool ContainsKey(string bindID);
         /// <summary>
         /// 得到绑定点ID的列表
         /// </summary>

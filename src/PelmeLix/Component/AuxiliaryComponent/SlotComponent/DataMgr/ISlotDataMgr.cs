@@ -8,7 +8,7 @@ namespace PelmeLix.SlotComponent
     public interface ISlotDataMgr
     {
         void init();
-        void Detory();
+        void Destroy();
         /// <summary>
         /// 设置代理集物体
         /// </summary>

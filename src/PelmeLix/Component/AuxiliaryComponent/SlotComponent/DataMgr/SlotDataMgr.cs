@@ -25,7 +25,7 @@ namespace PelmeLix.SlotComponent {
 
         public void init() {}
 
-        public void Detory()
+        public void Destroy()
         {
             if (null != _slotObjectDic)
             {
@@ -227,7 +227,7 @@ namespace PelmeLix.SlotComponent {
 
             string slotID = slotInfo.SlotID;
             string name = slotInfo.Name;
-            bool isPrimarySlot = (slotInfo.IsOwnSlot == 0 ? false : true);
+            bool isPrimarySlot = slotInfo.IsOwnSlot != 0;
             Vector3 localPos = new Vector3((float)slotInfo.LocalPositionX, (float)slotInfo.LocalPositionY, (float)slotInfo.LocalPositionZ);
             Quaternion localRot = new Quaternion((float)slotInfo.LocalRotationX, (float)slotInfo.LocalRotationY, (float)slotInfo.LocalRotationZ, (float)slotInfo.LocalRotationW);
 
