@@ -48,8 +48,8 @@ namespace PelmeLix.ViewRangeComponent
         /// 目标游戏物体
         /// </summary>
         private GameObject gameObject;
-        private List<Vector3> m_nearPanlePointList;
-        private List<Vector3> m_farPanlePointList;
+        private List<Vector3> m_nearPlanePointList;
+        private List<Vector3> m_farPlanePointList;
         private List<Vector3> m_listNear;
         private List<Vector3> m_listFar;
         private Vector3 _offset;
@@ -99,13 +99,13 @@ namespace PelmeLix.ViewRangeComponent
             m_LineObj4.transform.parent = m_lineGroup.transform;
             m_line4 = m_LineObj4.AddComponent<LineRenderer>();
             InitLineRender(m_line4);
-            if (m_nearPanlePointList == null)
+            if (m_nearPlanePointList == null)
             {
-                m_nearPanlePointList = new List<Vector3>();
+                m_nearPlanePointList = new List<Vector3>();
             }
-            if (m_farPanlePointList == null)
+            if (m_farPlanePointList == null)
             {
-                m_farPanlePointList = new List<Vector3>();
+                m_farPlanePointList = new List<Vector3>();
             }
             if (m_listNear == null)
             {
@@ -182,27 +182,27 @@ namespace PelmeLix.ViewRangeComponent
             m_nearPlane = 5f;
             m_farPlane = 10f;
             
-            m_nearPanlePointList?.Clear();
+            m_nearPlanePointList?.Clear();
             m_listNear?.Clear();
-            m_farPanlePointList?.Clear();
+            m_farPlanePointList?.Clear();
             m_listFar?.Clear();
 
-            m_nearPanlePointList = null;
+            m_nearPlanePointList = null;
             m_listNear = null;
-            m_farPanlePointList = null;
+            m_farPlanePointList = null;
             m_listFar = null;
         }
 
         public void DrawViewRange(LineRenderer near, LineRenderer far, LineRenderer l1, LineRenderer l2, LineRenderer l3, LineRenderer l4)
         {
-            m_nearPanlePointList.Clear();
+            m_nearPlanePointList.Clear();
             m_listNear.Clear();
-            m_farPanlePointList.Clear();
+            m_farPlanePointList.Clear();
             m_listFar.Clear();
-            m_nearPanlePointList = GetViewPoints(m_nearPlane, _offset, 1, out m_listNear);
-            m_farPanlePointList = GetViewPoints(m_farPlane, _offset, 1, out m_listFar);
-            near.DrawLine(m_nearPanlePointList);
-            far.DrawLine(m_farPanlePointList);
+            m_nearPlanePointList = GetViewPoints(m_nearPlane, _offset, 1, out m_listNear);
+            m_farPlanePointList = GetViewPoints(m_farPlane, _offset, 1, out m_listFar);
+            near.DrawLine(m_nearPlanePointList);
+            far.DrawLine(m_farPlanePointList);
             l1.DrawLine(new List<Vector3> { m_listNear[0], m_listFar[0] });
             l2.DrawLine(new List<Vector3> { m_listNear[1], m_listFar[1] });
             l3.DrawLine(new List<Vector3> { m_listNear[2], m_listFar[2] });

@@ -24,7 +24,7 @@ namespace PelmeLix.ViewRangeComponent
         private readonly List<ISRServiceResAgent> _curResAgents = new List<ISRServiceResAgent>();
         private readonly List<ISRServiceResAgent> _allResAgents = new List<ISRServiceResAgent>();
         private readonly List<ISRServiceResAgent> _nearestResAgents = new List<ISRServiceResAgent>();
-        private readonly Dictionary<ISRServiceResAgent, float> _dises = new Dictionary<ISRServiceResAgent, float>();
+        private readonly Dictionary<ISRServiceResAgent, float> _distances = new Dictionary<ISRServiceResAgent, float>();
         private readonly List<ISRServiceResAgent> _targetResAgents = new List<ISRServiceResAgent>();
 
         private bool _init = false;
@@ -96,7 +96,7 @@ namespace PelmeLix.ViewRangeComponent
             _data?.Reset();
             _curResAgents.Clear();
             _nearestResAgents.Clear();
-            _dises.Clear();
+            _distances.Clear();
             _targetResAgents.Clear();
             _onObjEnter = null;
             _onObjOut = null;
@@ -127,9 +127,9 @@ namespace PelmeLix.ViewRangeComponent
                     var resAgent = GetResObject(go.transform);
                     if (resAgent != null && resAgent != Agent && InFovAngle(go.transform, _nearClipPlane, _farClipPlane, _fov))
                     {
-                        var isExit = _curResAgents.Contains(resAgent);
+                        var isExist = _curResAgents.Contains(resAgent);
                         var is3DPRoot = Is3DPRoot(resAgent);
-                        if (!isExit && !is3DPRoot)
+                        if (!isExist && !is3DPRoot)
                         {
                             _curResAgents.Add(resAgent);
                         }
@@ -540,14 +540,14 @@ namespace PelmeLix.ViewRangeComponent
             var resAgent = SRServiceResAgentMgr.Ins.GetAgent(t.gameObject);
             if (resAgent == null)
             {
-                bool b = false;
-                while (t.parent != null && !b)
+                bool found = false;
+                while (t.parent != null && !found)
                 {
                     t = t.parent;
                     resAgent = SRServiceResAgentMgr.Ins.GetAgent(t.gameObject);
                     if (resAgent != null)
                     {
-                        b = true;
+                        found = true;
                     }
                 }
             }
@@ -579,34 +579,34 @@ namespace PelmeLix.ViewRangeComponent
             {
                 return _targetResAgents;
             }
-            var mydis = Agent.AgentRealObj.transform.position;
-            _dises.Clear();
+            var myPos = Agent.AgentRealObj.transform.position;
+            _distances.Clear();
             for (int i = 0; i < agents.Count; i++)
             {
                 var agent = agents[i];
-                var dis = Vector3.Distance(agent.AgentRealObj.transform.position, mydis);
-                _dises.Add(agent, dis);
+                var dis = Vector3.Distance(agent.AgentRealObj.transform.position, myPos);
+                _distances.Add(agent, dis);
             }
-            bool b = true;
-            float specific = 0;
-            foreach (var VARIABLE in _dises)
+            bool isFirst = true;
+            float minDis = 0;
+            foreach (var pair in _distances)
             {
-                if (b)
+                if (isFirst)
                 {
-                    specific = VARIABLE.Value;
-                    b = !b;
+                    minDis = pair.Value;
+                    isFirst = !isFirst;
                     continue;
                 }
-                if (VARIABLE.Value < specific)
+                if (pair.Value < minDis)
                 {
-                    specific = VARIABLE.Value;
+                    minDis = pair.Value;
                 }
             }
-            foreach (var VARIABLE in _dises)
+            foreach (var pair in _distances)
             {
-                if (VARIABLE.Value == specific)
+                if (pair.Value == minDis)
                 {
-                    _targetResAgents.Add(VARIABLE.Key);
+                    _targetResAgents.Add(pair.Key);
                 }
             }
             return _targetResAgents;
