@@ -56,15 +56,15 @@ namespace PelmeLix
         /// <summary>
         /// 二进制取消序列化
         /// </summary>
-        /// <param name="date"></param>
+        /// <param name="data"></param>
         /// <returns></returns>
-        public static object BinaryUnSerialization(string date)
+        public static object BinaryUnSerialization(string data)
         {
-            if (string.IsNullOrEmpty(date))
+            if (string.IsNullOrEmpty(data))
             {
                 return null;
             }
-            MemoryStream stream = new MemoryStream(Convert.FromBase64String(date));
+            MemoryStream stream = new MemoryStream(Convert.FromBase64String(data));
             BinaryFormatter binary=new BinaryFormatter();
             object ob = binary.Deserialize(stream);
             stream.Close();
@@ -74,17 +74,17 @@ namespace PelmeLix
         /// <summary>
         /// 二进制序列化
         /// </summary>
-        /// <param name="date"></param>
+        /// <param name="data"></param>
         /// <returns></returns>
-        public static string BinarySerialization(object date)
+        public static string BinarySerialization(object data)
         {
-            if (date==null)
+            if (data==null)
             {
                 return null;
             }
             MemoryStream stream = new MemoryStream();
             BinaryFormatter binary=new BinaryFormatter();
-            binary.Serialize(stream,date);
+            binary.Serialize(stream,data);
             byte[] bs = stream.ToArray();
             string str = Convert.ToBase64String(bs);
             stream.Close();

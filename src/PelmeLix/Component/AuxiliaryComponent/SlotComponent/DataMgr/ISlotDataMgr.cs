@@ -154,13 +154,13 @@ namespace PelmeLix.SlotComponent
         SlotObject GetSlotObjectByName(string name);
 
         /// <summary>
-        /// 通过Tarndfom获得槽位节点
+        /// 通过Transform获得槽位节点
         /// </summary>
         /// <param name="tf"></param>
         /// <returns></returns>
         SlotObject GetSlotObjectByTransform(Transform tf);
         /// <summary>
-        /// 通过Tarndfom获得槽位
+        /// 通过Transform获得槽位
         /// </summary>
         /// <param name="tf"></param>
         /// <returns></returns>

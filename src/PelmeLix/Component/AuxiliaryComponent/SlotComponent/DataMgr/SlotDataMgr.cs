@@ -207,7 +207,7 @@ namespace PelmeLix.SlotComponent {
             _slotObjectDic.Add(id, slotObject);
             
             //更新节点关系
-            RefreshRelationShip(slotObject, parentSlotObject);
+            RefreshRelationship(slotObject, parentSlotObject);
             return id;
         }
 
@@ -773,7 +773,7 @@ namespace PelmeLix.SlotComponent {
             return false;
         }
 
-        private void RefreshRelationShip(SlotObject slotObj, SlotObject parentSlotObj)
+        private void RefreshRelationship(SlotObject slotObj, SlotObject parentSlotObj)
         {
             if (null == slotObj) return;
             slotObj.SetParent(parentSlotObj);
