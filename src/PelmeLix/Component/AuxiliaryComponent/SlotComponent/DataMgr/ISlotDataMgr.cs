@@ -8,7 +8,7 @@ namespace PelmeLix.SlotComponent
     public interface ISlotDataMgr
     {
         void init();
-        void Detory();
+        void Destroy();
         /// <summary>
         /// 设置代理集物体
         /// </summary>
@@ -154,13 +154,13 @@ namespace PelmeLix.SlotComponent
         SlotObject GetSlotObjectByName(string name);
 
         /// <summary>
-        /// 通过Tarndfom获得槽位节点
+        /// 通过Transform获得槽位节点
         /// </summary>
         /// <param name="tf"></param>
         /// <returns></returns>
         SlotObject GetSlotObjectByTransform(Transform tf);
         /// <summary>
-        /// 通过Tarndfom获得槽位
+        /// 通过Transform获得槽位
         /// </summary>
         /// <param name="tf"></param>
         /// <returns></returns>
