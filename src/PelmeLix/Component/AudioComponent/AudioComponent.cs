@@ -10,7 +10,7 @@ namespace PelmeLix
     {
         private Dictionary<string, AudioInfo> _audioInfoDic;
         private bool _init = false;
-        public AudioComponentProperty AudioDate
+        public AudioComponentProperty AudioData
         {
             get
             {
@@ -45,7 +45,6 @@ namespace PelmeLix
                 return;
             if (_audioInfoDic.ContainsKey(audioName))
             {
-                var info = _audioInfoDic[audioName];
                 if (_audioInfoDic[audioName]?.SRAudioPlayer != null && _audioInfoDic[audioName].AudioObj != null)
                 {
                     Object.Destroy(_audioInfoDic[audioName].AudioObj);
@@ -88,11 +87,11 @@ namespace PelmeLix
             base.Destroy();
             if (_audioInfoDic == null)
                 return;
-            foreach (var VARIABLE in _audioInfoDic)
+            foreach (var pair in _audioInfoDic)
             {
-                if (VARIABLE.Value?.SRAudioPlayer != null && VARIABLE.Value.AudioObj != null)
+                if (pair.Value?.SRAudioPlayer != null && pair.Value.AudioObj != null)
                 {
-                    Object.Destroy(VARIABLE.Value.AudioObj);
+                    Object.Destroy(pair.Value.AudioObj);
                 }
             }
 
@@ -101,32 +100,32 @@ namespace PelmeLix
 
         public void Reset()
         { 
-            foreach (var VARIABLE in _audioInfoDic)
+            foreach (var pair in _audioInfoDic)
             {
-                if (VARIABLE.Value?.SRAudioPlayer != null && VARIABLE.Value.AudioObj != null)
+                if (pair.Value?.SRAudioPlayer != null && pair.Value.AudioObj != null)
                 {
-                    Object.Destroy(VARIABLE.Value.AudioObj);
+                    Object.Destroy(pair.Value.AudioObj);
                 }
             }
             _audioInfoDic?.Clear();
-            var audioInfo = AudioDate?.AudioInfo;
+            var audioInfo = AudioData?.AudioInfo;
             if (audioInfo == null)
                 return;
-            foreach (var in1 in audioInfo?.audioInfoDic)
+            foreach (var info in audioInfo?.audioInfoDic)
             {
-                AddAudio(in1);
+                AddAudio(info);
             }
         }
 
         public void ComponentDeSerialization()
         {
-            var audioInfo = AudioDate?.AudioInfo;
+            var audioInfo = AudioData?.AudioInfo;
             if (audioInfo == null)
                 return;
             audioInfo.component = this;
-            foreach (var in1 in audioInfo?.audioInfoDic)
+            foreach (var info in audioInfo?.audioInfoDic)
             {
-                in1.component = this;
+                info.component = this;
             }
             Reset();
 

@@ -15,27 +15,27 @@ namespace PelmeLix
             {
                 data["Version"] = _version;
                 data["audioInfoDic"] = new JsonData();
-                foreach (var in1 in AudioInfo.audioInfoDic)
+                foreach (var info in AudioInfo.audioInfoDic)
                 {
-                    if (in1.resID == null || in1.audioName == null)
+                    if (info.resID == null || info.audioName == null)
                         continue;
                     JsonData jd = new JsonData();
-                    jd["PlayOnAwake"] = in1.playOnAwake;
-                    jd["PositionX"] = in1.position.x;
-                    jd["PositionY"] = in1.position.y;
-                    jd["PositionZ"] = in1.position.z;
-                    jd["AudioType"] = in1.audioType;
-                    jd["AudioName"] = in1.audioName;
-                    jd["ResID"] = in1.resID;
-                    jd["Volume"] = in1.volume;
-                    jd["IsFading"] = in1.isFading;
-                    jd["duration"] = in1.duration;
-                    jd["IgnoreListenerVolume"] = in1.ignoreListenerVolume;
-                    jd["Loop"] = in1.loop;
-                    jd["Mute"] = in1.Mute;
-                    jd["MaxDistance"] = in1.maxDistance;
-                    jd["MinDistance"] = in1.minDistance;
-                    jd["SpatialBlend"] = in1.spatialBlend;
+                    jd["PlayOnAwake"] = info.playOnAwake;
+                    jd["PositionX"] = info.position.x;
+                    jd["PositionY"] = info.position.y;
+                    jd["PositionZ"] = info.position.z;
+                    jd["AudioType"] = info.audioType;
+                    jd["AudioName"] = info.audioName;
+                    jd["ResID"] = info.resID;
+                    jd["Volume"] = info.volume;
+                    jd["IsFading"] = info.isFading;
+                    jd["duration"] = info.duration;
+                    jd["IgnoreListenerVolume"] = info.ignoreListenerVolume;
+                    jd["Loop"] = info.loop;
+                    jd["Mute"] = info.Mute;
+                    jd["MaxDistance"] = info.maxDistance;
+                    jd["MinDistance"] = info.minDistance;
+                    jd["SpatialBlend"] = info.spatialBlend;
                     data["audioInfoDic"].Add(jd);
                 }
             }
