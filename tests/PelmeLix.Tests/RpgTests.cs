@@ -80,7 +80,7 @@ public class RpgTests
         var rpg = Component<IRPGAnimatorComponent>(host, "Hero");
         var begun = new List<string>();
         rpg.AddStateAnimationPlayBeginCallBack(begun.Add);
-        rpg.SetTrrigerParam("Jump");
+        rpg.SetTriggerParam("Jump");
         host.Tick(1);
         Assert.Equal(new[] { "jump" }, begun);
         Assert.False(rpg.ChangeStateByName("Run"));
@@ -109,7 +109,7 @@ public class RpgTests
         var rpg = Component<IRPGAnimatorComponent>(host, "Hero");
         var begun = new List<string>();
         rpg.AddStateAnimationPlayBeginCallBack(begun.Add);
-        rpg.SetTrrigerParam("Jump");
+        rpg.SetTriggerParam("Jump");
         host.Tick(1);
         rpg.SetFloatParam("Speed", 1);
         host.Tick(1);

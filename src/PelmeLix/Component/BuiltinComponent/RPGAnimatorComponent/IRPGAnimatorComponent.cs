@@ -84,10 +84,10 @@ namespace PelmeLix
         void SetIntParam(string name, int value);
 
         /// <summary>
-        /// 设置Trriger参数
+        /// 设置Trigger参数
         /// </summary>
         /// <param name="name">参数名</param>
-        void SetTrrigerParam(string name);
+        void SetTriggerParam(string name);
 
 
         #region /* 状态相关 */

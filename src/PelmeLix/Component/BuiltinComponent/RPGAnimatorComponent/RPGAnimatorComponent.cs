@@ -192,7 +192,7 @@ namespace PelmeLix
             SetParam(name, value);
         }
 
-        public void SetTrrigerParam(string name)
+        public void SetTriggerParam(string name)
         {
             SetParam(name, 1);
         }

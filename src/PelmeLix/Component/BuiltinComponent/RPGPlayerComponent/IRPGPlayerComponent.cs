@@ -11,11 +11,11 @@ namespace PelmeLix
     public interface IRPGPlayerComponent : ISRServiceResComponent
     {
         bool SetInputManagerEnableChange(bool IsTrue);
-        void ReshZoomRange();
-        void ReshRotateSpeed();
-        void ReshZoomSpeed();
-        void ReshCameraModel();
-        void ReshOffSet();
+        void RefreshZoomRange();
+        void RefreshRotateSpeed();
+        void RefreshZoomSpeed();
+        void RefreshCameraModel();
+        void RefreshOffset();
         bool SetCameraEnableChange(bool IsTrue);
         void AddRPGPlayerObj(string guid);
         void AddRPGPlayerObj(GameObject gameObject);
@@ -44,10 +44,10 @@ namespace PelmeLix
         void SetIntParam(string name, int value);
 
         /// <summary>
-        /// 设置Trriger参数
+        /// 设置Trigger参数
         /// </summary>
         /// <param name="name">参数名</param>
-        void SetTrrigerParam(string name);
+        void SetTriggerParam(string name);
         /// <summary>
         /// 设置动画机是否可以进行状态机跳转以及与层数的关联
         /// </summary>

@@ -59,12 +59,12 @@ namespace PelmeLix
             {
                 ChangeRPGPlayerObjByGuid(RPGPlayerData.RPGPlayerGuid);
             }
-            ReshZoomRange();
+            RefreshZoomRange();
             _distance = _minDistance;
-            ReshRotateSpeed();
-            ReshZoomSpeed();
-            ReshCameraModel();
-            ReshOffSet();
+            RefreshRotateSpeed();
+            RefreshZoomSpeed();
+            RefreshCameraModel();
+            RefreshOffset();
             StartUpdate();
         }
 
@@ -172,9 +172,9 @@ namespace PelmeLix
             PlayerAnimator?.SetIntParam(name, value);
         }
 
-        public void SetTrrigerParam(string name)
+        public void SetTriggerParam(string name)
         {
-            PlayerAnimator?.SetTrrigerParam(name);
+            PlayerAnimator?.SetTriggerParam(name);
         }
 
         public bool SetStateEnableChange(bool IsTrue)
@@ -251,7 +251,7 @@ namespace PelmeLix
                     //按下时触发一次
                     if (active && _activeTriggers.Add(info))
                     {
-                        info.ManagerParamNameInfoList.ForEach(x => animator.SetTrrigerParam(x.ManagerParamName));
+                        info.ManagerParamNameInfoList.ForEach(x => animator.SetTriggerParam(x.ManagerParamName));
                     }
                     else if (!active)
                     {
@@ -287,30 +287,30 @@ namespace PelmeLix
             return IsTrue;
         }
 
-        public void ReshZoomRange()
+        public void RefreshZoomRange()
         {
             _minDistance = (float)RPGPlayerData.CameraCharactorControlData.MinDistance;
             _maxDistance = (float)RPGPlayerData.CameraCharactorControlData.MaxDistance;
             _distance = Mathf.Clamp(_distance, _minDistance, _maxDistance);
         }
 
-        public void ReshRotateSpeed()
+        public void RefreshRotateSpeed()
         {
             _rotateUpSpeed = (float)RPGPlayerData.CameraCharactorControlData.RootateUpSpeed;
             _rotateRightSpeed = (float)RPGPlayerData.CameraCharactorControlData.RootateRightSpeed;
         }
 
-        public void ReshZoomSpeed()
+        public void RefreshZoomSpeed()
         {
             _zoomSpeed = (float)RPGPlayerData.CameraCharactorControlData.ZoomSpeed;
         }
 
-        public void ReshCameraModel()
+        public void RefreshCameraModel()
         {
             _cameraType = (SRCameraType)RPGPlayerData.CameraCharactorControlData.Model;
         }
 
-        public void ReshOffSet()
+        public void RefreshOffset()
         {
             _offset = RPGPlayerData.CameraCharactorControlData.RootOffset;
         }
