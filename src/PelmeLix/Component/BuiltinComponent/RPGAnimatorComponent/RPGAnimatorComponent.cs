@@ -329,13 +329,13 @@ namespace PelmeLix
             float compare = ParseValue(type, condition.CompareValue);
             switch (condition.ConditionType)
             {
-                case 0:
+                case (int)CompareType.NOEQUAL:
                     return Math.Abs(value - compare) >= 1e-4;
-                case 1:
+                case (int)CompareType.EQUAL:
                     return Math.Abs(value - compare) < 1e-4;
-                case 2:
+                case (int)CompareType.GREATE:
                     return value > compare;
-                case 3:
+                case (int)CompareType.LESS:
                     return value < compare;
             }
             return false;
