@@ -227,39 +227,39 @@ namespace PelmeLix
         
         public List<AnimationInfo> GetRolePartAnimationInfo(ISRServiceResAgent agent,string rolePartName, string animationName)
         {
-            List<AnimationInfo> animationinfo = new List<AnimationInfo>();
-            var com_rolepart_animationinfo = agent.GetComponent<IRolePartsComponent>();
-            var com_anim_animationinfo = agent.GetComponent<IAnimationComponent>()?.GetAnimatorInfo(animationName);
-            if (com_rolepart_animationinfo != null)
+            List<AnimationInfo> animationInfos = new List<AnimationInfo>();
+            var rolePartsComponent = agent.GetComponent<IRolePartsComponent>();
+            var animationInfo = agent.GetComponent<IAnimationComponent>()?.GetAnimatorInfo(animationName);
+            if (rolePartsComponent != null)
             {
-                var child = com_rolepart_animationinfo.GetRolePartAgentsByRolePartsGroup(rolePartName);
+                var child = rolePartsComponent.GetRolePartAgentsByRolePartsGroup(rolePartName);
                 if (child is null)
                 {
-                    return animationinfo;
+                    return animationInfos;
                 }
                 foreach (var item in child)
                 {
                     if(item == agent)
                     {
-                        if (com_anim_animationinfo != null)
+                        if (animationInfo != null)
                         {
-                            animationinfo.Add(com_anim_animationinfo);
+                            animationInfos.Add(animationInfo);
                         }
                     }
                     else
                     {
-                        animationinfo.AddRange(com_rolepart_animationinfo.GetRolePartAnimationInfo(item, rolePartName, animationName));
+                        animationInfos.AddRange(rolePartsComponent.GetRolePartAnimationInfo(item, rolePartName, animationName));
                     }
                 }
             }
             else
             {
-                if (com_anim_animationinfo != null)
+                if (animationInfo != null)
                 {
-                    animationinfo.Add(com_anim_animationinfo);
+                    animationInfos.Add(animationInfo);
                 }
             }
-            return animationinfo;
+            return animationInfos;
         }
         public ISRServiceResAgent AddRolePartToRolePartsGroup(string rolePartGroupName, string rolePartName)
         {
