@@ -19,16 +19,16 @@ namespace PelmeLix
             } 
         }
 
-        private void ResetRolePartPlayFlag(string RolePartsName, bool playFlag)
+        private void ResetRolePartPlayFlag(string rolePartsName, bool playFlag)
         {
-            if (string.IsNullOrEmpty(RolePartsName))
+            if (string.IsNullOrEmpty(rolePartsName))
             {
                 return;
             }
-            RefreshRolePartGroup(RolePartsName);
-            if (_dicRolePartAgent.ContainsKey(RolePartsName))
+            RefreshRolePartGroup(rolePartsName);
+            if (_dicRolePartAgent.ContainsKey(rolePartsName))
             {
-                foreach(var child in _dicRolePartAgent[RolePartsName])
+                foreach(var child in _dicRolePartAgent[rolePartsName])
                 {
                     var child_com_part = child.GetComponent<RolePartsComponent>();
                     if (child_com_part != null && child != Agent)
