@@ -11,7 +11,7 @@ namespace PelmeLix.GlobalComponent
         /// <summary>
         /// GlobalComponent数据属性
         /// </summary>
-        public GlobalComponentProperty GlobalDate => Propertys as GlobalComponentProperty;
+        public GlobalComponentProperty GlobalData => Propertys as GlobalComponentProperty;
 
         /// <summary>
         /// 碰撞层级表
@@ -36,8 +36,8 @@ namespace PelmeLix.GlobalComponent
             if (_init)
                 return;
             DebugUtil.Log("GlobalComponent init !", "#72ddddff");
-            Layers = GlobalDate.LayerProperty.Layers;
-            CollisionMatrix = GlobalDate.CollisionMatrixProperty.CollisionMatrix;
+            Layers = GlobalData.LayerProperty.Layers;
+            CollisionMatrix = GlobalData.CollisionMatrixProperty.CollisionMatrix;
 
         }
 
