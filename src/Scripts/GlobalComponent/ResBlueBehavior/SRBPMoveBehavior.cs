@@ -73,7 +73,7 @@ namespace PelmeLix.BluePrintBehavior
                     moveComponent = agent.AddComponent<MoveComponent>();
                 }
             }
-            moveComponent?.SetFollwoRotationState(isRotateTargetObj);
+            moveComponent?.SetFollowRotationState(isRotateTargetObj);
             moveComponent?.SetMoveSpeed(speed);
             moveComponent?.SetMoveCount(count);
             EMoveControllerType ControllerTypee = (EMoveControllerType)ControllerType;
@@ -134,7 +134,7 @@ namespace PelmeLix.BluePrintBehavior
         void MoveAlongThePath(GameObject target, IMoveComponent moveComponent, string pathGuid, string moveEndMsgName, bool isInstantlyGotoPath,bool isRotateTargetObj,int count,int controllerType)
         {
             moveComponent?.SetTarget(target);
-            moveComponent?.SetFollwoRotationState(isRotateTargetObj);
+            moveComponent?.SetFollowRotationState(isRotateTargetObj);
             moveComponent?.SetMoveCount(count);
             moveComponent?.SetMoveControllerType((EMoveControllerType)controllerType);
             moveComponent?.SetMoveConsult(EMoveConsult.Speed);

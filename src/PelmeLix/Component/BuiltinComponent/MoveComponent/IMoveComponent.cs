@@ -90,7 +90,7 @@ namespace PelmeLix
         /// 设置是否带角度偏移
         /// </summary>
         /// <param name="flag"></param>
-        void SetFollwoRotationState(bool flag);
+        void SetFollowRotationState(bool flag);
         /// <summary>
         /// 设置移动速度
         /// </summary>

@@ -177,14 +177,13 @@ namespace PelmeLix
             return MoveData.PathID;
         }
 
-        public void SetFollwoRotationState(bool flag)
+        public void SetFollowRotationState(bool flag)
         {
             if (MoveData == null)
             {
                 return;
             }
-            int state = flag ? 1 : 0;
-            MoveData.BlRotateRole = state;
+            MoveData.BlRotateRole = flag ? 1 : 0;
         }
 
         public void SetMoveTime(float time)

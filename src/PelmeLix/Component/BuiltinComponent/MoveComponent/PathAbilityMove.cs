@@ -39,7 +39,7 @@ namespace PelmeLix
         public void Start()
         {
             _moveType = EMoveType.START;
-            _isReshSpeed = true;
+            _isRefreshSpeed = true;
         }
 
         /// <summary>
@@ -84,12 +84,12 @@ namespace PelmeLix
             _data = data;
             SetMovePath(_data.PathID);
             _count = _data.MoveCount;
-            this._isReshSpeed = true;
+            this._isRefreshSpeed = true;
         }
 
         MoveTypeState _moveByState = MoveTypeState.Editor;
 
-        Vector3 _moveStarVector;
+        Vector3 _moveStartVector;
 
         Vector3 _moveTarget;
 
@@ -119,7 +119,7 @@ namespace PelmeLix
             this._calculateTime = 0;
             this._moveByState = MoveTypeState.TargetVector;
             _moveTarget = Target;
-            _moveStarVector = new Vector3(_target.transform.position.x, _target.transform.position.y, _target.transform.position.z);
+            _moveStartVector = _target.transform.position;
             this.TargetVectorBegin = BeginCallBack;
             this.TargetVectorProcess = ProcessAction;
             this.TargetVectorEnd = EndAction;
@@ -141,7 +141,7 @@ namespace PelmeLix
             this._calculateTime = 0;
             this._moveByState = MoveTypeState.TargetVector;
             _moveTarget = GetClosestPathPoint();
-            _moveStarVector = new Vector3(_target.transform.position.x, _target.transform.position.y, _target.transform.position.z);
+            _moveStartVector = _target.transform.position;
             this.TargetVectorBegin = BeginCallBack;
             this.TargetVectorProcess = ProcessAction;
             this.TargetVectorEnd = EndAction;
@@ -262,7 +262,7 @@ namespace PelmeLix
             {
                 return null;
             }
-            return path.GetPoints(); ;
+            return path.GetPoints();
         }
 
         private bool _preBlClose;
@@ -278,7 +278,7 @@ namespace PelmeLix
             MoveByEditor((EMoveConsult)_data.MoveConsult);
         }
 
-        private bool _isReshSpeed = true;
+        private bool _isRefreshSpeed = true;
 
         /// <summary>
         /// 向指定位置直接运动
@@ -297,23 +297,23 @@ namespace PelmeLix
                 this._calculateTime = 0f;
                 return true;
             }
-            if (this._isReshSpeed)
+            if (this._isRefreshSpeed)
             {
-                ReshMoveSpeed();
+                RefreshMoveSpeed();
             }
             TargetVectorProcess?.Invoke();
-            float distanceTarget = Vector3.Distance(_moveStarVector, position);
+            float distanceTarget = Vector3.Distance(_moveStartVector, position);
             float time = distanceTarget / this._speed;
             if (time > 0)
             {
                 this._calculateTime += Time.deltaTime;
-                if (_data.MoveControllerType == 1)
+                if ((EMoveControllerType)_data.MoveControllerType == EMoveControllerType.CharactorController)
                 {
-                    this.MoveByCharactorcontroller((position - _target.transform.position).normalized * Time.deltaTime * _speed);
+                    this.MoveByCharacterController((position - _target.transform.position).normalized * Time.deltaTime * _speed);
                 }
                 else
                 {
-                    _target.transform.position = Vector3.Lerp(_moveStarVector, position, this._calculateTime / time);
+                    _target.transform.position = Vector3.Lerp(_moveStartVector, position, this._calculateTime / time);
                 }
 
             }
@@ -325,10 +325,9 @@ namespace PelmeLix
 
             return false;
         }
-        public void ReshMoveSpeed()
+        public void RefreshMoveSpeed()
         {
-            EMoveConsult EMoveConsult = (EMoveConsult)_data.MoveConsult;
-            switch (EMoveConsult)
+            switch ((EMoveConsult)_data.MoveConsult)
             {
                 case EMoveConsult.None:
                     return;
@@ -352,7 +351,7 @@ namespace PelmeLix
                     }
                     else if (_moveByState == MoveTypeState.TargetVector)
                     {
-                        distance = Vector3.Distance(_moveStarVector, _moveTarget);
+                        distance = Vector3.Distance(_moveStartVector, _moveTarget);
                         _speed = distance / _data.MoveTime;
                     }
 
@@ -360,7 +359,7 @@ namespace PelmeLix
                 default:
                     return;
             }
-            this._isReshSpeed = false;
+            this._isRefreshSpeed = false;
         }
 
         private void MoveByEditor(EMoveConsult moveConsult)
@@ -390,9 +389,9 @@ namespace PelmeLix
             if (this._index < _pathData.Count - 1)
             {
 
-                if (this._isReshSpeed)
+                if (this._isRefreshSpeed)
                 {
-                    ReshMoveSpeed();
+                    RefreshMoveSpeed();
                 }
 
                 Vector3 pos0 = this._pathData[this._index];
@@ -428,10 +427,10 @@ namespace PelmeLix
                         this._calculateTime = t;
                         _index++;
                     }
-                    if (_data.MoveControllerType == 1)
+                    if ((EMoveControllerType)_data.MoveControllerType == EMoveControllerType.CharactorController)
                     {
 
-                        this.MoveByCharactorcontroller((pos1 - _target.transform.position).normalized * Time.deltaTime * _speed);
+                        this.MoveByCharacterController((pos1 - _target.transform.position).normalized * Time.deltaTime * _speed);
                     }
                     else
                     {
@@ -523,7 +522,7 @@ namespace PelmeLix
             return Vector3.Distance(pos0, pos1);
         }
 
-        public void MoveByCharactorcontroller(Vector3 position)
+        public void MoveByCharacterController(Vector3 position)
         {
 
             if (_targetController == null)
@@ -535,12 +534,11 @@ namespace PelmeLix
             _targetController.Move(position);
         }
 
-        private void RotateTarget(Vector3 starPosition, Vector3 targetPositon)
+        private void RotateTarget(Vector3 startPosition, Vector3 targetPosition)
         {
-            bool blRotation = _data.BlRotateRole == 0 ? false : true;
-            if (blRotation)
+            if (_data.BlRotateRole != 0)
             {
-                Vector3 dir = Vector3.Normalize(targetPositon - starPosition);
+                Vector3 dir = Vector3.Normalize(targetPosition - startPosition);
                 if (dir != Vector3.zero)
                 {
                     Vector3 lookAtTarget = _target.transform.position + dir;

@@ -69,7 +69,7 @@ namespace PelmeLix
         /// </summary>
         /// <param name="point"></param>
         /// <param name="index"></param>
-        void InsetPoint(KeyPoint point, int index = -1);
+        void InsertPoint(KeyPoint point, int index = -1);
 
         /// <summary>
         /// 替换指定位置关键点
@@ -143,8 +143,8 @@ namespace PelmeLix
         /// <summary>
         /// 获得两关键点之间的路径点
         /// </summary>
-        /// <param name="segement"></param>
+        /// <param name="segment"></param>
         /// <returns></returns>
-        List<Vector3> GetLineByIndex(int segement);
+        List<Vector3> GetLineByIndex(int segment);
     }
 }

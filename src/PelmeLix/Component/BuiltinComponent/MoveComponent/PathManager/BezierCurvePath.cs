@@ -82,7 +82,7 @@ namespace PelmeLix
             DataUpdate?.Invoke();
         }
 
-        public void InsetPoint(KeyPoint point, int index = -1)
+        public void InsertPoint(KeyPoint point, int index = -1)
         {
             if (index < 0 || index > _points.Count)
                 _points.Add(point);
@@ -199,9 +199,9 @@ namespace PelmeLix
             DataUpdate?.Invoke();
         }
 
-        public List<Vector3> GetLineByIndex(int segement)
+        public List<Vector3> GetLineByIndex(int segment)
         {
-            return GetPoints(segement, segement + 1);
+            return GetPoints(segment, segment + 1);
         }
 
         public override void Serialize(JsonData json)
