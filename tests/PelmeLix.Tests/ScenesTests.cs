@@ -61,7 +61,7 @@ public class ScenesTests
         ResSceneManager.Instance.Init(new SceneData { SceneDataPath = LitJson.JsonMapper.ToObject(saved)["SceneDataPath"].AsString });
         Assert.True(ResSceneManager.Instance.PathManager.GetPath("closed").close);
         Assert.Equal(5, ResSceneManager.Instance.PathManager.GetPath("closed").GetPoints().Count);
-        ResSceneManager.Instance.Destory();
+        ResSceneManager.Instance.Destroy();
     }
 
     [Fact]
@@ -69,7 +69,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
-        GridData grid = codes.GetGridContain(codes.CreatGridBunds(new Vector3(10, 0, 10), 3, 1));
+        GridData grid = codes.GetGridContain(codes.CreateGridBounds(new Vector3(10, 0, 10), 3, 1));
         for (int i = 0; i < grid.Datas.Count; i++) grid.Datas[i].maskcode = 1 << i;
         var inside = new[] { new Vector3(10.5f, 0, 10.5f), new Vector3(12.9f, 0, 10.1f), new Vector3(11.5f, 0, 12.5f) };
         int[] expected = { 1, 4, 128 };
@@ -86,7 +86,7 @@ public class ScenesTests
     {
         SceneHost host = Load();
         ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
-        codes.GetGridContain(codes.CreatGridBunds(new Vector3(10.5f, 0, 10), 2, 1)).Datas[3].maskcode = 8;
+        codes.GetGridContain(codes.CreateGridBounds(new Vector3(10.5f, 0, 10), 2, 1)).Datas[3].maskcode = 8;
         CultureInfo culture = CultureInfo.CurrentCulture;
         var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
         (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
@@ -105,11 +105,11 @@ public class ScenesTests
     {
         SceneHost host = Load();
         ISceneMaskCodeManager codes = ResSceneManager.Instance.MaskCodeManager;
-        GridData grid = codes.GetGridContain(codes.CreatGridBunds(new Vector3(10, 0, 10), 2, 1));
+        GridData grid = codes.GetGridContain(codes.CreateGridBounds(new Vector3(10, 0, 10), 2, 1));
         grid.Datas[0].maskcode = 1;
         Assert.True(codes.RemoveGridData(grid));
         Assert.Null(codes.GetNode(new Vector3(0.5f, 0, 0.5f)));
-        codes.CreatGridBunds(Vector3.zero, 2, 1);
+        codes.CreateGridBounds(Vector3.zero, 2, 1);
         Assert.Equal(0, codes.GetNode(new Vector3(0.5f, 0, 0.5f)).mapData.maskcode);
         host.DestroyAll();
     }

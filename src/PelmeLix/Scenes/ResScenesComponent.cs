@@ -23,7 +23,7 @@ namespace PelmeLix
 
             base.Init();
 
-            ResSceneManager.Instance.AddCreatCount();
+            ResSceneManager.Instance.AddCreateCount();
 
             _init = true;
         }
@@ -32,13 +32,13 @@ namespace PelmeLix
         {
             base.Active();
 
-            ResSceneManager.Instance.AddCreatCount();
+            ResSceneManager.Instance.AddCreateCount();
         }
 
         public override void Destroy()
         {
             base.Destroy();
-            ResSceneManager.Instance.Destory();
+            ResSceneManager.Instance.Destroy();
         }
 
         public override string GetDependNugetInfo()

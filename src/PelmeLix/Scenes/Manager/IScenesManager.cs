@@ -13,7 +13,7 @@ namespace PelmeLix
         /// <summary>
         /// 销毁
         /// </summary>
-        void Destory();
+        void Destroy();
 
         string Serialize();
         void DeSerialize(LitJson.JsonData data);

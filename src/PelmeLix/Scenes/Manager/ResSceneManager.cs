@@ -29,7 +29,7 @@ namespace PelmeLix
         /// <summary>
         /// 场景组件创建计数
         /// </summary>
-        private int _creatCount;
+        private int _createCount;
 
         /// <summary>
         /// 地形掩码管理器
@@ -41,9 +41,9 @@ namespace PelmeLix
         /// </summary>
         public IPathManager PathManager => _pathManager;
 
-        public void AddCreatCount()
+        public void AddCreateCount()
         {
-            _creatCount++;
+            _createCount++;
         }
 
         /// <summary>
@@ -52,8 +52,8 @@ namespace PelmeLix
         /// <param name="sceneData"></param>
         public void Init(SceneData sceneData)
         {
-            _pathManager.Destory();
-            _maskCodeManager.Destory();
+            _pathManager.Destroy();
+            _maskCodeManager.Destroy();
             if (sceneData == null)
             {
                 return;
@@ -96,11 +96,11 @@ namespace PelmeLix
         /// <summary>
         /// 清除场景数据
         /// </summary>
-        public void Destory()
+        public void Destroy()
         {
-            _creatCount = 0;
-            _pathManager.Destory();
-            _maskCodeManager.Destory();
+            _createCount = 0;
+            _pathManager.Destroy();
+            _maskCodeManager.Destroy();
         }
     }
 }

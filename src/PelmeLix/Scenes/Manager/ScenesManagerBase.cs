@@ -34,7 +34,7 @@ namespace PelmeLix
             jsonData = json;
         }
 
-        public virtual void Destory()
+        public virtual void Destroy()
         {
             jsonContent = null;
             jsonData = null;

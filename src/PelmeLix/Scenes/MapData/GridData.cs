@@ -41,7 +41,7 @@ namespace PelmeLix
         /// <summary>
         /// 生成全部网格数据（掩码为0）
         /// </summary>
-        public void CreatDatas()
+        public void CreateDatas()
         {
             Datas.Clear();
             int n = CellCount;
@@ -91,7 +91,7 @@ namespace PelmeLix
             Datas = ReadClassArray<MapData>(json, nameof(Datas));
             if (Datas.Count != CellCount * CellCount)
             {
-                CreatDatas();
+                CreateDatas();
             }
         }
     }
@@ -132,7 +132,7 @@ namespace PelmeLix
         /// <param name="detail">网格大小</param>
         /// <param name="datas">已有网格数据，为空则全部生成</param>
         /// <returns>网格数据集id</returns>
-        public int CreatGridList(Vector3 anchor, float l, float detail, List<MapData> datas)
+        public int CreateGridList(Vector3 anchor, float l, float detail, List<MapData> datas)
         {
             int id = 0;
             foreach (var item in dataList.DataList)
@@ -150,7 +150,7 @@ namespace PelmeLix
             }
             else
             {
-                gridData.CreatDatas();
+                gridData.CreateDatas();
             }
             dataList.DataList.Add(gridData);
             return id;

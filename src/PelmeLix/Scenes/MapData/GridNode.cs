@@ -18,7 +18,7 @@ namespace PelmeLix
 
         public float y;
 
-        public float deteail;
+        public float detail;
 
         public Bounds bound;
 
@@ -38,10 +38,10 @@ namespace PelmeLix
                 this.height = height;
                 this.x = x;
                 this.y = y;
-                this.deteail = detail;
+                this.detail = detail;
             }
 
-            if (width <= deteail && height <= deteail)
+            if (width <= detail && height <= detail)
             {
                 leaf = true;
                 mapData = data.GetData(x, y);
@@ -80,7 +80,7 @@ namespace PelmeLix
             return null;
         }
 
-        public void Drawn()
+        public void Draw()
         {
             if (leaf == true)
             {
@@ -96,7 +96,7 @@ namespace PelmeLix
                 for (int i = 0; i < childNode.Length; i++)
                 {
                     if (childNode[i] != null)
-                        childNode[i].Drawn();
+                        childNode[i].Draw();
                 }
             }
 

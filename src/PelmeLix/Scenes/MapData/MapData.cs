@@ -13,13 +13,13 @@ namespace PelmeLix
 
         public int maskcode;
 
-        public float hight;
+        public float height;
 
         public float waterDepth;
 
         public string param;
 
-        public List<float> hights = new List<float>();
+        public List<float> heights = new List<float>();
 
         public MapData(Vector3 pos, int maskcode, string param = "")
         {
@@ -51,7 +51,7 @@ namespace PelmeLix
 
             json.Add(v3);
             json.Add(maskcode);
-            json.Add((double)hight);
+            json.Add((double)height);
             json.Add((double)waterDepth);
             json.Add(param);
         }
@@ -62,7 +62,7 @@ namespace PelmeLix
             position = ReadVector3FrString(v3, Vector3.zero);
 
             maskcode = json[1].AsInt;
-            hight = json[2].AsFloat;
+            height = json[2].AsFloat;
             waterDepth = json[3].AsFloat;
             param = json[4].AsString;
         }

@@ -49,26 +49,25 @@ namespace PelmeLix
         public override void Serialize(JsonData json)
         {
 
-            string MarkCodeMutexMatrix = "";
+            string matrix = "";
             for (int i = 0; i < MatrixLength; i++)
             {
                 for (int j = 0; j < MatrixLength; j++)
                 {
-                    MarkCodeMutexMatrix += this.MarkCodeMutexMatrix[i, j] == true ? 1 : 0;
+                    matrix += MarkCodeMutexMatrix[i, j] ? 1 : 0;
                 }
             }
 
-            WriteValue(json, nameof(MarkCodeMutexMatrix), MarkCodeMutexMatrix);
+            WriteValue(json, nameof(MarkCodeMutexMatrix), matrix);
             WriteClassArray(json, nameof(MarkCodeItems), MarkCodeItems);
         }
 
         public override void DeSerialize(JsonData json)
         {
             MarkCodeItems = ReadClassArray<MaskCodeItem>(json, nameof(MarkCodeItems));
-            string MarkCodeMutexMatrix = "";
-            MarkCodeMutexMatrix = ReadString(json, nameof(MarkCodeMutexMatrix), MarkCodeMutexMatrix);
+            string matrix = ReadString(json, nameof(MarkCodeMutexMatrix), "");
 
-            if (MarkCodeMutexMatrix.Length != MatrixLength * MatrixLength)
+            if (matrix.Length != MatrixLength * MatrixLength)
             {
                 return;
             }
@@ -77,13 +76,13 @@ namespace PelmeLix
             {
                 for (int j = 0; j < MatrixLength; j++)
                 {
-                    if (MarkCodeMutexMatrix[i * MatrixLength + j] == '1')
+                    if (matrix[i * MatrixLength + j] == '1')
                     {
-                        this.MarkCodeMutexMatrix[i, j] = true;
+                        MarkCodeMutexMatrix[i, j] = true;
                     }
                     else
                     {
-                        this.MarkCodeMutexMatrix[i, j] = false;
+                        MarkCodeMutexMatrix[i, j] = false;
                     }
                 }
             }

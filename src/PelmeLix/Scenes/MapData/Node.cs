@@ -27,15 +27,15 @@ namespace PelmeLix
 
         public Node() { }
 
-        public Node(Bounds bound, int depth, string trrid)
+        public Node(Bounds bound, int depth, string treeId)
         {
-            treeid = trrid;
+            treeid = treeId;
             this.bound = bound;
             this.depth = depth;
 
         }
 
-        public void InsertMapData(MapData mapaData)
+        public void InsertMapData(MapData mapData)
         {
             Node indexNode = null;
             //标记是否在子节点内相交
@@ -45,7 +45,7 @@ namespace PelmeLix
             if (depth < belongTree.maxDepth && childList == null)
             {
 
-                CerateChild();
+                CreateChild();
 
             }
 
@@ -60,7 +60,7 @@ namespace PelmeLix
                         break;
 
                     //判断目标Node是否包含目标mapdata的坐标
-                    if (node.bound.Contains(mapaData.position))
+                    if (node.bound.Contains(mapData.position))
                     {
                         //与2个子节点相交，不进入子节点
                         if (indexNode != null)
@@ -79,11 +79,11 @@ namespace PelmeLix
             //当改子节点只与一个子节点完全相交的时候（包含关系）才选择进入子节点
             if (intersect)
             {
-                indexNode.InsertMapData(mapaData);
+                indexNode.InsertMapData(mapData);
             }
             else
             {
-                this.mapdataList = mapaData;
+                this.mapdataList = mapData;
 
                 if (!belongTree.AllNodes.Contains(this))
                 {
@@ -119,7 +119,7 @@ namespace PelmeLix
 
 
         //按四个分区等分根结点并实例化
-        private void CerateChild()
+        private void CreateChild()
         {
             childList = new Node[belongTree.maxChildCount];
             int index = 0;
@@ -128,11 +128,11 @@ namespace PelmeLix
             {
                 for (int j = -1; j <= 1; j += 2)
                 {
-                    Vector3 centerOffest = new Vector3((float)bound.size.x / 4 * i, 0, (float)bound.size.z / 4 * j);
+                    Vector3 centerOffset = new Vector3(bound.size.x / 4 * i, 0, bound.size.z / 4 * j);
 
-                    Vector3 size = new Vector3((float)bound.size.x / 2, (float)bound.size.y, (float)bound.size.z / 2);
+                    Vector3 size = new Vector3(bound.size.x / 2, bound.size.y, bound.size.z / 2);
 
-                    Bounds childBound = new Bounds(bound.center + centerOffest, size);
+                    Bounds childBound = new Bounds(bound.center + centerOffset, size);
 
                     childList[index++] = new Node(childBound, depth + 1, treeid);
                 }

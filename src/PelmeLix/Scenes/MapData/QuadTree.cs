@@ -37,10 +37,10 @@ namespace PelmeLix
 
         public QuadTree() { }
 
-        public void InsertMapData(MapData paData)
+        public void InsertMapData(MapData mapData)
         {
 
-            root.InsertMapData(paData);
+            root.InsertMapData(mapData);
 
         }
 

@@ -40,13 +40,13 @@ namespace PelmeLix
             {
                 gameObject.AddComponent<BoxCollider>().size = new Vector3(125, 1, 125);
                 cameraController.IsEditor = true;
-                treeId = ResSceneManager.Instance.MaskCodeManager.CreatGridBunds(Vector3.zero, 125, 1);
+                treeId = ResSceneManager.Instance.MaskCodeManager.CreateGridBounds(Vector3.zero, 125, 1);
                 ResSceneManager.Instance.MaskCodeManager.LoadTreeByGrids(treeId);
 
             }
             if (Input.GetKey(KeyCode.O))
             {
-                AutoDramGizmos();
+                AutoDrawGizmos();
             }
         }
 
@@ -64,7 +64,7 @@ namespace PelmeLix
             }
         }
 
-        void AutoDramGizmos()
+        void AutoDrawGizmos()
         {
             Debug.Log("开始自动插值");
             DrawGizmos();

@@ -55,13 +55,12 @@ namespace PelmeLix
         }
 
 
-        public Vector3 TerrinPoint(Vector3 mousePos)
+        public Vector3 TerrainPoint(Vector3 mousePos)
         {
             RaycastHit raycasthit;
             Ray ray = mapCamera.ScreenPointToRay(mousePos);
-            bool flag = Physics.Raycast(ray, out raycasthit);
 
-            if (flag)
+            if (Physics.Raycast(ray, out raycasthit))
             {
                 Debug.Log(raycasthit.point);
 

@@ -14,7 +14,7 @@ namespace PelmeLix
         /// <param name="l">长</param>
         /// <param name="detail">网格大小密度（单位：米）</param>
         /// <returns></returns>
-        int CreatGridBunds(Vector3 anchor, float l, float detail);
+        int CreateGridBounds(Vector3 anchor, float l, float detail);
 
         /// <summary>
         /// 获得遮罩码列表属性

@@ -23,11 +23,11 @@ namespace PelmeLix
             }
         }
 
-        public int CreatGridBunds(Vector3 anchor, float l, float detail)
+        public int CreateGridBounds(Vector3 anchor, float l, float detail)
         {
             _isEditor = true;
 
-            int id = gridDataCenter.CreatGridList(anchor, l, detail, null);
+            int id = gridDataCenter.CreateGridList(anchor, l, detail, null);
             LoadTreeByGrids(id);
             return id;
         }
@@ -89,18 +89,18 @@ namespace PelmeLix
         {
             foreach (var item in gridTreesPool)
             {
-                item.Value?.root?.Drawn();
+                item.Value?.root?.Draw();
             }
         }
 
         public override string Serialize()
         {
-            JsonData Json = new JsonData();
+            JsonData json = new JsonData();
 
-            SRPropertyBase.WriteValue(Json, "Version", version);
-            gridDataCenter.dataList.Serialize(Json);
-            gridDataCenter.MaskCodeList.Serialize(Json);
-            return Json.ToJson();
+            SRPropertyBase.WriteValue(json, "Version", version);
+            gridDataCenter.dataList.Serialize(json);
+            gridDataCenter.MaskCodeList.Serialize(json);
+            return json.ToJson();
         }
 
         public override void DeSerialize(JsonData json)
@@ -137,9 +137,9 @@ namespace PelmeLix
             return gridDataCenter.MaskCodeList;
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             ClearData();
         }
     }

@@ -101,9 +101,9 @@ namespace PelmeLix
             }
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             Reset();
         }
     }
