@@ -128,11 +128,11 @@ namespace PelmeLix
         /// 生成网格数据集
         /// </summary>
         /// <param name="anchor">锚点</param>
-        /// <param name="l">边长</param>
+        /// <param name="length">边长</param>
         /// <param name="detail">网格大小</param>
         /// <param name="datas">已有网格数据，为空则全部生成</param>
         /// <returns>网格数据集id</returns>
-        public int CreateGridList(Vector3 anchor, float l, float detail, List<MapData> datas)
+        public int CreateGridList(Vector3 anchor, float length, float detail, List<MapData> datas)
         {
             int id = 0;
             foreach (var item in dataList.DataList)
@@ -143,7 +143,7 @@ namespace PelmeLix
                 }
             }
 
-            GridData gridData = new GridData() { id = id, len = l, detail = detail, Origin = anchor };
+            GridData gridData = new GridData() { id = id, len = length, detail = detail, Origin = anchor };
             if (datas != null && datas.Count == gridData.CellCount * gridData.CellCount)
             {
                 gridData.Datas = datas;

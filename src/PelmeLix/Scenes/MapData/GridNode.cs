@@ -56,7 +56,7 @@ namespace PelmeLix
 
         public GridNode GetNode(Vector3 pos)
         {
-            if (leaf == true)
+            if (leaf)
                 return this;
 
             if (pos.x >= this.x && pos.z >= this.y && pos.x <= this.x + this.width && pos.z <= this.y + this.height)
@@ -82,7 +82,7 @@ namespace PelmeLix
 
         public void Draw()
         {
-            if (leaf == true)
+            if (leaf)
             {
                 Gizmos.color = UnityEngine.Color.red;
                 Gizmos.DrawWireCube(bound.center, bound.size - Vector3.one * 0.1f);

@@ -11,10 +11,10 @@ namespace PelmeLix
         /// 生成网格
         /// </summary>
         /// <param name="anchor">锚点（网格根节点位置）</param>
-        /// <param name="l">长</param>
+        /// <param name="length">长</param>
         /// <param name="detail">网格大小密度（单位：米）</param>
         /// <returns></returns>
-        int CreateGridBounds(Vector3 anchor, float l, float detail);
+        int CreateGridBounds(Vector3 anchor, float length, float detail);
 
         /// <summary>
         /// 获得遮罩码列表属性

@@ -23,11 +23,11 @@ namespace PelmeLix
             }
         }
 
-        public int CreateGridBounds(Vector3 anchor, float l, float detail)
+        public int CreateGridBounds(Vector3 anchor, float length, float detail)
         {
             _isEditor = true;
 
-            int id = gridDataCenter.CreateGridList(anchor, l, detail, null);
+            int id = gridDataCenter.CreateGridList(anchor, length, detail, null);
             LoadTreeByGrids(id);
             return id;
         }
