@@ -10,23 +10,23 @@ namespace SRAIPlanner
         {
             if (ConditionType == 0)
             {
-                return Compute1();
+                return CompareTraits();
             }
             else if (ConditionType == 1)
             {
-                return Compute2();
+                return CompareTraitWithValue();
             }
             else if (ConditionType == 2)
             {
-                return Compute3();
+                return CompareTraitWithMemory();
             }
             else
             {
-                return Compute4();
+                return CompareMemoryWithValue();
             }
         }
 
-        private bool Compute1()
+        private bool CompareTraits()
         {
             int proA = 0;
             int proB = 0;
@@ -78,7 +78,7 @@ namespace SRAIPlanner
             return false;
         }
 
-        private bool Compute2()
+        private bool CompareTraitWithValue()
         {
             int proA = 0;
             int proB = 0;
@@ -132,7 +132,7 @@ namespace SRAIPlanner
             return false;
         }
 
-        private bool Compute3()
+        private bool CompareTraitWithMemory()
         {
             if (!GetMemoryTraitData(ref DataB, ListTraitName, TraitLayerString.TraitName))
             {
@@ -145,10 +145,10 @@ namespace SRAIPlanner
             }
 
             DataBProperty = TraitLayerString.PropertyName;
-            return Compute1();
+            return CompareTraits();
         }
 
-        private bool Compute4()
+        private bool CompareMemoryWithValue()
         {
             if (!GetMemoryTraitData(ref DataA, ListTraitName, TraitLayerString.TraitName))
             {
@@ -161,7 +161,7 @@ namespace SRAIPlanner
             }
 
             DataAProperty = TraitLayerString.PropertyName;
-            return Compute2();
+            return CompareTraitWithValue();
         }
 
     }

@@ -10,23 +10,23 @@ namespace SRAIPlanner
         {
             if (ConditionType == 0)
             {
-                return Compute1();
+                return CompareTraits();
             }
             else if (ConditionType == 1)
             {
-                return Compute2();
+                return CompareTraitWithValue();
             }
             else if (ConditionType == 2)
             {
-                return Compute3();
+                return CompareTraitWithMemory();
             }
             else
             {
-                return Compute4();
+                return CompareMemoryWithValue();
             }
         }
 
-        public bool Compute1()
+        public bool CompareTraits()
         {
             Vector3 proA = Vector3.zero;
             Vector3 proB = Vector3.zero;
@@ -62,7 +62,7 @@ namespace SRAIPlanner
             return false;
         }
 
-        public bool Compute2()
+        public bool CompareTraitWithValue()
         {
             Vector3 proA = Vector3.zero;
             Vector3 proB = Vector3.zero;
@@ -99,7 +99,7 @@ namespace SRAIPlanner
 
             return false;
         }
-        private bool Compute3()
+        private bool CompareTraitWithMemory()
         {
             if (!GetMemoryTraitData(ref DataB, ListTraitName, TraitLayerString.TraitName))
             {
@@ -112,10 +112,10 @@ namespace SRAIPlanner
             }
 
             DataBProperty = TraitLayerString.PropertyName;
-            return Compute1();
+            return CompareTraits();
         }
 
-        private bool Compute4()
+        private bool CompareMemoryWithValue()
         {
             if (!GetMemoryTraitData(ref DataA, ListTraitName, TraitLayerString.TraitName))
             {
@@ -128,7 +128,7 @@ namespace SRAIPlanner
             }
 
             DataAProperty = TraitLayerString.PropertyName;
-            return Compute2();
+            return CompareTraitWithValue();
         }
 
     }
