@@ -33,20 +33,20 @@ namespace SRAIPlanner
             return _dicTraitData[traitName];
         }
 
-        public ITraitData GetTraitData(string trainName)
+        public ITraitData GetTraitData(string traitName)
         {
-            if (!HasTrait(trainName))
+            if (!HasTrait(traitName))
             {
                 return null;
             }
-            return _dicTraitData[trainName];
+            return _dicTraitData[traitName];
         }
 
-        public void DelTraitData(string trainName)
+        public void DelTraitData(string traitName)
         {
-            if (HasTrait(trainName))
+            if (HasTrait(traitName))
             {
-                _dicTraitData.Remove(trainName);
+                _dicTraitData.Remove(traitName);
             }
         }
 

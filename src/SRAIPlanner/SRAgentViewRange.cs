@@ -25,7 +25,7 @@ namespace SRAIPlanner
         /// 移除视野范围内agent
         /// </summary>
         /// <param name="agent"></param>
-        public void RemoveViewAgentAgent(ISRBaseAgent agent)
+        public void RemoveViewRangeAgent(ISRBaseAgent agent)
         {
             if (_listAgent.Contains(agent))
             {

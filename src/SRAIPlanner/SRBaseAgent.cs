@@ -7,7 +7,7 @@ namespace SRAIPlanner
 {
     public class SRBaseAgent : SRAIPlannerObject, ISRBaseAgent
     {
-        public IController Ctrller { get; set; }
+        public IController Controller { get; set; }
 
         public ISRAgentActionPlanner Planner { get; set; } = new SRAgentActionPlanner();
 
@@ -25,7 +25,7 @@ namespace SRAIPlanner
 
         public SRBaseAgent(GameObject obj) : base(obj)
         {
-            Ctrller = new Controller(this);
+            Controller = new Controller(this);
         }
 
         public void SetScanAction(List<string> listScanActionName)
@@ -145,10 +145,10 @@ namespace SRAIPlanner
 
         public void Update()
         {
-            var domian = Provider.GetDomainDataByIndex(1);
-            if (domian != null)
+            var domain = Provider.GetDomainDataByIndex(1);
+            if (domain != null)
             {
-                var traitLocation = domian.GetTraitData("Location");
+                var traitLocation = domain.GetTraitData("Location");
                 traitLocation?.SetProperty("Position", ObjectLocation != null ? ObjectLocation.transform.position : RealObj.transform.position);
                 if (traitLocation != null)
                 {
@@ -160,14 +160,14 @@ namespace SRAIPlanner
                 item.Update();
             }
             Planner?.Update();
-            Ctrller?.Update();
+            Controller?.Update();
         }
 
         public override void Destroy()
         {
             base.Destroy();
 
-            Ctrller?.Destroy();
+            Controller?.Destroy();
 
             Planner?.Destroy();
         }

@@ -297,7 +297,7 @@ namespace PelmeLix {
 
 	    public ISROperationalAction GetCurOperationalAction()
 	    {
-		    return _aiAgent?.Ctrller.OperationalAction;
+		    return _aiAgent?.Controller.OperationalAction;
 	    }
 
 	    public override string GetDependNugetInfo()

@@ -68,7 +68,7 @@ namespace SRAIPlanner
         /// 获取所有属性名称
         /// </summary>
         /// <returns></returns>
-        List<string> GetAllAllPropertyName();
+        List<string> GetAllPropertyName();
 
         /// <summary>
         /// 获取属性类型

@@ -187,9 +187,9 @@ namespace SRAIPlanner
         /// <summary>
         /// 获取最优的Action
         /// </summary>
-        /// <param name="agent"></param>
+        /// <param name="action"></param>
         /// <returns></returns>
-        bool GetOptimalAction(out ILogicAction agent);
+        bool GetOptimalAction(out ILogicAction action);
     }
 
     public interface ISRAgentViewRange
@@ -203,7 +203,7 @@ namespace SRAIPlanner
         ///  删除视域中制定的Agent
         /// </summary>
         /// <param name="agent"></param>
-        void RemoveViewAgentAgent(ISRBaseAgent agent);
+        void RemoveViewRangeAgent(ISRBaseAgent agent);
         /// <summary>
         ///  删除全部的Agent
         /// </summary>
@@ -226,7 +226,7 @@ namespace SRAIPlanner
         /// <summary>
         /// 控制器
         /// </summary>
-        IController Ctrller { get; set; }
+        IController Controller { get; set; }
         /// <summary>
         /// 规划器
         /// </summary>

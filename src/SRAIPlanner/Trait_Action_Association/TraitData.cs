@@ -149,7 +149,7 @@ namespace SRAIPlanner
             _dicProperty[propertyName].Value = value;
         }
 
-        public List<string> GetAllAllPropertyName()
+        public List<string> GetAllPropertyName()
         {
             return _dicProperty.Keys.ToList();
         }

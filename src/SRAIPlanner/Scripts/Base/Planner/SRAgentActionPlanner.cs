@@ -69,13 +69,13 @@ namespace SRAIPlanner.Scripts.Base.Planner
                 return;
 
             _listReadyAction.Clear();
-            foreach (var VARIABLE in _dicTerminationAction)
+            foreach (var pair in _dicTerminationAction)
             {
-                VARIABLE.Value?.Update();
-                if (VARIABLE.Value != null && VARIABLE.Value.IsReady)
+                pair.Value?.Update();
+                if (pair.Value != null && pair.Value.IsReady)
                 {
                     //加入终结动作之前暂时不需要终结动作的结算
-                    _listReadyAction.Add(VARIABLE.Value);
+                    _listReadyAction.Add(pair.Value);
                 }
             }
 
@@ -84,12 +84,12 @@ namespace SRAIPlanner.Scripts.Base.Planner
                 _isEnd = true;
             }
 
-            foreach (var VARIABLE in _dicLogicAction)
+            foreach (var pair in _dicLogicAction)
             {
-                VARIABLE.Value?.Update();
-                if (VARIABLE.Value != null && VARIABLE.Value.IsReady)
+                pair.Value?.Update();
+                if (pair.Value != null && pair.Value.IsReady)
                 {
-                    _listReadyAction.Add(VARIABLE.Value);
+                    _listReadyAction.Add(pair.Value);
                 }
             }
         }
