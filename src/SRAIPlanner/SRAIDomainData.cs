@@ -25,10 +25,7 @@ namespace SRAIPlanner
             }
             else
             {
-                ITraitData trait = null;
-                ITraitData newData = data ?? new TraitData() { Name = traitName };
-                trait = newData;
-                _dicTraitData.Add(traitName, trait);
+                _dicTraitData.Add(traitName, data ?? new TraitData() { Name = traitName });
             }
             return _dicTraitData[traitName];
         }

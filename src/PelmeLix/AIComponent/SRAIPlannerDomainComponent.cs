@@ -69,7 +69,7 @@ namespace PelmeLix {
 				    var traitData = domainData.AddTraitData(trait.Name,null);
 				    if (_slot!=null && trait.Name == "Location")
 				    {
-					    var slotProp =trait.ListTraitProperty.Find((p) => { return (p.Name == "Slot") ? true : false; });
+					    var slotProp =trait.ListTraitProperty.Find(p => p.Name == "Slot");
 					    if (slotProp != null)
 					    {
 						    var slotObj = _slot.GetSlotObjectByName((string)slotProp.Value);

@@ -53,12 +53,10 @@ namespace PelmeLix {
                     WriteValue(json, "Value", (string)Value);
                     break;
                 case PropertyType.Int32:
-                    int tmp1 = (int)Value;
-                    WriteValue(json, "Value", tmp1);
+                    WriteValue(json, "Value", (int)Value);
                     break;
                 case PropertyType.Float:
-                    double tmp2 = (float)Value;
-                    WriteValue(json, "Value", tmp2);
+                    WriteValue(json, "Value", (double)(float)Value);
                     break;
                 case PropertyType.Vector3:
                     WriteVector3FrString(json, "Value", (Vector3)Value);

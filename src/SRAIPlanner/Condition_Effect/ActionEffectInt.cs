@@ -14,7 +14,6 @@ namespace SRAIPlanner
             {
                 case ComputeType.ADD:
                     {
-                        pro = 0;
                         if (DataA.TryGetProperty<int>(DataAProperty, out pro))
                         {
                             pro += (int)Value;
@@ -24,7 +23,6 @@ namespace SRAIPlanner
                     break;
                 case ComputeType.MINUS:
                     {
-                        pro = 0;
                         if (DataA.TryGetProperty<int>(DataAProperty, out pro))
                         {
                             pro -= (int)Value;
@@ -34,7 +32,6 @@ namespace SRAIPlanner
                     break;
                 case ComputeType.EQUAL:
                     {
-                        pro = 0;
                         if (DataA.TryGetProperty<int>(DataAProperty, out pro))
                         {
                             pro = (int)Value;
