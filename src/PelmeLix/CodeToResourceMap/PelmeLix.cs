@@ -242,7 +242,7 @@ namespace PelmeLix
         public int Model=1;
 
         //摄像机避障层
-        public List<int> FilteLayers = new List<int>();
+        public List<int> FilterLayers = new List<int>();
 
         public double MinDistance=5;
 
@@ -250,9 +250,9 @@ namespace PelmeLix
 
         public double ZoomSpeed=10;
 
-        public double RootateUpSpeed = 10;
+        public double RotateUpSpeed = 10;
 
-        public double RootateRightSpeed = 10;
+        public double RotateRightSpeed = 10;
 
         public Vector3 RootOffset = Vector3.zero;
 
@@ -260,24 +260,24 @@ namespace PelmeLix
 
         public override void Serialize(JsonData json) {
             WriteValue(json, "Model", Model);
-            WriteBaseArray(json, "FilteLayers", FilteLayers);
+            WriteBaseArray(json, "FilteLayers", FilterLayers);
             WriteValue(json, "MinDistance", MinDistance);
             WriteValue(json, "MaxDistance", MaxDistance);
             WriteValue(json, "ZoomSpeed", ZoomSpeed);
-            WriteValue(json, "RootateUpSpeed",RootateUpSpeed);
-            WriteValue(json, "RootateRightSpeed", RootateRightSpeed);
+            WriteValue(json, "RootateUpSpeed",RotateUpSpeed);
+            WriteValue(json, "RootateRightSpeed", RotateRightSpeed);
             WriteVector3FrString(json, "ThridOffset",RootOffset);
             WriteValue(json, "Enable",Enable);
         }
 
         public override void DeSerialize(JsonData json) {
             Model = ReadInteger(json, "Model", 0);
-            FilteLayers = ReadBaseIntArray(json, "FilteLayers");
+            FilterLayers = ReadBaseIntArray(json, "FilteLayers");
             MinDistance = ReadFloat(json, "MinDistance", 0);
             MaxDistance = ReadFloat(json, "MaxDistance", 0);
             ZoomSpeed = ReadFloat(json, "ZoomSpeed", 0);
-            RootateUpSpeed = ReadFloat(json, "RootateUpSpeed", 0);
-            RootateRightSpeed = ReadFloat(json, "RootateRightSpeed", 0);
+            RotateUpSpeed = ReadFloat(json, "RootateUpSpeed", 0);
+            RotateRightSpeed = ReadFloat(json, "RootateRightSpeed", 0);
             RootOffset = ReadVector3FrString(json, "ThridOffset", default(Vector3));
             Enable = ReadBoolean(json, "Enable", false);
         }

@@ -296,8 +296,8 @@ namespace PelmeLix
 
         public void ReshRotateSpeed()
         {
-            _rotateUpSpeed = (float)RPGPlayerData.CameraCharactorControlData.RootateUpSpeed;
-            _rotateRightSpeed = (float)RPGPlayerData.CameraCharactorControlData.RootateRightSpeed;
+            _rotateUpSpeed = (float)RPGPlayerData.CameraCharactorControlData.RotateUpSpeed;
+            _rotateRightSpeed = (float)RPGPlayerData.CameraCharactorControlData.RotateRightSpeed;
         }
 
         public void ReshZoomSpeed()
