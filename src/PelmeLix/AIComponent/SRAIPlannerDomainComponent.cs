@@ -12,7 +12,7 @@ namespace PelmeLix {
     [RegisterAttribute]
     class SRAIPlannerDomainComponent : SRComponentBase,ISRAIPlannerDomainComponent {
 	    private ISRBaseAgent _aiAgent;
-	    private SRAIDomainProvider _data;
+	    private SRAIDomainProvider _provider;
 	    private ISlotComponent _slot;
 
 	    private SRAIPlannerDomainComponentProperty _property => Propertys as SRAIPlannerDomainComponentProperty;
@@ -59,11 +59,11 @@ namespace PelmeLix {
 		    base.Active();
 
 		    _aiAgent = new SRBaseAgent(Agent.AgentRealObj);
-		    _data = _aiAgent.Provider;
+		    _provider = _aiAgent.Provider;
 
 		    foreach (var domain in _property.ListDomain)
 		    {
-			    var domainData = _data.AddDomainData(domain.Name);
+			    var domainData = _provider.AddDomainData(domain.Name);
 			    foreach (var trait in domain.TraitData)
 			    {
 				    var traitData = domainData.AddTraitData(trait.Name,null);
