@@ -12,7 +12,7 @@ namespace PelmeLix {
     [RegisterAttribute]
     class SRAIPlannerDomainComponent : SRComponentBase,ISRAIPlannerDomainComponent {
 	    private ISRBaseAgent _aiAgent;
-	    private SRAIDomainProvider _data;
+	    private SRAIDomainProvider _provider;
 	    private ISlotComponent _slot;
 
 	    private SRAIPlannerDomainComponentProperty _property => Propertys as SRAIPlannerDomainComponentProperty;
@@ -59,17 +59,17 @@ namespace PelmeLix {
 		    base.Active();
 
 		    _aiAgent = new SRBaseAgent(Agent.AgentRealObj);
-		    _data = _aiAgent.Provider;
+		    _provider = _aiAgent.Provider;
 
 		    foreach (var domain in _property.ListDomain)
 		    {
-			    var domainData = _data.AddDomainData(domain.Name);
+			    var domainData = _provider.AddDomainData(domain.Name);
 			    foreach (var trait in domain.TraitData)
 			    {
 				    var traitData = domainData.AddTraitData(trait.Name,null);
 				    if (_slot!=null && trait.Name == "Location")
 				    {
-					    var slotProp =trait.ListTraitProperty.Find((p) => { return (p.Name == "Slot") ? true : false; });
+					    var slotProp =trait.ListTraitProperty.Find(p => p.Name == "Slot");
 					    if (slotProp != null)
 					    {
 						    var slotObj = _slot.GetSlotObjectByName((string)slotProp.Value);
@@ -297,7 +297,7 @@ namespace PelmeLix {
 
 	    public ISROperationalAction GetCurOperationalAction()
 	    {
-		    return _aiAgent?.Ctrller.OperationalAction;
+		    return _aiAgent?.Controller.OperationalAction;
 	    }
 
 	    public override string GetDependNugetInfo()
