@@ -89,9 +89,9 @@ namespace ResBluePrint
             }
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             this.nextNode = null;
             this.method = null;
         }

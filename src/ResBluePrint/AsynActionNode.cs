@@ -85,12 +85,12 @@ namespace ResBluePrint
             this.async.FinishedDelegate = null;
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
-            if (DestoryDelegate != null)
+            base.Destroy();
+            if (DestroyDelegate != null)
             {
-                DestoryDelegate(this.NodeId);
+                DestroyDelegate(this.NodeId);
             }
             this.nextNode = null;
             this.BindObject = null;

@@ -68,13 +68,13 @@ namespace ResBluePrint
 
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
             if (BindObject != null)
                 GameObject.Destroy((MonoBehaviour)BindObject);
 
-            if(DestoryDelegate!=null)
-            DestoryDelegate(NodeId);
+            if(DestroyDelegate!=null)
+            DestroyDelegate(NodeId);
 
             nextNode = null;
 

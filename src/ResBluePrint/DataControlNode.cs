@@ -88,9 +88,9 @@ namespace ResBluePrint
             
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             method = null;
         }
 

@@ -43,9 +43,9 @@ namespace ResBluePrint
             }
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             data = null;
         }
 

@@ -35,9 +35,9 @@ namespace ResBluePrint
                 CompletedNode.Process();
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             Count = null;
         }
     }

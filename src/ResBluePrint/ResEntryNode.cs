@@ -102,13 +102,13 @@ namespace ResBluePrint
             MessageHelper.MessageHelper.AddListener<string>(endPath.ObjectProperty.ToString(), EndProcess);
         }
     
-        public override void Destory()
+        public override void Destroy()
         {
             if (BindObject != null)
                 GameObject.Destroy((MonoBehaviour)BindObject);
     
-            if(DestoryDelegate!=null)
-            DestoryDelegate(NodeId);
+            if(DestroyDelegate!=null)
+            DestroyDelegate(NodeId);
             startNode.LinkedObject = null;
             updateNode.LinkedObject = null;
     

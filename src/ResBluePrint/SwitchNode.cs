@@ -58,9 +58,9 @@ namespace ResBluePrint
                 }
             }
         }
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             Condition = null;
         }
     }

@@ -33,9 +33,9 @@ namespace ResBluePrint
                 CompletedNode.Process();
         }
 
-        public override void Destory()
+        public override void Destroy()
         {
-            base.Destory();
+            base.Destroy();
             Condition = null;
         } 
     }

@@ -13,7 +13,7 @@ namespace ResBluePrint
         public List<CInputProperty> InputParameters;
         public List<COutputProperty> OutputParameters;
         public object BindObject;
-        public SelfDestoryDelegate DestoryDelegate;
+        public SelfDestroyDelegate DestroyDelegate;
         public CBaseBluePrintNode()
         {
         }
@@ -59,11 +59,11 @@ namespace ResBluePrint
         }
 
         //销毁
-        public virtual void Destory()
+        public virtual void Destroy()
         {
-            if (DestoryDelegate != null)
+            if (DestroyDelegate != null)
             {
-                DestoryDelegate(NodeId);
+                DestroyDelegate(NodeId);
             }
         }
 

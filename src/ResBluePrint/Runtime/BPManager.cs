@@ -103,7 +103,7 @@ namespace ResBluePrint
             /*Add Delegate To Node*/
             try
             {
-                node.DestoryDelegate = DeleteBPNode;
+                node.DestroyDelegate = DeleteBPNode;
             }
             catch (Exception)
             {
@@ -159,7 +159,7 @@ namespace ResBluePrint
                 nodeslist.Add(node);
             }
             foreach (CBaseBluePrintNode node in nodeslist) {
-                node.Destory();
+                node.Destroy();
             }
             this.BPNodes.Clear();
             SingleInstanceList.Clear();
@@ -258,7 +258,7 @@ namespace ResBluePrint
 
         public void Resume() { }
 
-        public void Destory()
+        public void Destroy()
         {
             Clear();
             UnityEngine.Object.Destroy(InstanceGO);

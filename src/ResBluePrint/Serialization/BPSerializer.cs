@@ -318,7 +318,7 @@ namespace ResBluePrint
                 if (node != null)
                 {
                     BPnodes.Add(node);
-                    node.DestoryDelegate = manager.DeleteBPNode;
+                    node.DestroyDelegate = manager.DeleteBPNode;
                     node.context = BPnodeDatas[i].context;
                 }
 

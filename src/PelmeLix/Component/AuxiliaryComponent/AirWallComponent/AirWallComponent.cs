@@ -14,14 +14,14 @@ namespace PelmeLix
         /// <summary>
         /// 根据传入信息创建空气墙
         /// </summary>
-        void CreatWall(AirWallInfo info);
+        void CreateWall(AirWallInfo info);
 
         /// <summary>
         /// 根据传入信息初始化空气墙数据
         /// </summary>
         void InitWallData(AirWallInfo info);
 
-        GameObject CreatWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size);
+        GameObject CreateWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size);
         /// <summary>
         /// 删除空气墙
         /// </summary>
@@ -30,7 +30,7 @@ namespace PelmeLix
         /// <summary>
         /// 刷新空气墙的位置信息
         /// </summary>
-        void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 size);
+        void RefreshAirWallDataPosition(Vector3 position, Vector3 rotation, Vector3 size);
     }
 
     [Register]
@@ -68,14 +68,14 @@ namespace PelmeLix
         {
             if (AirWallData != null && AirWallData.AirWallData != null)
             {
-                CreatWall(AirWallData.AirWallData);
+                CreateWall(AirWallData.AirWallData);
             }
         }
         /// <summary>
         /// 创建一个空气墙
         /// </summary>
         /// <param name="info"></param>
-        public void CreatWall(AirWallInfo info)
+        public void CreateWall(AirWallInfo info)
         {
             if (info == null)
             {
@@ -89,7 +89,7 @@ namespace PelmeLix
             info.wall = Agent.AgentRealObj.transform;
             info.wall.localPosition = info.LocalPosition;
             info.wall.localEulerAngles = info.LocalRotation;
-            info.ReshAirWallSize();
+            info.RefreshAirWallSize();
 
         }
         /// <summary>
@@ -99,7 +99,7 @@ namespace PelmeLix
         /// <param name="LocalRotation"></param>
         /// <param name="Size"></param>
         /// <returns></returns>
-        public GameObject CreatWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size)
+        public GameObject CreateWallObject(Vector3 LocalPosition, Vector3 LocalRotation, Vector3 Size)
         {
             GameObject obj = Resources.Load<GameObject>("SRServiceResourceEditorLib/AirWall/AirWall333");
             var material = Resources.Load<Material>("SRServiceResourceEditorLib/AirWall/AirWallMaterial");
@@ -144,7 +144,7 @@ namespace PelmeLix
         /// <summary>
         /// 刷新空气墙的位置信息
         /// </summary>
-        public void ReshAirWallDataPositon(Vector3 position, Vector3 rotation, Vector3 size)
+        public void RefreshAirWallDataPosition(Vector3 position, Vector3 rotation, Vector3 size)
         {
             AirWallData.AirWallData.LocalPosition = position;
             AirWallData.AirWallData.LocalRotation = rotation;

@@ -82,7 +82,7 @@ namespace PelmeLix
         /// <summary>
         /// 刷新空气墙的大小
         /// </summary>
-        public void ReshAirWallSize()
+        public void RefreshAirWallSize()
         {
            
 

@@ -35,7 +35,7 @@ namespace PelmeLix {
 
         private void InitCharacter()
         {
-            ReshShow();
+            RefreshShow();
         }
 
         private void ActiveCharacter()
@@ -47,13 +47,13 @@ namespace PelmeLix {
             SetMinMoveDistance((float)CharacterData.CharacterDataInfo.MinMoveDistance);
             SetRadius((float)CharacterData.CharacterDataInfo.Radius);
             SetHeight((float)CharacterData.CharacterDataInfo.Height);
-            ReshShow();
+            RefreshShow();
         }
 
         /// <summary>
         /// 刷新Character
         /// </summary>
-        public void ReshShow()
+        public void RefreshShow()
         {
 
             this.character = this.Agent.AgentRealObj.transform.GetComponent<CharacterController>();

@@ -42,7 +42,7 @@ namespace PelmeLix
         /// <summary>
         /// 刷新CC属性
         /// </summary>
-        void ReshShow();
+        void RefreshShow();
         /// <summary>
         /// GET ComponentCharacterController
         /// </summary>

@@ -125,7 +125,7 @@ namespace PelmeLix {
                 Stop(guid);
                 if (BpManagerPools.ContainsKey(guid))
                 {
-                    BpManagerPools[guid].Destory();
+                    BpManagerPools[guid].Destroy();
                 }
                 data.bpInfo.bpManagerRefenceId.Remove(curBPData);
 
@@ -272,7 +272,7 @@ namespace PelmeLix {
                 {
                     var item = BpManagerPools[bpData.id];
 
-                    item?.Destory();
+                    item?.Destroy();
                 }
 
             }
